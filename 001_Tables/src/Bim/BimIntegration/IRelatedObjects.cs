@@ -1,0 +1,7 @@
+namespace RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration
+{
+    public interface IRelatedObjects
+    {
+        long[] RelatedObjectsIds { get; set; }
+    }
+}

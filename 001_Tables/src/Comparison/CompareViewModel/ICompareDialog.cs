@@ -1,0 +1,7 @@
+namespace RenreRio.Plugin.Sdk.Abstract.Comparison
+{
+    public interface ICompareDialog
+    {
+        void ShowCompareDialog();
+    }
+}

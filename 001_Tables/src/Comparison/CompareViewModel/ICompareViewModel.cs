@@ -1,0 +1,8 @@
+namespace RenreRio.Plugin.Sdk.Abstract.Comparison
+{
+    public interface ICompareViewModel
+    {
+        void UpdateVisibleItems();
+        bool CanSyncBuildings { get; set; }
+    }
+}

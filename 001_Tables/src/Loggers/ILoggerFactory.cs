@@ -1,0 +1,7 @@
+namespace RenreRio.Plugin.Sdk.Abstract.Loggers
+{
+    public interface ILoggerFactory
+    {
+        ILogger CreateLogger<T>();
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenreRio.Plugin.Sdk.Abstract.Model
+{
+    public interface ILpDictionaryRecord
+    {
+        string Key { get; }
+    }
+}

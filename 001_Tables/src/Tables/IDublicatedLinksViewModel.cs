@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace RenreRio.Plugin.Sdk.Abstract.Tables
+{
+    public interface IDublicatedLinksViewModel
+    {
+        ObservableCollection<IDuplicatedLink> DuplicatedLinks { get; set; }
+
+        IEnumerable<ICell> SelectedCells { get; set; }
+    }
+}

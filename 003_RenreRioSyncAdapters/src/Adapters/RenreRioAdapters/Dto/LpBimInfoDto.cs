@@ -1,0 +1,12 @@
+namespace RenreRio.Sync.Adapters.Dto
+{
+  public class LpBimInfoDto
+  {
+    public bool isReady { get; set; }
+    public bool hasErrors { get; set; }
+    public int cyraliaObjectId { get; set; }
+    public int activeVersionCyraliaObjectId { get; set; }
+    public string originFormat { get; set; }
+    public int engineType { get; set; }
+  }
+}

@@ -1,0 +1,8 @@
+namespace RenreRio.Sync.Adapters
+{
+  internal enum RelationType
+  {
+    Association,
+    Aggregation
+  }
+}

@@ -1,0 +1,7 @@
+namespace RenreRio.Sync.Adapters
+{
+  public interface IFileUploader
+  {
+    long Upload(string path);
+  }
+}

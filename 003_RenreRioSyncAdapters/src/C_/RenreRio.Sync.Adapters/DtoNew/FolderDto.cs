@@ -1,0 +1,31 @@
+using System.Linq;
+using RenreRio.Sync.Model;
+
+namespace RenreRio.Sync.Adapters
+{
+  internal class FolderItem
+  {
+    public int Id { get; private set; }
+
+    public string Name { get; private set; }
+
+    public bool HasSubFolders { get; set; }
+
+    public bool IsSystem { get; }
+
+    public FolderItem(DtoNew.FolderDto folder)
+    {
+      var metadata = new LpMetadata();
+
+      Id = folder.id;
+      Name = folder.name;
+      HasSubFolders = folder.children?.FirstOrDefault() != null;
+      IsSystem = folder.isSystem;
+    }
+
+    public override string ToString()
+    {
+      return Name;
+    }
+  }
+}

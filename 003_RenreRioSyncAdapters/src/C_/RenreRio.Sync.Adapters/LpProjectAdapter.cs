@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RenreRio.Plugin.Sdk.Abstract;
+using RenreRio.Plugin.Sdk.Abstract.Builders;
+using RenreRio.Plugin.Sdk.Abstract.CyraliaObject;
+using RenreRio.Plugin.Sdk.Abstract.Model;
+using RenreRio.Plugin.Sdk.Abstract.ObjectType;
+using RenreRio.Plugin.Sdk.Abstract.Template;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
+using RenreRio.Sync.Model.Extensions;
+using Newtonsoft.Json.Linq;
+
+namespace RenreRio.Sync.Adapters
+{
+  public class LpProjectAdapter : IRenreRiojectAdapter
+  {
+    private IRenreRioWorkplaceAdapter _workplaceAdapter;
+    private readonly IRenreRioFolderAdapter _renreRioFolderAdapter;
+    private IClientProjectAdapter _clientProjectAdapter;
+    private readonly IApplication _application;
+    private readonly LpMetadata _metadata;
+    private readonly JsonSimplifier _jsonSimplifier;
+    private readonly ICyraliaObjectCreator _creator;
+    private readonly ICyraliaObjectTemplateBuilder _templateBuilder;
+    private readonly ILpObjectBuilder _lpObjectBuilder;
+
+    public string Name { get; }
+
+    public Project CurrentProject { get; private set; }
+
+    public LpProjectAdapter(IRenreRioWorkplaceAdapter workplaceAdapter,
+      IRenreRioFolderAdapter renreRioFolderAdapter,
+      IClientProjectAdapter clientProjectAdapter,
+      IApplication application,
+      ICyraliaObjectCreator cyraliaObjectCreator,
+      ICyraliaObjectTemplateBuilder cyraliaObjectTemplateBuilder,
+      ILpObjectBuilder lpObjectBuilder)
+    {
+      _jsonSimplifier = new JsonSimplifier();
+      _workplaceAdapter = workplaceAdapter;
+      _renreRioFolderAdapter = renreRioFolderAdapter;
+      _clientProjectAdapter = clientProjectAdapter;
+      _creator = cyraliaObjectCreator;
+      _templateBuilder = cyraliaObjectTemplateBuilder;
+      _lpObjectBuilder = lpObjectBuilder;
+      _metadata = new LpMetadata();
+      _application = application;
+      Name = application.Brand.Name + " project adapter";
+    }
+
+    public Dictionary<long, JObject> GetTasksToEdit(long projectId, List<long> taskIds)
+    {
+      try
+      {
+        JObject returnedValue = this._workplaceAdapter.ExecuteMethod("Project", "GetGanttChart", (JToken) new JObject()
+        {
+          {
+            "id",
+            (JToken) projectId
+          },
+          {
+            "page",
+            (JToken) 1
+          },
+          {
+            "includeCheckpoints",
+            (JToken) false
+          },
+          {
+            "includeClosed",
+            (JToken) false
+          }
+        }, 0L, "POST") as JObject;
+        if (returnedValue == null)
+          return (Dictionary<long, JObject>) null;
+        JArray result = new JArray();
+        this.FlatTaskHierarchy(result, returnedValue["items"] as JArray);
+        Dictionary<long, JArray> dictionary = new Dictionary<long, JArray>();
+        Dictionary<long, JObject> taskInfos = new Dictionary<long, JObject>();
+        foreach (JObject jtoken in result)
+        {
+          long taskId = jtoken[this._metadata.Fields.Id].Value<long>();
+          if (!taskIds.Any<long>() || taskIds.Any<long>((Func<long, bool>) (x => x == taskId)))
+          {
+            JObject values = jtoken[this._metadata.Fields.Values] as JObject;
+            long typeId = values[this._metadata.Fields.Type][(object) this._metadata.Fields.Id].Value<long>();
+            JArray attributes;
+            if (dictionary.ContainsKey(typeId))
+            {
+              attributes = dictionary[typeId];
+            }
+            else
+            {
+              JObject taskTemplate = this.GetTaskTemplate(typeId, Enumerable.Empty<long>());
+              attributes = taskTemplate["attributes"] as JArray;
+              dictionary.Add(typeId, attributes);
+            }
+            this._jsonSimplifier.SimplifyJson(values, attributes);
+            taskInfos.Add(taskId, values);
+          }
+        }
+        return taskInfos;
+      }
+      catch (Exception ex)
+      {
+        string text = "При выполнении запроса на получение задач произошла непредвиденная ошибка:\n " + ex.Message + " \n";
+        string str = text + "Проверьте наличие проекта в " + this._application.Brand.Name + ". Если проект присутствует, то попробуйте выполнить экспорт позже.Если ошибка повторится снова, то обратитесь в службу поддержки " + this._application.Brand.Name;
+        throw new Exception(str);
+      }
+    }
+
+    private void FlatTaskHierarchy(JArray result, JArray level)
+    {
+      if (level == null)
+        return;
+      foreach (JToken jtoken in (IEnumerable<JToken>) level)
+      {
+        result.Add(jtoken);
+        JToken jtoken1 = jtoken[(object) "childs"].FirstOrDefault<JToken>();
+        if (jtoken1 != null)
+          this.FlatTaskHierarchy(result, jtoken1[(object) "childs"] as JArray);
+      }
+    }
+
+    private int GetProjectCategoryId()
+    {
+      List<IObjectType> systemCategories = this._workplaceAdapter.GetSystemCategories();
+      int id1 = (int) systemCategories.First<IObjectType>((Func<IObjectType, bool>) (x => x.IsAbstract && x.Name.ToLower().Trim() == "project")).Id;
+      return id1;
+    }
+
+    public void CreateTask(ProjectTask task)
+    {
+      ICyraliaObjectTemplate template = this._templateBuilder.Build(this._clientProjectAdapter.CurrentProject.LinkSettings.TaskType.Id);
+      long cyraliaObjectId = this._creator.Create(template, (IBaseObject) task, false, false);
+      task.SetCyraliaId(cyraliaObjectId);
+      this._clientProjectAdapter.CurrentProject.LinkSettings.TaskRelations.SetTaskRelation(cyraliaObjectId, task.MsProjectUniqueId, task.UniqueId);
+    }
+
+    private JObject GetTaskTemplate(long typeId, IEnumerable<long> parentIds)
+    {
+      return this._workplaceAdapter.ExecuteMethod("ObjectsBase/Template", "GetDefaultTemplate", (JToken) new JObject()
+      {
+        {
+          "typeId",
+          (JToken) typeId
+        },
+        {
+          "categoryId",
+          (JToken) 0
+        },
+        {
+          "parentObjectIds",
+          (JToken) new JArray((object) parentIds)
+        }
+      }, 0L, "POST") as JObject;
+    }
+
+    [Obsolete("Use LpObjectsEditor")]
+    public void UpdateTasks(List<ProjectTask> projectTasks, List<string> attributes)
+    {
+    }
+
+    public List<ProjectTask> GetProjectTasks()
+    {
+      throw new NotImplementedException();
+    }
+
+    public void LoadLpProjectBySelect()
+    {
+      long num = this.GetProjectIdBySelect();
+      this.LoadProject(num);
+    }
+
+    public long GetProjectIdBySelect()
+    {
+      int projectCategoryId = this.GetProjectCategoryId();
+      ObjectSelector objectSelector = new ObjectSelector(this._workplaceAdapter, this._renreRioFolderAdapter, this._application, (long) projectCategoryId, "Project");
+      return objectSelector.Select();
+    }
+
+    public void DetachFromRenreRioProject()
+    {
+      this.CurrentProject = (Project) null;
+    }
+
+    public Project LoadProject(long lpProjectId)
+    {
+      LpProjectBuilder projectBuilder = new LpProjectBuilder(this._workplaceAdapter, this._clientProjectAdapter, this._application, this._lpObjectBuilder, lpProjectId);
+      return this.CurrentProject = projectBuilder.Build();
+    }
+
+    public void DetachFromProject(ProjectTask projectTask)
+    {
+      throw new NotImplementedException();
+    }
+
+    public void DetachFromParent(ProjectTask projectTask)
+    {
+      throw new NotImplementedException();
+    }
+
+    public DateTime GetProjectStart()
+    {
+      throw new NotImplementedException();
+    }
+
+    public long CreateProject(Project clientProject)
+    {
+      if (clientProject == null)
+        throw new ArgumentNullException();
+      ICyraliaObjectTemplate template = this._templateBuilder.Build(clientProject.LinkSettings.ProjectType.Id);
+      long renreRiojectId;
+      try
+      {
+        renreRiojectId = this._creator.Create(template, (IBaseObject) clientProject, false, false);
+        clientProject.SetCyraliaId(renreRiojectId);
+      }
+      catch (Exception ex)
+      {
+        clientProject.LinkSettings.SetProjectId(-1L);
+        string str = "Не удалось создать проект в " + this._application.Brand.Name + string.Format("{0}Имя проекта: {1} Id проекта: {2}", (object) Environment.NewLine, (object) clientProject.Name, (object) clientProject.Id) + Environment.NewLine + "Ошибка: " + ex.GetInnerExceptions();
+        throw new Exception(str);
+      }
+      clientProject.LinkSettings.SetWorkplaceInfo(this._workplaceAdapter);
+      clientProject.LinkSettings.Save();
+      return renreRiojectId;
+    }
+  }
+}

@@ -1,0 +1,10 @@
+namespace RenreRio.Sync.Adapters.Dto {
+
+    public class LpExecutorDto
+    {
+        public int id { get; set; }
+        public string text { get; set; }
+        public bool isInVacation { get; set; }
+        public int? avatarFileId { get; set; }
+    }
+}

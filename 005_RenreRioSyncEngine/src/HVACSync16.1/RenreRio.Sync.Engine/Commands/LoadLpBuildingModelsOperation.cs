@@ -1,0 +1,22 @@
+using RenreRio.Plugin.Sdk.Abstract;
+using RenreRio.Plugin.Sdk.Abstract.Commands;
+using RenreRio.Sync.Adapters;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    public sealed class LoadLpBuildingModelsOperation : BaseSyncOperation
+    {
+        private readonly ILpBuildingBuilder _builder;
+
+        public LoadLpBuildingModelsOperation(ILpBuildingBuilder builder)
+        {
+            _builder = builder;
+            DisplayName = "Load building models from " + PluginApplication.Brand.Name;
+        }
+
+        protected override void Start()
+        {
+            _builder.LoadBuildingModels();
+        }
+    }
+}

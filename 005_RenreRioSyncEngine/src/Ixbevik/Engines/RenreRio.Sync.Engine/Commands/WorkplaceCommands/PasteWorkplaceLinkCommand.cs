@@ -1,0 +1,23 @@
+using RenreRio.Sync.Model.Adapters;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    public sealed class PasteWorkplaceLinkCommand : BaseSyncOperation
+    {
+        private readonly IClientProjectAdapter _clientProjectAdapter;
+
+        public override bool IsAvailable => _clientProjectAdapter.CurrentProject.LinkSettings.IsBufferEmpty == false;
+
+        public PasteWorkplaceLinkCommand(IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        {
+            _clientProjectAdapter = clientProjectAdapter;
+            Name = nameof(PasteWorkplaceLinkCommand);
+            DisplayName = "Paste workplace link command";
+        }
+
+        protected override void Start()
+        {
+            _clientProjectAdapter.CurrentProject.LinkSettings.Paste();
+        }
+    }
+}

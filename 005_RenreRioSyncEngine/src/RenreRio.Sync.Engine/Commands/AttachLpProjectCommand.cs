@@ -1,0 +1,66 @@
+using RenreRio.Plugin.Sdk.Abstract;
+using RenreRio.Plugin.Sdk.Abstract.Commands;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    public sealed class AttachLpProjectCommand : BaseSyncOperation
+    {
+        private readonly IClientProjectAdapter _clientProjectAdapter;
+        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioWorkplaceAdapter _renreRioWorkplaceAdapter;
+
+        public override bool IsAvailable => _renreRioWorkplaceAdapter.IsSignedIn &&
+                                            !_clientProjectAdapter.WorkplaceLinkState.Equals(LinkState.Synchronized);
+
+        public AttachLpProjectCommand(IRenreRioWorkplaceAdapter workplaceAdapter,
+            IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        {
+            _renreRioWorkplaceAdapter = workplaceAdapter;
+            _clientProjectAdapter = clientProjectAdapter;
+            _renreRiojectAdapter = renreRiojectAdapter;
+            DisplayName = "Attach " + PluginApplication.Brand.Name + " project command";
+        }
+
+        protected override void Start()
+        {
+            var loadProjectCommand = new LoadLpProjectBySelectCommand(_renreRioWorkplaceAdapter,
+                _clientProjectAdapter,
+                _renreRiojectAdapter);
+            loadProjectCommand.Execute();
+            Messages.AddRange(loadProjectCommand.Messages);
+            if (loadProjectCommand.State != SyncOperationState.Completed)
+                return;
+
+            var clientLinkSettings = _clientProjectAdapter.CurrentProject.LinkSettings.Clone();
+            var renrerioLinkSettings =
+                _renreRiojectAdapter.CurrentProject.LinkSettings.Clone() as ProjectLinkSettings;
+            renrerioLinkSettings.SetBimReference(_clientProjectAdapter.CurrentProject.LinkSettings.BimRef);
+
+            if (!_clientProjectAdapter.HasTasksToSynchronize)
+            {
+                renrerioLinkSettings.SetTaskType(_clientProjectAdapter.CurrentProject.LinkSettings.TaskType);
+            }
+
+            renrerioLinkSettings.SetProjectId(_renreRiojectAdapter.CurrentProject.CyraliaObjectId);
+            _clientProjectAdapter.CurrentProject.LinkSettings = renrerioLinkSettings;
+            _clientProjectAdapter.WorkplaceLinkState = LinkState.Synchronized;
+
+             if (!_clientProjectAdapter.HasTasksToSynchronize)
+             {
+                 _clientProjectAdapter.CurrentProject.LinkSettings.Save();
+                 return;
+             }
+
+            var updateCommand = new UpdateTaskRelationsByMsProjectUniqueId(_renreRioWorkplaceAdapter,
+                _clientProjectAdapter, _renreRiojectAdapter);
+            updateCommand.Execute();
+            Messages.AddRange(updateCommand.Messages);
+            if (updateCommand.State == SyncOperationState.Completed)
+                _clientProjectAdapter.CurrentProject.LinkSettings.Save();
+            else
+                _clientProjectAdapter.CurrentProject.LinkSettings = clientLinkSettings as ProjectLinkSettings;
+        }
+    }
+}

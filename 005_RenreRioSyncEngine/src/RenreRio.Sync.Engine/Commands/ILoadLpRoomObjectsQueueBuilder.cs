@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using RenreRio.Plugin.Sdk.Abstract.Commands;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    public interface ILoadLpRoomObjectsQueueBuilder
+    {
+        List<ISyncOperation> Build();
+    }
+}

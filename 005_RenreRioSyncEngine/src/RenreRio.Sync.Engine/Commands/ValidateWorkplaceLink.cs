@@ -1,0 +1,19 @@
+using RenreRio.Plugin.Sdk.Abstract.Commands;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
+using RenreRio.Sync.Model.Validation;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    class ValidateWorkplaceLink : BaseSyncOperation
+    {
+        public ValidateWorkplaceLink()
+        {
+
+        }
+
+        protected override void Start()
+        {
+        }
+    }
+}

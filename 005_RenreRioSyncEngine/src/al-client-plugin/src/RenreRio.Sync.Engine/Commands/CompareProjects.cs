@@ -1,0 +1,20 @@
+using RenreRio.Plugin.Sdk.Abstract;
+using RenreRio.Plugin.Sdk.Abstract.Model;
+using RenreRio.Sync.Adapters;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
+using RenreRio.Sync.Model.Comparer;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    public sealed class CompareProjects : BaseSyncOperation
+    {
+        public CompareProjects()
+        {
+        }
+
+        protected override void Start()
+        {
+        }
+    }
+}

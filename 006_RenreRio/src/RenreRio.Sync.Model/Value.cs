@@ -1,0 +1,537 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.Serialization;
+using RenreRio.Plugin.Sdk.Abstract.Value;
+using ValueType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType;
+
+namespace RenreRio.Sync.Model
+{
+    [DataContract]
+    public class Value : IValue, ICloneable
+    {
+        [DataMember]
+        private object _value;
+
+        [DataMember]
+        public string Name { get; private set; }
+
+        [DataMember]
+        public ValueType ValueType { get; private set; }
+
+        [DataMember]
+        public bool IsDefault { get; private set; }
+
+        public bool IsCustomForSync { get; private set; }
+
+        public bool NameIsNonUnique { get; private set; }
+
+        [DataMember]
+        public string KnownId { get; private set; }
+
+        public bool CanBeNull { get; private set; }
+
+        public int Precision { get; private set; }
+
+        public Value(string name, object value, bool isDefault, string knownId, ValueType valueType = ValueType.Invalid, bool canBeNull = false)
+        {
+            this.Name = name;
+            this.IsDefault = isDefault;
+            this.KnownId = knownId;
+
+            if (isDefault || valueType == ValueType.Invalid)
+                this.SetValueType(value);
+            else
+            {
+                ValueType = valueType;
+                CanBeNull = canBeNull;
+            }
+
+            this.SetValue(value);
+        }
+
+        private Value(string name, object value, string knownId, ValueType valueType, bool canBeNull, int precision = 0)
+        {
+            this.Name = name;
+            this.KnownId = knownId;
+            Precision = precision;
+
+            if (valueType == ValueType.Invalid)
+                throw new ArgumentException("The value type: \"Invalid\" is not allowed");
+
+            this.ValueType = valueType;
+            this.CanBeNull = canBeNull;
+
+            this.SetValue(value);
+        }
+
+        private void SetValueType<T>(T value)
+        {
+            switch (value)
+            {
+                case int _:
+                    this.ValueType = ValueType.Integer;
+                    this.CanBeNull = false;
+                    break;
+                case string _:
+                    this.ValueType = ValueType.Text;
+                    this.CanBeNull = true;
+                    break;
+                case DateTime _:
+                    this.ValueType = ValueType.DateTime;
+                    this.CanBeNull = true;
+                    break;
+                case long _:
+                    this.ValueType = ValueType.BigInt;
+                    this.CanBeNull = true;
+                    break;
+                case double _:
+                    this.ValueType = ValueType.Decimal;
+                    this.CanBeNull = false;
+                    break;
+                case bool _:
+                    this.ValueType = ValueType.Boolean;
+                    this.CanBeNull = false;
+                    break;
+                default:
+                    throw new ArgumentException($"Type \"{value.GetType()}\" not supported");
+            }
+        }
+
+        [Obsolete("Use method \"Create\"")]
+        public static IValue CreateDefault(string name, object defaultValue, string knownId = "", ValueType valueType = ValueType.Invalid)
+        {
+            return new Value(name, defaultValue, false, knownId, valueType);
+        }
+
+        public static IValue Create(string name, object value, string knownId, bool canBeNull, ValueType valueType, int precision = 0)
+        {
+            return new Value(name, value, knownId, valueType, canBeNull, precision);
+        }
+
+        public IValue Set<T>(T value)
+        {
+            this.SetValue<T>(value);
+            return this;
+        }
+
+        public IValue SetAsCustomForSync()
+        {
+            this.IsCustomForSync = true;
+            return this;
+        }
+
+        public IValue SetNameAsNonUnique()
+        {
+            NameIsNonUnique = true;
+            return this;
+        }
+
+        private void SetValue<T>(T value)
+        {
+            if (value == null)
+            {
+                if (this.CanBeNull)
+                    this._value = null;
+                else
+                    throw new ArgumentException($"Value of {ValueType} can't be null");
+                return;
+            }
+
+            //If the parameter is the same type, just take the value without conversion. Reference type is used to store value.
+
+            if (value is Value valueIfsEncoded)
+            {
+                if (!valueIfsEncoded.ValueType.Equals(this.ValueType))
+                    throw new ArgumentException($"Value type  \"{valueIfsEncoded.ValueType}\" does not match this object value type: \"{this.ValueType}\" {Environment.NewLine}" +
+                                                "Name: " + valueIfsEncoded.Name + "; known id: " + valueIfsEncoded.KnownId);
+
+                switch (this.ValueType)
+                {
+                    case ValueType.Invalid:
+                        throw new ArgumentException("ValueType is invalid");
+                    case ValueType.Integer:
+                        this._value = valueIfsEncoded.ValueAsInt(); return;
+                    case ValueType.BigInt:
+                        this._value = valueIfsEncoded.ValueAsLong(); return;
+                    case ValueType.Text:
+                        this._value = valueIfsEncoded.ValueAsString(); return;
+                    case ValueType.Date:
+                        this._value = valueIfsEncoded.ValueAsDate(); return;
+                    case ValueType.DateTime:
+                        this._value = valueIfsEncoded.ValueAsDateTime(); return;
+                    case ValueType.Decimal:
+                        this._value = valueIfsEncoded.ValueAsDouble(); return;
+                    case ValueType.Boolean:
+                        this._value = valueIfsEncoded.ValueAsBool(); return;
+                    case ValueType.ListOfValues:
+                        this._value = valueIfsEncoded.ValueAsListOfValues(); return;
+                    case ValueType.Relation:
+                        this._value = valueIfsEncoded.ValueAsRelation(); return;
+                    case ValueType.Relations:
+                        this._value = valueIfsEncoded.ValueAsMultiplyRelation(); return;
+                    default:
+                        throw new ArgumentOutOfRangeException();
+                }
+            }
+
+            // the current value is converted to target type 
+
+            switch (this.ValueType)
+            {
+                case ValueType.Invalid:
+                    throw new ArgumentException("ValueType is invalid");
+                case ValueType.Integer:
+                    if (value is int)
+                    {
+                        this._value = value;
+                        return;
+                    }
+                    if (int.TryParse(value.ToString(), out var intValue))
+                    {
+                        this._value = intValue;
+                        return;
+                    }
+                    break;
+                case ValueType.BigInt:
+                    if (value is int)
+                    {
+                        this._value = Convert.ToInt64(value);
+                        return;
+                    }
+                    
+                    if (value is long)
+                    {
+                        this._value = value;
+                        return;
+                    }
+                    if(long.TryParse(value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out var longValue))
+                    {
+                        this._value = longValue;
+                        return;
+                    }
+                    break;
+                case ValueType.Decimal:
+                    if (value is double)
+                    {
+                        this._value = value;
+                        return;
+                    }
+
+                    if (value is long || value is int)
+                    {
+                        this._value = Convert.ToDouble(value);
+                        return;
+                    }
+
+                    if (double.TryParse(value.ToString().Replace(",", "."), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out var doubleValue))
+                    {
+                        this._value = doubleValue;
+                        return;
+                    }
+                    break;
+                case ValueType.Boolean:
+                    if (value is bool)
+                    {
+                        this._value = value;
+                        return;
+                    }
+                    if (bool.TryParse(value.ToString(), out var boolValue))
+                    {
+                        this._value = boolValue;
+                        return;
+                    }
+                    break;
+                case ValueType.Text:
+                     if (value is int || value is long)
+                    {
+                        this._value = value.ToString();
+                        return;
+                    }
+
+                    if (value is string stringValue)
+                    {
+                        this._value = stringValue.Replace("'", string.Empty).Trim();
+                        return;
+                    }
+                    if (long.TryParse(value.ToString(), out var pureInt))
+                    {
+                        this._value = pureInt.ToString();
+                        return;
+                    }
+
+                    var textDouble = value.ToString().Replace(",", ".");
+                    if (double.TryParse(textDouble, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out var exactDouble))
+                    {
+                        this._value = string.Format("{0:0.00}", exactDouble);
+                        return;
+                    }
+
+                    if (value is double)
+                    {
+                        this._value = string.Format("{0:0.00}", value);
+                        return;
+                    }
+
+                    this._value = value.ToString();
+                    return;
+                case ValueType.Date:
+                    if (DateTime.TryParse(value.ToString(), out var date))
+                    {
+                        this._value = date.Date;
+                        return;
+                    }
+                    break;
+                case ValueType.DateTime:
+                    if (DateTime.TryParse(value.ToString(), out var dateTime))
+                    {
+                        this._value = dateTime;
+                        return;
+                    }
+                    break;
+                case ValueType.ListOfValues:
+                    this._value = value.ToString();
+                    return;
+                case ValueType.Relation:
+                    if(long.TryParse(value.ToString(), out var id))
+                        this._value = id;
+                    return;
+                case ValueType.Relations:
+                    this._value = (value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+                             .Select(x => Convert.ToString(x)).ToList();
+                    return;
+            }
+
+            throw new ArgumentException($"Type  \"{typeof(T)}\" does not match this object value type");
+        }
+
+        public string ValueAsString()
+        {
+            return _value == null ? null : _value.ToString();
+        }
+
+        public int? ValueAsInt()
+        {
+            if (_value == null && CanBeNull) return null;
+            if (this.ValueType == ValueType.Integer)
+                return (int)_value;
+            throw new ArgumentException($"Type of value is {ValueType}");
+        }
+
+        public DateTime? ValueAsDateTime()
+        {
+            if (_value == null && CanBeNull) return null;
+            if (this.ValueType == ValueType.DateTime || this.ValueType == ValueType.Date)
+                return _value as DateTime?;
+            throw new ArgumentException($"Type of value is {ValueType}");
+        }
+
+        public DateTime? ValueAsDate()
+        {
+            if (_value == null && CanBeNull) return null;
+            if (this.ValueType == ValueType.Date || this.ValueType == ValueType.DateTime)
+                return _value is DateTime dateTime ? dateTime.Date : (DateTime?)null;
+            throw new ArgumentException($"Type of value is {ValueType}");
+        }
+
+        public long? ValueAsLong()
+        {
+            if (_value == null && CanBeNull) return null;
+            if (this.ValueType == ValueType.BigInt)
+                return (long)_value;
+            if (ValueType == ValueType.Integer)
+                return Convert.ToInt64(_value);
+
+            if (long.TryParse(_value.ToString(), out var longValue))
+                return longValue;
+
+            throw new ArgumentException($"Type of value is {ValueType}");
+        }
+
+        private List<string> ValueAsListString()
+        {
+            if (ValueType == ValueType.Integer || ValueType == ValueType.BigInt)
+            {
+                var result = new List<string>();
+                if (_value != null)
+                {
+                    result = new List<string> { Convert.ToString(_value) };
+                }
+                return result;
+            }
+
+            if (ValueType == ValueType.Text)
+            {
+                var list = (_value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(x => Convert.ToString(x)).ToList();
+                return list;
+            }
+            if (this.ValueType == ValueType.Relations || ValueType == ValueType.Relation)
+            {
+                var list =_value as List<string>;
+                return list.Select(x => Convert.ToString(x)).ToList();
+            }
+            throw new ArgumentException($"Type of value is {ValueType}. Must be string, int, long");
+        }
+
+        public double? ValueAsDouble()
+        {
+            if (_value == null && CanBeNull) return null;
+            if (this.ValueType == ValueType.Decimal || ValueType == ValueType.Integer || ValueType == ValueType.BigInt)
+                return Convert.ToDouble(_value);
+            throw new ArgumentException($"Type of value is {ValueType}");
+        }
+
+        public bool? ValueAsBool()
+        {
+            if (_value == null && CanBeNull) return null;
+            if (this.ValueType == ValueType.Boolean)
+                return (bool)_value;
+            throw new ArgumentException($"Type of value is {ValueType}");
+        }
+
+        public string ValueAsListOfValues()
+        {
+            if (_value == null && CanBeNull) return null;
+            return _value == null ? null : _value.ToString();
+        }
+
+        public long? ValueAsRelation()
+        {
+            if (_value == null)
+                return null;
+
+            return ValueAsLong();
+        }
+
+        public List<string> ValueAsMultiplyRelation()
+        {
+            if (this._value == null)
+                return null;
+
+            return ValueAsListString();
+        }
+
+        public object Clone()
+        {
+            return new Value(this.Name, this._value, false, this.KnownId, this.ValueType, this.CanBeNull);
+        }
+
+        public IValue Clone<T>(T value)
+        {
+            return new Value(this.Name, value, false, this.KnownId, this.ValueType, this.CanBeNull);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var anotherValue = (obj as IValue);
+            if (anotherValue == null)
+                return false;
+
+            if (!anotherValue.ValueType.Equals(this.ValueType) && !this.CanParse(anotherValue.ValueType))
+                return false;
+
+            if (this._value == null && anotherValue.GetOriginValue() == null)
+                return true;
+
+            if (this.ValueType == ValueType.Text && string.IsNullOrWhiteSpace(this._value as string) && string.IsNullOrWhiteSpace(anotherValue.GetOriginValue() as string))
+                return true;
+
+            if (this._value == null && anotherValue.GetOriginValue() != null)
+                return false;
+
+            if (this._value != null && anotherValue.GetOriginValue() == null)
+                return false;
+
+            switch (this.ValueType)
+            {
+                case ValueType.Invalid:
+                    throw new ArgumentException("ValueType is invalid");
+                case ValueType.Integer:
+                    return anotherValue.ValueAsInt().Equals(this.ValueAsInt());
+                case ValueType.BigInt:
+                    return anotherValue.ValueAsLong().Equals(this.ValueAsLong());
+                case ValueType.Text:
+                    return this.EqualsStringToTargetType(anotherValue);
+                case ValueType.Date:
+                    return anotherValue.ValueAsDate().Equals(this.ValueAsDate());
+                case ValueType.DateTime:
+                    return anotherValue.ValueAsDateTime().Equals(this.ValueAsDateTime());
+                case ValueType.Decimal:
+                    return this.EqualsDouble(anotherValue);
+                case ValueType.Boolean:
+                    return anotherValue.ValueAsBool().Equals(this.ValueAsBool());
+                case ValueType.ListOfValues:
+                    return this.EqualsListOfValues(anotherValue);
+                case ValueType.Relation:
+                    return anotherValue.ValueAsRelation().Equals(ValueAsRelation());
+                case ValueType.Relations:
+                    var otherRelations = anotherValue.ValueAsMultiplyRelation();
+                    var relations = ValueAsMultiplyRelation();
+                    return otherRelations == null || relations == null ? otherRelations == relations : otherRelations.SequenceEqual(relations);
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+
+        
+
+        public bool CanParse(ValueType valueType)
+        {
+            if (this.ValueType != ValueType.Text)
+                return false;
+
+            switch (valueType)
+            {
+                case ValueType.DateTime:
+                case ValueType.Date:
+                    return DateTime.TryParse(this.ValueAsString(), out var _);
+                default:
+                    return false;
+            }
+        }
+
+        public object GetOriginValue()
+        {
+            return this._value;
+        }
+
+        public override string ToString()
+        {
+            return this.KnownId + ";" + this.ValueAsString();
+        }
+
+        private bool EqualsStringToTargetType(IValue anotherValue)
+        {
+            switch (anotherValue.ValueType)
+            {
+                case ValueType.Text:
+                    return anotherValue.ValueAsString().Equals(this.ValueAsString()) || String.IsNullOrWhiteSpace(anotherValue.ValueAsString()) && string.IsNullOrWhiteSpace(this.ValueAsString());
+                case ValueType.Date:
+                    return DateTime.TryParse(this.ValueAsString(), out var date1) && date1.Date.Equals(anotherValue.ValueAsDate()?.Date);
+                case ValueType.DateTime:
+                    return DateTime.TryParse(this.ValueAsString(), out var date2) && date2.Equals(anotherValue.ValueAsDateTime());
+                default:
+                    return false;
+            }
+        }
+
+
+        private bool EqualsListOfValues(IValue anotherValue)
+        {
+            return anotherValue.ValueAsListOfValues().Equals(this.ValueAsListOfValues());
+        }
+
+        private bool EqualsDouble(IValue anotherValue)
+        {
+            var currentValue = Math.Round(this.ValueAsDouble().Value, Precision);
+            var value = Math.Round(anotherValue.ValueAsDouble().Value, Precision);
+            var difference = Math.Abs(currentValue - value);
+            var epsilon = 1d / Math.Pow(10, Precision+3);
+            if(difference > epsilon)
+                return false;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace RenreRio.Sync.Model.Adapters
+{
+    public interface IRenreRiojectAdapter : IProjectAdapter
+    {
+        long CreateProject(Project clientProject);
+
+        void LoadLpProjectBySelect();
+        void DetachFromRenreRioProject();
+        void DetachFromProject(ProjectTask projectTask);
+        void DetachFromParent(ProjectTask projectTask);
+
+        Project LoadProject(long id);
+        long GetProjectIdBySelect();
+    }
+}

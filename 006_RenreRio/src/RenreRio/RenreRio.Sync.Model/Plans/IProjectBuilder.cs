@@ -1,0 +1,7 @@
+namespace RenreRio.Sync.Model
+{
+    public interface IProjectBuilder
+    {
+        Project Build();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace RenreRio.Sync.Model
+{
+    public interface IViewPoints
+    {
+        List<ViewPoint> ViewPoints { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenreRio.Sync.Model
+{
+    public enum LinkState
+    {
+        Detached,
+        LinkIsValid,
+        LinkIsInvalid
+    }
+}

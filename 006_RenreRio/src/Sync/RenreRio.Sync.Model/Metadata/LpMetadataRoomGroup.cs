@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using RenreRio.Plugin.Sdk.Abstract.Value;
+using Value = RenreRio.Plugin.Sdk.Abstract.Value.Value;
+
+namespace RenreRio.Sync.Model;
+
+public sealed class MetadataRoomGroup : MetadataBase
+{
+    public string LpBuildingId { get; private set; }
+
+    public MetadataRoomGroup()
+    {
+        SetKeys();
+        SetDefaultValues();
+    }
+
+    protected override void SetKeys()
+    {
+        _keys.AddRange(new List<string>
+            {
+                (LpBuildingId = _knownIds.Building),
+            }
+        );
+    }
+
+    protected override void SetDefaultValues()
+    {
+        new List<IValue>
+            {
+                Value.CreateDefault("RenreRio Building id", 0L, _knownIds.Building),
+            }
+            .ForEach(x => _defaultValues.Add(x.Name, x));
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CyraliaPro.Plugin.Sdk.Abstract.Bim;
+using CyraliaPro.Sync.Model.Adapters;
+
+namespace SyreRix.Plugin.Excel.Adapters
+{
+    internal class ClientBimAdapter : IClientBimAdapter
+    {
+        public IBim CurrentBimModel { get; set; }
+        public string SynchronizationIdKey { get; set; }
+        public event EventHandler CurrentSelectionChanged;
+
+        public string GetBimFileName()
+        {
+            return string.Empty;
+        }
+
+        public string GetBimFilePath()
+        {
+            return string.Empty;
+        }
+        
+        public List<string> GetBimLinkedModelPaths()
+        {
+            return new List<string>();
+        }
+
+        public IEnumerable<long> GetIdsSelectedElements()
+        {
+            return Enumerable.Empty<long>();
+        }
+
+        public void SelectElements(IEnumerable<long> ids)
+        {
+          
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using CyraliaPro.Sync.Model;
+using CyraliaPro.Sync.Model.Adapters;
+
+namespace SyreRix.Plugin.Excel.Adapters
+{
+    public class ClientBuildingAdapter : IClientBuildingAdapter
+    {
+        public string SynchronizationIdKey { get; set; }
+        public string IdKey { get; set; }
+        public Building CurrentBuilding { get; set; }
+        public string Name { get; set; }
+    }
+}
