@@ -14,6 +14,9 @@ namespace RenreRio.Plugin.Sdk.Abstract
     {
         Status,
         Attention,
-        Error
+        Error,
+        Info,
+        Warning,
+        Information = Info
     }
 }

@@ -17,6 +17,8 @@ namespace RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration
         /// <summary>
         /// Локальный
         /// </summary>
-        RenreRioLocal = 1
+        RenreRioLocal = 1,
+
+        None = Undefined
     }
 }

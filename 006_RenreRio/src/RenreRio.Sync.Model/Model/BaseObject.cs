@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
-using RenreRio.Common.ExtensionMethods;
 using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Plugin.Sdk.Abstract.Template;
 using RenreRio.Plugin.Sdk.Abstract.Value;
@@ -192,6 +192,19 @@ namespace RenreRio.Sync.Model
         }
 
         protected T GetPropertyValue<T>(string keyByKnownId, T defaultValue) => GetPropertyValue(keyByKnownId, string.Empty, defaultValue);
+
+        protected T GetPropertyValue<T>(string keyByKnownId, string keyByMetadata, T defaultValue)
+        {
+            IValue val = null;
+            if (!string.IsNullOrEmpty(keyByKnownId)) _values.TryGetValue(keyByKnownId, out val);
+            if (val == null && !string.IsNullOrEmpty(keyByMetadata)) _values.TryGetValue(keyByMetadata, out val);
+
+            var value = val?.GetOriginValue();
+            if (value == null) return defaultValue;
+            if (value is T typedValue) return typedValue;
+
+            return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
+        }
 
         protected void SetPropertyValue<T>(string keyByKnownId, string keyByMetadata, T value, bool canBeNull, ValueType valueType)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
-using RenreRio.Common.ExtensionMethods;
 using RenreRio.Plugin.Sdk.Abstract.Bim;
 using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Plugin.Sdk.Abstract.Template;

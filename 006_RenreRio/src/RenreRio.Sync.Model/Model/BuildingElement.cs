@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Plugin.Sdk.Abstract.Template;
 using RenreRio.Plugin.Sdk.Abstract.Value;
-using RenreRio.Logger.Entities;
 
 namespace RenreRio.Sync.Model
 {

@@ -1,6 +1,6 @@
 namespace RenreRio.Sync.Model
 {
-    public partial class ClientBuildingBuilder : IClientBuildingBuilder
+    public abstract partial class ClientBuildingBuilder : IClientBuildingBuilder
     {
         #region Protected and private fields
 
@@ -26,5 +26,12 @@ namespace RenreRio.Sync.Model
         }
 
         #endregion
+
+        protected abstract void CreateBlankBuilding();
+        protected abstract void LoadRooms();
+        protected abstract void LoadLevels();
+        protected abstract void AddRoomsToLevels();
+        protected abstract void LoadEquipmentTypes();
+        protected abstract void FindEquipmentInstancesInRooms();
     }
 }

@@ -1,6 +1,6 @@
 namespace RenreRio.Sync.Model;
 
-public partial class BaseProjectBuilder : IProjectBuilder
+public abstract partial class BaseProjectBuilder : IProjectBuilder
 {
     protected Project _project;
 
@@ -14,4 +14,10 @@ public partial class BaseProjectBuilder : IProjectBuilder
         SetProjectStart();
         return _project;
     }
+
+    protected abstract void CreateBlankProject();
+    protected abstract void SetProjectProperties();
+    protected abstract void SetTaskRelations();
+    protected abstract void SetTasks();
+    protected abstract void SetProjectStart();
 }

@@ -4,6 +4,9 @@ namespace RenreRio.Sync.Model
     {
         ObjectId,
         RevitUniqueId = 12,
-        RevitExportId = 13
+        RevitExportId = 13,
+        UniqueId = RevitUniqueId,
+        ExternalId = RevitExportId,
+        IfcGuid = ExternalId
     }
 }

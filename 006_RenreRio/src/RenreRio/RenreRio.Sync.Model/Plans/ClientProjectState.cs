@@ -3,6 +3,7 @@ namespace RenreRio.Sync.Model
     public enum ClientProjectState
     {
         Invalid = -1,
-        ReadyToSync = 1
+        ReadyToSync = 1,
+        Loaded = ReadyToSync
     }
 }

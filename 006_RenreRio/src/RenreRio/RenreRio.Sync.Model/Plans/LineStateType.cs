@@ -4,6 +4,9 @@ namespace RenreRio.Sync.Model
     {
         Detached,
         LinkIsValid,
-        LinkIsInvalid
+        LinkIsInvalid,
+        Synchronized = LinkIsValid,
+        NoWorkplaceProject = Detached,
+        Created
     }
 }

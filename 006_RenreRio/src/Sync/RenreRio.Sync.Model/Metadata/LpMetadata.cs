@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using RenreRio.Plugin.Sdk.Abstract.Value;
-using Value = RenreRio.Plugin.Sdk.Abstract.Value.Value;
+using Value = RenreRio.Sync.Model.Value;
 using ValueType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType;
 
 namespace RenreRio.Sync.Model;

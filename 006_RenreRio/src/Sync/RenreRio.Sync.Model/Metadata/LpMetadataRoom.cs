@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using RenreRio.Plugin.Sdk.Abstract.Value;
-using Value = RenreRio.Plugin.Sdk.Abstract.Value.Value;
+using Value = RenreRio.Sync.Model.Value;
 
 namespace RenreRio.Sync.Model;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using RenreRio.Plugin.Sdk.Abstract.Template;
 using RenreRio.Plugin.Sdk.Abstract.Value;
-using Value = RenreRio.Plugin.Sdk.Abstract.Value.Value;
+using Value = RenreRio.Sync.Model.Value;
 using ValueType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType;
 
 namespace RenreRio.Sync.Model;

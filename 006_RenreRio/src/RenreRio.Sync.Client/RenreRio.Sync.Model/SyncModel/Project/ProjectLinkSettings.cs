@@ -182,7 +182,7 @@ namespace RenreRio.Sync.Model
             _values[_metaData.WorkplaceName].Set(workplaceAdapter.CurrentWorkplaceName);
             _values[_metaData.WorkplaceTimeZone].Set(workplaceAdapter.CurrentWorkplaceTimeZone);
             _values[_metaData.WorkplaceUniqueId].Set(workplaceAdapter.CurrentWorkplaceUniqueId);
-            _values[_metaData.WorkplaceUrl].Set(WorkplaceUrl);
+            _values[_metaData.WorkplaceUrl].Set(workplaceAdapter.CurrentServerUrl);
         }
 
         public object Clone()

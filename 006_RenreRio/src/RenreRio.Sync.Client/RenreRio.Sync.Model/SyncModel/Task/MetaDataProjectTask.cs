@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RenreRio.Plugin.Sdk.Abstract.TaskServer;
 using RenreRio.Plugin.Sdk.Abstract.Value;
 using ValueType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType;
 

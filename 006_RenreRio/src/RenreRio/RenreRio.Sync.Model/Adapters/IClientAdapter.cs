@@ -1,0 +1,6 @@
+namespace RenreRio.Sync.Model.Adapters
+{
+    public interface IClientAdapter
+    {
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RenreRio.Plugin.Sdk.Abstract.Value;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
+using RenreRio.Sync.Model.Comparers;
+using Xunit;
+using Value = RenreRio.Sync.Model.Value;
+using ValueType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType;
+
+namespace RenreRio.Tests
+{
+    public class ValueTests
+    {
+        [Fact]
+        public void DefaultValueTakesTheTypeOfItsValue()
+        {
+            Assert.Equal(ValueType.Integer, new Value("a", 5, true, "").ValueType);
+            Assert.Equal(ValueType.BigInt, new Value("a", 5L, true, "").ValueType);
+            Assert.Equal(ValueType.Text, new Value("a", "x", true, "").ValueType);
+            Assert.Equal(ValueType.Decimal, new Value("a", 1.5, true, "").ValueType);
+            Assert.Equal(ValueType.Boolean, new Value("a", true, true, "").ValueType);
+            Assert.Throws<ArgumentException>(() => new Value("a", 1.5f, true, ""));
+        }
+
+        [Fact]
+        public void ConvertsToItsValueType()
+        {
+            Assert.Equal(42, Value.Create("a", "42", "", false, ValueType.Integer).ValueAsInt());
+            Assert.Equal(7L, Value.Create("a", 7, "", false, ValueType.BigInt).ValueAsLong());
+            Assert.Equal(2.5, Value.Create("a", "2,5", "", false, ValueType.Float).ValueAsDouble());
+            Assert.Equal(true, Value.Create("a", "True", "", false, ValueType.Boolean).ValueAsBool());
+            Assert.Equal(new DateTime(2024, 3, 1), Value.Create("a", "2024-03-01 10:30", "", true, ValueType.Date).ValueAsDate());
+            Assert.Equal(12L, Value.Create("a", "12", "", true, ValueType.Link).ValueAsRelation());
+            Assert.Equal(new List<string> { "1", "2" }, Value.Create("a", "1,2", "", true, ValueType.MultiplyRelation).ValueAsMultiplyRelation());
+            Assert.Throws<ArgumentException>(() => Value.Create("a", "x", "", false, ValueType.Integer));
+            Assert.Throws<ArgumentException>(() => Value.Create("a", null, "", false, ValueType.Integer));
+            Assert.Throws<ArgumentException>(() => Value.Create("a", 1, "", false, ValueType.Invalid));
+        }
+
+        [Fact]
+        public void ValueAsStringOfText()
+        {
+            Assert.Equal("12", Value.Create("a", 12, "", true, ValueType.SingleText).ValueAsString());
+            Assert.Equal("its", Value.Create("a", " it's ", "", true, ValueType.Text).ValueAsString());
+            Assert.Equal(string.Format("{0:0.00}", 3.1), Value.Create("a", 3.1, "", true, ValueType.Text).ValueAsString());
+            Assert.Null(Value.Create("a", null, "", true, ValueType.Text).ValueAsString());
+        }
+
+        [Fact]
+        public void EqualsComparesAcrossTypesAndPrecision()
+        {
+            Assert.True(Value.Create("a", "", "", true, ValueType.Text).Equals(Value.Create("b", " ", "", true, ValueType.Text)));
+            Assert.True(Value.Create("a", "2024-03-01", "", true, ValueType.Text).Equals(Value.Create("b", "2024-03-01", "", true, ValueType.Date)));
+            Assert.True(Value.Create("a", 1.004, "", false, ValueType.Decimal, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
+            Assert.False(Value.Create("a", 1.01, "", false, ValueType.Decimal, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
+            Assert.False(Value.Create("a", 1, "", false, ValueType.Integer).Equals(Value.Create("b", "1", "", false, ValueType.Text)));
+        }
+
+        [Fact]
+        public void SetFromAnotherValueNeedsTheSameType()
+        {
+            var value = Value.Create("a", 1L, "", false, ValueType.BigInt);
+            value.Set(Value.Create("b", 9L, "", false, ValueType.BigInt));
+            Assert.Equal(9L, value.ValueAsLong());
+            Assert.Throws<ArgumentException>(() => value.Set(Value.Create("b", "9", "", false, ValueType.Text)));
+        }
+    }
+
+    public class ProjectLinkSettingsTests
+    {
+        private class SettingsAdapter : IClientProjectAdapter
+        {
+            public IDictionary<string, string> Saved;
+            public Dictionary<long, ObjectRelation> SavedRelations;
+            public IDictionary<string, IValue> GetSettingsDict() => new Dictionary<string, IValue> { { "ProjectId", Value.CreateDefault("ProjectId", 5L) } };
+            public void SaveSettingsDict(IDictionary<string, string> settingsDict) => Saved = settingsDict;
+            public List<ObjectRelation> GetTaskRelations() => new List<ObjectRelation>();
+            public void SaveTaskRelations(Dictionary<long, ObjectRelation> relations) => SavedRelations = relations;
+            public Project LoadProject() => null;
+            public LinkState WorkplaceLinkState { get; set; }
+            public ClientProjectState ClientProjectState => ClientProjectState.Loaded;
+            public bool HasTasksToSynchronize { get; set; }
+            public Project CurrentProject => null;
+            public string Name => "book";
+            public void CreateTask(ProjectTask projectTask) { }
+            public void UpdateTasks(List<ProjectTask> projectTasks, List<string> attributes) { }
+            public List<ProjectTask> GetProjectTasks() => new List<ProjectTask>();
+            public DateTime GetProjectStart() => DateTime.Today;
+        }
+
+        [Fact]
+        public void DefaultsAndSetValue()
+        {
+            var settings = new ProjectLinkSettings();
+            Assert.Equal(-1L, settings.ProjectId);
+            Assert.Equal(string.Empty, settings.ProjectName);
+            settings.SetValue("ProjectId", "17");
+            settings.SetValue("ProjectName", "Tower");
+            settings.SetValue("Unknown", "1");
+            Assert.Equal(17L, settings.ProjectId);
+            Assert.Equal("Tower", settings.ProjectName);
+            Assert.Throws<FormatException>(() => settings.SetValue("BimRef", "x"));
+        }
+
+        [Fact]
+        public void SetDefaultLinkSettingsResetsOnlyThatType()
+        {
+            var settings = new ProjectLinkSettings();
+            settings.SetProjectId(3);
+            settings.SetProjectName("P");
+            settings.SetBimReference(8);
+            settings.SetBimName("Model");
+            settings.SetBuildingId(4);
+
+            settings.SetDefaultLinkSettings<Building>();
+            Assert.Equal(3L, settings.ProjectId);
+            Assert.Equal(-1L, settings.BuildingId);
+
+            settings.SetDefaultLinkSettings<Bim>();
+            Assert.Equal(-1L, settings.BimRef);
+            Assert.Equal(string.Empty, settings.BimName);
+            Assert.Equal("P", settings.ProjectName);
+
+            settings.SetDefaultLinkSettings<Project>();
+            Assert.Equal(-1L, settings.ProjectId);
+            Assert.Equal(string.Empty, settings.ProjectName);
+        }
+
+        [Fact]
+        public void CloneCopyAndPasteAreIndependent()
+        {
+            var settings = new ProjectLinkSettings(new SettingsAdapter());
+            Assert.Equal(5L, settings.ProjectId);
+            var clone = (ProjectLinkSettings)settings.Clone();
+            settings.SetProjectId(6);
+            Assert.Equal(5L, clone.ProjectId);
+            settings.Copy();
+            Assert.False(settings.IsBufferEmpty);
+            var other = new ProjectLinkSettings();
+            other.Paste();
+            Assert.Equal(6L, other.ProjectId);
+        }
+
+        [Fact]
+        public void SaveWritesThroughTheProjectAdapter()
+        {
+            var adapter = new SettingsAdapter();
+            var settings = new ProjectLinkSettings(adapter);
+            settings.SetBimName("Model");
+            settings.Save();
+            Assert.Equal("5", adapter.Saved["ProjectId"]);
+            Assert.Equal("Model", adapter.Saved["BimName"]);
+            Assert.Equal("-1", adapter.Saved["BimRef"]);
+            Assert.Empty(adapter.SavedRelations);
+        }
+    }
+
+    public class ComparerAndDateTests
+    {
+        [Fact]
+        public void NaturalStringComparerOrdersNumbersByValue()
+        {
+            var sorted = new[] { "Room 10", "Room 2", null, "Room 2a", "Level", "Room 1" }.OrderBy(x => x, new NaturalStringComparer()).ToList();
+            Assert.Equal(new[] { null, "Level", "Room 1", "Room 2", "Room 2a", "Room 10" }, sorted);
+        }
+
+        [Fact]
+        public void DateTimeExtensionFormatsAndComparesToMinutes()
+        {
+            var date = new DateTime(2024, 5, 6, 7, 8, 9, 123);
+            Assert.Equal("2024-05-06T07:08:09.123Z", date.ToFormattedString());
+            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 0), date.ResetToMinute());
+            Assert.True(date.EqualToMinutes(new DateTime(2024, 5, 6, 7, 8, 59)));
+            Assert.False(date.EqualToMinutes(new DateTime(2024, 5, 6, 7, 9, 0)));
+        }
+    }
+}
