@@ -107,7 +107,6 @@ namespace RenreRio.Sync.Adapters
                 case ValueType.Float:
                 case ValueType.Integer:
                 case ValueType.String:
-                case ValueType.Text:
                 case ValueType.Formula:
                     {
                         resultValue = new ObjectAttributeSimpleValue { AttributeId = cyraliaAttribute.Id, AttributeKnownId = cyraliaAttribute.KnownId, Value = value.ValueAsString() };

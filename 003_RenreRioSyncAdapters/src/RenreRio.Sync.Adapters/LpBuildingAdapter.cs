@@ -4,7 +4,7 @@ using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Template;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
-using RenreRio.Sync.Model.LpMetadata;
+using static RenreRio.Sync.Model.LpMetadata;
 
 namespace RenreRio.Sync.Adapters
 {

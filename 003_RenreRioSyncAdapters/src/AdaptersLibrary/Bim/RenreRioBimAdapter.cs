@@ -6,7 +6,7 @@ using RenreRio.Plugin.Sdk.Abstract.CyraliaObject.Args;
 using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Plugin.Sdk.Abstract.ObjectType;
 using RenreRio.Plugin.Sdk.Abstract.Template;
-using RenreRio.Plugin.Sdk.Abstract.ViewModels;
+using LpBimInfoDto = RenreRio.Sync.Adapters.DtoNew.LpBimInfoDto;
 using RenreRio.Sync.Adapters.Dto;
 using RenreRio.Sync.Adapters.Dto.Bim;
 using RenreRio.Sync.Adapters.DtoNew;

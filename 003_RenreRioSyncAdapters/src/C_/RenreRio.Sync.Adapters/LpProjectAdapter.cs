@@ -6,6 +6,7 @@ using RenreRio.Plugin.Sdk.Abstract.Builders;
 using RenreRio.Plugin.Sdk.Abstract.CyraliaObject;
 using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Plugin.Sdk.Abstract.ObjectType;
+using IObjectType = RenreRio.Plugin.Sdk.Abstract.ObjectType.IObjectType;
 using RenreRio.Plugin.Sdk.Abstract.Template;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
