@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autofac;
-using RenreRio.Plugin.Sdk.Compare.Wpf.Models;
 using RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels;
 using RenreRio.Plugin.Sdk.Compare.Wpf.Views;
 using RenreRio.Plugin.Sdk.Wpf.Common;

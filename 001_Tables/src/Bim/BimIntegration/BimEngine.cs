@@ -19,6 +19,7 @@ namespace RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration
         /// </summary>
         RenreRioLocal = 1,
 
-        None = Undefined
+        None = Undefined,
+        BimEngine = RenreRioLocal
     }
 }

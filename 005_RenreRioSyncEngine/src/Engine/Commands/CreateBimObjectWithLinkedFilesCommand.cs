@@ -14,7 +14,6 @@ using RenreRio.Plugin.Sdk.Abstract.Value;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
 using RenreRio.Sync.Adapters;
-using Module = al.Brand;
 using Message = RenreRio.Sync.Model.SyncMessage;
 
 
@@ -80,6 +79,18 @@ namespace RenreRio.Sync.Engine.Commands
             CreateLinkedModels();
 
             Directory.Delete(_cyraliaTempDirectory, true);
+        }
+
+        /// <summary>
+        /// Создает объекты связанных моделей и привязывает их к рут-модели
+        /// </summary>
+        private void CreateLinkedModels()
+        {
+            foreach (var linkedModel in _linkedBimModels)
+            {
+                CreateBimObject(linkedModel);
+                if (linkedModel.CyraliaObjectId > 0) AttachLinkedModelToRootModel(_rootBim, linkedModel);
+            }
         }
 
         private void SetBimIdentifiers(IBaseObject clientModel, IBaseObject lpModel)

@@ -20,7 +20,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioWorkplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
             _renreRiojectAdapter = renreRiojectAdapter;
-            DisplayName = "Attach " + PluginApplication.Brand.Name + " project command";
+            DisplayName = "Attach " + al.Brand.Name + " project command";
         }
 
         protected override void Start()
@@ -44,6 +44,7 @@ namespace RenreRio.Sync.Engine.Commands
             }
 
             renrerioLinkSettings.SetProjectId(_renreRiojectAdapter.CurrentProject.CyraliaObjectId);
+            renrerioLinkSettings.SetProjectAdapter(_clientProjectAdapter);
             _clientProjectAdapter.CurrentProject.LinkSettings = renrerioLinkSettings;
             _clientProjectAdapter.WorkplaceLinkState = LinkState.Synchronized;
 

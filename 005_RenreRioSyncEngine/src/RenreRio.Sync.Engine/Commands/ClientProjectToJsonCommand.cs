@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using RenreRio.Sync.Adapters;
+using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
 

@@ -2,7 +2,6 @@ using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Sync.Model;
 using RenreRio.Plugin.Sdk.Compare;
 using RenreRio.Sync.Model.Adapters;
-using RenreRio.Sync.Model.Validation;
 
 namespace RenreRio.Sync.Engine.Commands
 {

@@ -5,7 +5,6 @@ using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Plugin.Sdk.Abstract.Comparison;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
-using RenreRio.Sync.Model.Validation;
 using IBaseObject = RenreRio.Plugin.Sdk.Abstract.Model.IBaseObject;
 using DistinctionType = RenreRio.Plugin.Sdk.Abstract.Model.DistinctionType;
 
@@ -129,6 +128,14 @@ namespace RenreRio.Sync.Engine.Commands
             }
 
             BuildUpdateValuesOperations(comparisonResults);
+        }
+
+        private void BuildArchiveAndDeleteOperations(List<IComparisonResult> comparisonResults)
+        {
+            var objectsNotInClient = comparisonResults.Where(x => x.DistinctionType == DistinctionType.NotFoundInOrigin && x.Target != null)
+                .Select(x => x.Target).ToList();
+            BuildArchiveOperations(objectsNotInClient.Where(x => x.DateArchived == null).ToList());
+            BuildDeleteOperations(objectsNotInClient.Where(x => x.DateArchived != null).ToList());
         }
 
         private void BuildArchiveOperations(List<IBaseObject> objectsToArchive)

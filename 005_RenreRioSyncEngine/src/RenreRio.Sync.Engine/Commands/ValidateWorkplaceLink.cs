@@ -1,7 +1,6 @@
 using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
-using RenreRio.Sync.Model.Validation;
 
 namespace RenreRio.Sync.Engine.Commands
 {

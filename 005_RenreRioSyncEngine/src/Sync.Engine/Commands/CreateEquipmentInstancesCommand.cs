@@ -6,7 +6,6 @@ using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Plugin.Sdk.Abstract.Template;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
-using Module = al.Brand;
 using WAdapters = RenreRio.Sync.Adapters;
 using CAdapters = RenreRio.Sync.Model.Adapters;
 
@@ -90,9 +89,9 @@ namespace RenreRio.Sync.Engine.Commands
             {
                 var messageInfo = "Name: " + equipmentBuildingElement.Name + ", Client application object id: " +
                                   equipmentBuildingElement.GetValue(_clientBuildingAdapter.IdKey).ValueAsString() + ", " +
-                                  $"{Module.Name} object Id: {equipmentBuildingElement.CyraliaObjectId}";
+                                  $"{al.Brand.Name} object Id: {equipmentBuildingElement.CyraliaObjectId}";
 
-                Messages.Add(new SyncMessage($"Equipment instance already exists on {Module.Name} workplace", messageInfo, RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
+                Messages.Add(new SyncMessage($"Equipment instance already exists on {al.Brand.Name} workplace", messageInfo, RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
 
                 return true;
             }

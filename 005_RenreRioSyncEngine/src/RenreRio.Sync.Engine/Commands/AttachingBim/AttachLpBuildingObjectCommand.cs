@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
@@ -20,7 +19,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _renreRioWorkplaceAdapter = renreRioWorkplaceAdapter;
             _syncOperationFactory = syncOperationFactory;
-            DisplayName = $"Attach {Brand.Name} Building object command";
+            DisplayName = $"Attach {al.Brand.Name} Building object command";
         }
 
         protected override void Start()

@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Sync.Adapters;
 using System.Collections.Generic;
@@ -14,7 +13,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _objects = objects;
             _objectsEditor = objectsEditor;
-            DisplayName = $"Delete {Brand.Name} object";
+            DisplayName = $"Delete {al.Brand.Name} object";
         }
 
         protected override void Start()

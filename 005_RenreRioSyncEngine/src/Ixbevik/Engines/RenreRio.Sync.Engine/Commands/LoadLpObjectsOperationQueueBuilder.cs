@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Sync.Model;
 using System.Collections.Generic;

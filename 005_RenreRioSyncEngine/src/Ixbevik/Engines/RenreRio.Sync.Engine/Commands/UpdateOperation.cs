@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Comparison;
 using RenreRio.Sync.Adapters;
@@ -17,7 +16,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _objectsEditor = objectsEditor;
             _comparisonResults = comparisonResults;
-            DisplayName = $"Update {Brand.Name} objects";
+            DisplayName = $"Update {al.Brand.Name} objects";
             TryToRepeatOnError = true;
         }
         

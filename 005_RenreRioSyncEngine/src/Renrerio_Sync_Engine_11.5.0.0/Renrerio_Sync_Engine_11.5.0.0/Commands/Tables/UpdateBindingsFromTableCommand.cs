@@ -1,9 +1,8 @@
 using System.Collections.Generic;
+using Autofac;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Plugin.Sdk.Abstract.Loggers;
 using RenreRio.Plugin.Sdk.Abstract.Tables;
-using RenreRio.Sync.Engine.Commands.Tables.Args;
-using RenreRio.Sync.Engine.Queue.BuildQueues;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
 using RenreRio.Sync.Model.Extensions;
@@ -38,12 +37,13 @@ namespace RenreRio.Sync.Engine.Commands.Tables
             _exportProgressLogger = exportProgressLogger;
             _operationFactory = operationFactory;
             _operationsConfig = operationsConfig;
-            DisplayName = $"Update BIM elements links to {Brand.Name} objects";
+            DisplayName = $"Update BIM elements links to {al.Brand.Name} objects";
         }
 
         protected override void Start()
         {
             _operationsConfig.SetUpdateRenreRioBimElementsLinksState(true);
+            _clientTableAdapter.RowsManager = AutofacContainer.Resolve<IRowsManagerBuilder>().Build();
             _exportProgressLogger.Message("Create update BIM elements bindings queue");
             SyncOperations.AddRange(_createAndUpdateQueueBuilder.GetOperationsQueue());
             _clientTableAdapter.ClearCacheTables();

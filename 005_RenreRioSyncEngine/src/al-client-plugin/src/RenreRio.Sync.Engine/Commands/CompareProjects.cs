@@ -3,7 +3,6 @@ using RenreRio.Plugin.Sdk.Abstract.Model;
 using RenreRio.Sync.Adapters;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
-using RenreRio.Sync.Model.Comparer;
 
 namespace RenreRio.Sync.Engine.Commands
 {

@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Sync.Engine.Commands.WorkplaceCommands;
 using RenreRio.Sync.Model;
@@ -21,14 +20,14 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _workplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
-            DisplayName = $"Detach from {Brand.Name} Bim Object command";
+            DisplayName = $"Detach from {al.Brand.Name} Bim Object command";
         }
 
         protected override void Start()
         {
             _clientProjectAdapter.CurrentProject.LinkSettings.SetDefaultLinkSettings<Bim>();
             _clientProjectAdapter.CurrentProject.LinkSettings.Save();
-            Messages.Add(new SyncMessage("Client model is detached from " + Brand.Name + " BIM object", "", SyncMessageLevel.Info));
+            Messages.Add(new SyncMessage("Client model is detached from " + al.Brand.Name + " BIM object", "", SyncMessageLevel.Info));
         }
     }
 }

@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
@@ -21,7 +20,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _clientProjectAdapter = clientProjectAdapter;
             _renreRioWorkplaceAdapter = renreRioWorkplaceAdapter;
-            DisplayName = $"Detach from {Brand.Name} Building Object command";
+            DisplayName = $"Detach from {al.Brand.Name} Building Object command";
         }
 
         protected override void Start()

@@ -1,3 +1,4 @@
+using Autofac;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Plugin.Sdk.Abstract.Tables;
 
@@ -21,6 +22,7 @@ namespace RenreRio.Sync.Engine.Commands.Tables
         {
             _operationsConfig.SetEditRenreRioObjectState();
             _clientTableAdapter.RowsManager = _rowsManagerBuilder.Build();
+            SyncOperations.Add(AutofacContainer.Resolve<CreateQueueFromTableCommand>());
         }
     }
 }

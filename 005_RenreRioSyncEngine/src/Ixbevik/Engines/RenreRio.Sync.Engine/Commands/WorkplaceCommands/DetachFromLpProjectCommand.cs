@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
 
@@ -15,7 +14,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _clientProjectAdapter = clientProjectAdapter;
             _renreRiojectAdapter = renreRiojectAdapter;
-            DisplayName = $"Detach from {Brand.Name} project";
+            DisplayName = $"Detach from {al.Brand.Name} project";
         }
 
         protected override void Start()

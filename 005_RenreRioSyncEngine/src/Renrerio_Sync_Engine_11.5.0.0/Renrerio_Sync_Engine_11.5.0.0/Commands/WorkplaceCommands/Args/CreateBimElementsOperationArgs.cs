@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
-using RenreRio.Plugin.Sdk.Abstract.Helpers;
 using RenreRio.Sync.Model.BimIntegration;
 
 namespace RenreRio.Sync.Engine.Commands.WorkplaceCommands.Args

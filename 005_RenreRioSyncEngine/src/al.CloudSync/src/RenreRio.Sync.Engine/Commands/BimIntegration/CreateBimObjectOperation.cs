@@ -1,5 +1,6 @@
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
+using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
 
 namespace RenreRio.Sync.Engine.Commands

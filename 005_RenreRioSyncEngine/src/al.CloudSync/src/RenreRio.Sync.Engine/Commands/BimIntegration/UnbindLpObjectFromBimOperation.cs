@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Sync.Model.Adapters;
 
@@ -14,7 +13,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioBimAdapter = renreRioBimAdapter;
             _cyraliaObjectId = cyraliaObjectId;
 
-            DisplayName = $"Unbind {Brand.Name} object from Bim";
+            DisplayName = $"Unbind {al.Brand.Name} object from Bim";
         }
 
         protected override void Start()

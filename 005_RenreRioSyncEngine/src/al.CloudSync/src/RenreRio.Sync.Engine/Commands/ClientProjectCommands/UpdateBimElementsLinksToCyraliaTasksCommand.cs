@@ -1,4 +1,3 @@
-using al;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
 using System;
@@ -46,7 +45,7 @@ namespace RenreRio.Sync.Engine.Commands
 
             _workplaceAdapter = workplaceAdapter;
             _renreRioBimAdapter = renreRioBimAdapter;
-            DisplayName = $"Update BIM elements links to {Brand.Name} tasks Command";
+            DisplayName = $"Update BIM elements links to {al.Brand.Name} tasks Command";
         }
 
 
@@ -80,7 +79,7 @@ namespace RenreRio.Sync.Engine.Commands
             foreach (var relation in objectRelations)
             {
                 if (!clientTasksByUid.ContainsKey(relation.ClientObjectSyncId))
-                    throw new Exception($"Client and {Brand.Name} projects are not synchronized");
+                    throw new Exception($"Client and {al.Brand.Name} projects are not synchronized");
                 var clientTask = clientTasksByUid[relation.ClientObjectSyncId];
                 var renreRioTask = _renreRiojectAdapter.CurrentProject.Tasks[relation.LpObjectId];
 

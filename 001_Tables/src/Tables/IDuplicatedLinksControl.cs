@@ -1,0 +1,7 @@
+namespace RenreRio.Plugin.Sdk.Abstract.Tables
+{
+    public interface IDuplicatedLinksControl
+    {
+        void ShowDuplicatedLinks();
+    }
+}

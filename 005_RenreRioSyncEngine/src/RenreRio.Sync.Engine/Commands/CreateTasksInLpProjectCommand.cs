@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
+
+namespace RenreRio.Sync.Engine.Commands
+{
+    public sealed class CreateTasksInLpProjectCommand : BaseSyncOperation
+    {
+        private readonly IClientProjectAdapter _clientProjectAdapter;
+        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly List<ProjectTask> _tasks;
+
+        public CreateTasksInLpProjectCommand(IClientProjectAdapter clientProjectAdapter,
+            IRenreRiojectAdapter renreRiojectAdapter, List<ProjectTask> tasks)
+        {
+            _clientProjectAdapter = clientProjectAdapter;
+            _renreRiojectAdapter = renreRiojectAdapter;
+            _tasks = tasks;
+            DisplayName = "Create tasks in " + al.Brand.Name + " project";
+        }
+
+        protected override void Start()
+        {
+            _tasks.ForEach(_renreRiojectAdapter.CreateTask);
+            _clientProjectAdapter.CurrentProject.LinkSettings.Save();
+        }
+    }
+}
