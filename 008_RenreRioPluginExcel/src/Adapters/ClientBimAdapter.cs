@@ -18,6 +18,11 @@ namespace RenreRio.Plugin.Excel.Adapters
 
         public event EventHandler CurrentSelectionChanged;
 
+        public string GetBimFileName()
+        {
+            return String.Empty;
+        }
+
         public string GetBimFilePath()
         {
             return String.Empty;

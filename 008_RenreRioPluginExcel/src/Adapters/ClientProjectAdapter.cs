@@ -6,8 +6,6 @@ using RenreRio.Sync.Model.Adapters;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Tools;
-using Microsoft.Office.Tools.Ribbon;
 
 using Excel = Microsoft.Office.Interop.Excel;
 using Office = Microsoft.Office.Core;
@@ -73,7 +71,7 @@ namespace RenreRio.Plugin.Excel.Adapters
 
             CurrentProject = new Project();
             CurrentProject.LinkSettings = new ProjectLinkSettings(this.GetSettingsDict(), this, null);
-            _dispatcher.Invoke(() =>
+            Invoke(() =>
             {
                 LoadProjectLinkSettings();
             });
@@ -83,7 +81,7 @@ namespace RenreRio.Plugin.Excel.Adapters
 
         public void SaveSettingsDict(IDictionary<string, string> settingsDict)
         {
-            _dispatcher.Invoke(() =>
+            Invoke(() =>
             {
                 foreach (var key in settingsDict.Keys)
                 {
@@ -99,6 +97,41 @@ namespace RenreRio.Plugin.Excel.Adapters
         public void UpdateTasks (List<ProjectTask> projectTasks, List<string> attributes)
         {
 
+        }
+
+        /// <summary>
+        /// Runs the action on the dispatcher the adapter was created on and waits for it
+        /// </summary>
+        private void Invoke(Action action)
+        {
+            if (_dispatcher.CheckAccess())
+            {
+                action();
+                return;
+            }
+
+            Exception error = null;
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                _dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                }));
+                done.Wait();
+            }
+
+            if (error != null) throw error;
         }
 
         private void AddDocumentProperty(string nameProperty, string value)
@@ -127,7 +160,7 @@ namespace RenreRio.Plugin.Excel.Adapters
                 if (wbProperty == null)
                     return;
                 var value = wbProperty.Value;
-                CurrentProject.LinkSettings.SetValue(property, value);
+                CurrentProject.LinkSettings.SetValue(property, Convert.ToString(value));
 
             }
 

@@ -70,6 +70,13 @@ namespace Microsoft.Office.Core
 		}
 	}
 
+	[ComImport, TypeIdentifier, Guid("000C03A7-0000-0000-C000-000000000046")]
+	public interface IRibbonUI
+	{
+		[MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
+		void Invalidate();
+	}
+
 	[ComImport, TypeIdentifier, Guid("000C0396-0000-0000-C000-000000000046")]
 	public interface IRibbonExtensibility
 	{

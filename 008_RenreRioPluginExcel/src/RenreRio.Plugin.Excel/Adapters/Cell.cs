@@ -14,12 +14,12 @@ namespace RenreRio.Plugin.Excel.Adapters
     public class Cell : ICell
     {
         private readonly IClientTableAdapter _clientTableAdapter;
-        private readonly Worksheet _worksheet;
+        private readonly Microsoft.Office.Interop.Excel.Worksheet _worksheet;
         private readonly object[][] _worksheetCache;
         private int _rowIndex;
         private int _columnIndex;
 
-        public Cell(Worksheet worksheet, IClientTableAdapter clientTableAdapter, object[][] worksheetCache, int rowIndex, int columnIndex)
+        public Cell(Microsoft.Office.Interop.Excel.Worksheet worksheet, IClientTableAdapter clientTableAdapter, object[][] worksheetCache, int rowIndex, int columnIndex)
         {
             _worksheet = worksheet;
             _clientTableAdapter = clientTableAdapter;
@@ -142,7 +142,7 @@ namespace RenreRio.Plugin.Excel.Adapters
         /// <param name="input">Формула</param>
         /// <param name="pattern">Патерн</param>
         /// <returns>Список Cell источников</returns>
-        private IEnumerable<Cell> GetCellsFromFormula(Worksheet sheet, dynamic input, string pattern)
+        private IEnumerable<Cell> GetCellsFromFormula(Microsoft.Office.Interop.Excel.Worksheet sheet, dynamic input, string pattern)
         {
             var matches = Regex.Matches(input, pattern);
             foreach (Match match in matches)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenreRio.Plugin.Sdk.Abstract.Tables;
-using RenreRio.Plugin.Sdk.Enums;
 using RenreRio.Sync.Engine.Tables;
 using RenreRio.Sync.Model.Tables;
 using Microsoft.Office.Interop.Excel;

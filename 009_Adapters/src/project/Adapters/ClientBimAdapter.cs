@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CyraliaPro.Plugin.Sdk.Abstract.Bim;
-using CyraliaPro.Sync.Model.Adapters;
+using RenreRio.Plugin.Sdk.Abstract.Bim;
+using RenreRio.Sync.Model.Adapters;
 
 namespace SyreRix.Plugin.Excel.Adapters
 {

@@ -1,6 +1,6 @@
-using CyraliaPro.Plugin.Sdk.Abstract.Bim;
-using CyraliaPro.Plugin.Sdk.Abstract.Builders;
-using CyraliaPro.Sync.Model.Adapters;
+using RenreRio.Plugin.Sdk.Abstract.Bim;
+using RenreRio.Plugin.Sdk.Abstract.Builders;
+using RenreRio.Sync.Model.Adapters;
 
 namespace SyreRix.Plugin.Excel.Adapters
 {

@@ -1,5 +1,5 @@
-using CyraliaPro.Sync.Model;
-using CyraliaPro.Sync.Model.Adapters;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
 
 namespace SyreRix.Plugin.Excel.Adapters
 {

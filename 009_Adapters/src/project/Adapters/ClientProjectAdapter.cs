@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
-using CyraliaPro.Plugin.Sdk.Abstract.Value;
-using CyraliaPro.Sync.Model;
-using CyraliaPro.Sync.Model.Adapters;
+using RenreRio.Plugin.Excel;
+using RenreRio.Plugin.Sdk.Abstract.Value;
+using RenreRio.Sync.Model;
+using RenreRio.Sync.Model.Adapters;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 
@@ -113,7 +114,7 @@ namespace SyreRix.Plugin.Excel.Adapters
                     return;
             
                 var value = documentProperty.Value;
-                CurrentProject.LinkSettings.SetValue(settingKey, value);
+                CurrentProject.LinkSettings.SetValue(settingKey, Convert.ToString(value));
             }
             // ReSharper disable once PossibleNullReferenceException
             CurrentProject.LinkSettings.Save();

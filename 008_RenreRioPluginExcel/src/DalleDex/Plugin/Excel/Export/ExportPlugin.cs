@@ -61,6 +61,10 @@ namespace RenreRio.Plugin.Excel.Export
                         typeof (IClientBuildingAdapter)
                     },
                     {
+                        typeof (SyreRix.Plugin.Excel.Adapters.ClientBimBuilder),
+                        typeof (RenreRio.Plugin.Sdk.Abstract.Builders.IClientBimBuilder)
+                    },
+                    {
                         typeof (SyreRixBrand),
                         typeof (IBrand)
                     },
