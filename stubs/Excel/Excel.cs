@@ -38,7 +38,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         public List<Worksheet> Worksheets { get; } = new List<Worksheet>();
 
-        public object CustomDocumentProperties { get; } = new CustomProperties();
+        public object CustomDocumentProperties { get; } = new CustomDocumentProperties();
 
         public Worksheet AddWorksheet(string name)
         {
@@ -46,38 +46,46 @@ namespace Microsoft.Office.Interop.Excel
             Worksheets.Add(worksheet);
             return worksheet;
         }
+    }
 
-        private class CustomProperties : DocumentProperties
+    public class CustomDocumentProperties : DocumentProperties
+    {
+        private readonly List<CustomProperty> _properties = new List<CustomProperty>();
+
+        public object this[string name] => _properties.FirstOrDefault(x => x.Name == name)?.Value;
+
+        public IEnumerator GetEnumerator() => _properties.ToList().GetEnumerator();
+
+        public DocumentProperty Add(string Name, bool LinkToContent, object Type, object Value, object LinkSource)
         {
-            private readonly List<CustomProperty> _properties = new List<CustomProperty>();
+            if (_properties.Any(x => x.Name == Name)) throw new ArgumentException($"Property {Name} already exists");
 
-            public IEnumerator GetEnumerator() => _properties.ToList().GetEnumerator();
-
-            public DocumentProperty Add(string Name, bool LinkToContent, object Type, object Value, object LinkSource)
-            {
-                if (_properties.Any(x => x.Name == Name)) throw new ArgumentException($"Property {Name} already exists");
-
-                var property = new CustomProperty(this) { Name = Name, Value = Value };
-                _properties.Add(property);
-                return property;
-            }
-
-            private class CustomProperty : DocumentProperty
-            {
-                private readonly CustomProperties _owner;
-
-                public CustomProperty(CustomProperties owner)
-                {
-                    _owner = owner;
-                }
-
-                public string Name { get; set; }
-
-                public object Value { get; set; }
-
-                public void Delete() => _owner._properties.Remove(this);
-            }
+            var property = new CustomProperty(this) { Name = Name, Value = Value };
+            _properties.Add(property);
+            return property;
         }
+
+        private class CustomProperty : DocumentProperty
+        {
+            private readonly CustomDocumentProperties _owner;
+
+            public CustomProperty(CustomDocumentProperties owner)
+            {
+                _owner = owner;
+            }
+
+            public string Name { get; set; }
+
+            public object Value { get; set; }
+
+            public void Delete() => _owner._properties.Remove(this);
+        }
+    }
+
+    /// <summary>A control of Excel's ribbon, as Excel hands it to the add-in's callbacks</summary>
+    public class RibbonControl : IRibbonControl
+    {
+        public string Id { get; set; }
     }
 
     public class Worksheet

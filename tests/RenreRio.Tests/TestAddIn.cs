@@ -79,8 +79,10 @@ namespace RenreRio.Tests
         {
             var frame = new DispatcherFrame();
             var dispatcher = Dispatcher.CurrentDispatcher;
-            task.ContinueWith(x => dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false)));
+            Task.WhenAny(task, Task.Delay(TimeSpan.FromMinutes(1)))
+                .ContinueWith(x => dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false)));
             Dispatcher.PushFrame(frame);
+            Assert.True(task.IsCompleted, "The command did not finish in a minute");
         }
 
         /// <summary>Answers the object selection dialog the way a user does: a folder, an object, OK.</summary>
