@@ -29,7 +29,13 @@ namespace Microsoft.Office.Interop.Excel
 
         public Worksheet ActiveSheet { get; set; }
 
-        public Range Selection { get; set; }
+        private Range _selection;
+
+        public Range Selection
+        {
+            get => _selection ?? ActiveSheet?.Cells[1, 1];
+            set => _selection = value;
+        }
 
         public List<Worksheet> Worksheets => ActiveWorkbook?.Worksheets ?? new List<Worksheet>();
     }

@@ -3,7 +3,7 @@ using RenreRio.Plugin.Sdk.Abstract.Commands;
 namespace RenreRio.Sync.Engine.Commands
 {
     /// <summary>
-    /// Режим работы с таблицей: экспорт (создание и изменение объектов) или обновление привязок к BIM
+    /// Режим работы с таблицей: экспорт (создание и изменение объектов) или обновление привязок к BIM (только существующие объекты)
     /// </summary>
     public class OperationsConfig : IOperationsConfig
     {
@@ -20,7 +20,7 @@ namespace RenreRio.Sync.Engine.Commands
         public void SetUpdateRenreRioBimElementsLinksState(bool state)
         {
             СanUpdateRenreRioBimElementsLinks = state;
-            if (state) СanEditRenreRioObjects = false;
+            if (state) СanEditRenreRioObjects = true;
         }
     }
 }
