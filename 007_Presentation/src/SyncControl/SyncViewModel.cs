@@ -129,20 +129,19 @@ namespace RenreRio.Sync.UI
 
             var thread = new Thread(() =>
             {
+                var result = false;
                 try
                 {
-                    completion.SetResult(Execute((ISyncOperation)_container.Resolve(command), cancellation.Token));
+                    result = Execute((ISyncOperation)_container.Resolve(command), cancellation.Token);
                 }
                 catch (Exception e)
                 {
                     AddMessages(new[] { new SyncMessage(command.Name + " failed", e.Message, SyncMessageLevel.Error) });
-                    completion.SetResult(false);
                 }
-                finally
-                {
-                    _cancellation = null;
-                    Changed?.Invoke(this, EventArgs.Empty);
-                }
+
+                _cancellation = null;
+                Changed?.Invoke(this, EventArgs.Empty);
+                completion.SetResult(result);
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
