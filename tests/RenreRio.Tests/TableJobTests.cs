@@ -64,23 +64,35 @@ namespace RenreRio.Tests
             Assert.Equal("Wall 1", (string)wall["name"]);
             Assert.Equal(ids[0], (long)wall["attributes"].Single(x => (string)x["knownId"] == "syncsection")["relationValue"]["values"][0]["id"]);
 
+            var section = workplace.GetObject(ids[0]);
             workbook.Worksheets[0].Cells[4, 6].Value = "14";
             TestAddIn.Wait(viewModel.Run(typeof(ExportToRenreRioFromTableCommand)));
             Assert.Equal(ids, Enumerable.Range(3, 4).Select(row => long.Parse(Id(workbook, row).Value.ToString())));
             Assert.Equal("14", (string)workplace.GetObject(ids[1])["attributes"].Single(x => (string)x["knownId"] == "syncvolume")["value"]);
             Assert.Equal("Slab 1", (string)workplace.GetObject(ids[2])["name"]);
+            Assert.Equal((long)section["timestamp"], (long)workplace.GetObject(ids[0])["timestamp"]);
+            Assert.NotEqual((long)wall["timestamp"], (long)workplace.GetObject(ids[1])["timestamp"]);
         }
 
         [Fact]
-        public void RowWithoutItsRequiredValueFails()
+        public void RowsWithoutTypeAreSkippedAndARowWithoutItsRequiredValueStopsTheExport()
         {
-            var rows = Sheet.Take(2).Concat(new[] { new object[] { "1", "Construction/Section", null, "Section C" } }).ToArray();
+            var rows = Sheet.Take(2).Concat(new[]
+            {
+                new object[] { "1", null, null, "Note" },
+                new object[] { "2", "Construction/Section", null, "Section C", "S-C" },
+                new object[] { "3", "Construction/Section", null, "Section D" },
+                new object[] { "3.1", "Construction/Element", null, "Wall D" }
+            }).ToArray();
             var workbook = TestAddIn.Start(rows);
             var viewModel = TestAddIn.SignedIn();
 
             TestAddIn.Wait(viewModel.Run(typeof(ExportToRenreRioFromTableCommand)));
             Assert.Null(Id(workbook, 3).Value);
-            Assert.Contains(viewModel.Messages, x => x.DetailMessage.Contains("The value of the variable Code is null."));
+            Assert.NotNull(Id(workbook, 4).Value);
+            Assert.Null(Id(workbook, 5).Value);
+            Assert.Null(Id(workbook, 6).Value);
+            Assert.Contains(viewModel.Messages, x => x.Level == RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Error && x.DetailMessage.Contains("The value of the variable Code is null."));
         }
 
         [Fact]
