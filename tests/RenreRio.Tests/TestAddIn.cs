@@ -90,7 +90,7 @@ namespace RenreRio.Tests
         {
             return Task.Run(() =>
             {
-                for (var i = 0; i < 200; i++)
+                for (var i = 0; i < 1200; i++)
                 {
                     var form = System.Windows.Forms.Application.OpenForms.OfType<SelectCyraliaObjectForm>().FirstOrDefault(x => x.Visible);
                     if (form != null)
