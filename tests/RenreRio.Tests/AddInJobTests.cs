@@ -86,6 +86,7 @@ namespace RenreRio.Tests
             Assert.Equal("Riverside tower", Properties(workbook)["ProjectName"]);
             Assert.Equal("Riverside tower", viewModel.GetLinkSettings().Single(x => x.Name == "ProjectName").Value);
             Assert.True(viewModel.IsAvailable(typeof(DetachFromLpProjectCommand)));
+            Assert.Equal("1001", TestAddIn.Configure().GetLinkSettings().Single(x => x.Name == "ProjectId").Value);
 
             TestAddIn.Wait(viewModel.Run(typeof(DetachFromLpProjectCommand)));
             Assert.Equal("-1", Properties(workbook)["ProjectId"]);

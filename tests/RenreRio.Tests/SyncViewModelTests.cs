@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
+using RenreRio.Plugin.Sdk.Abstract.UI;
 using RenreRio.Sync.Engine.Commands;
 using RenreRio.Sync.Engine.Commands.BimIntegration.Operations.Args;
 using RenreRio.Sync.Model;
@@ -47,6 +48,28 @@ namespace RenreRio.Tests
             }
         }
 
+        public class CancelledQueue : BaseSyncOperation
+        {
+            public CancelledQueue()
+            {
+                DisplayName = "Cancelled queue";
+            }
+
+            protected override void Start()
+            {
+                SyncOperations.AddRange(new ISyncOperation[] { new Canceller(), new Step("never") });
+            }
+        }
+
+        public class Canceller : BaseSyncOperation
+        {
+            protected override void Start()
+            {
+                Runs.Add("cancel");
+                ((SyncViewModel)AutofacContainer.Resolve<IViewModel>()).Cancel();
+            }
+        }
+
         public class Parent : BaseSyncOperation
         {
             protected override void Start()
@@ -60,7 +83,7 @@ namespace RenreRio.Tests
         {
             TestAddIn.Start();
             var viewModel = new SyncViewModel();
-            viewModel.Configure(TestAddIn.Commands, TestAddIn.Adapters, new Dictionary<Type, Type> { { typeof(Queue), typeof(Queue) } });
+            viewModel.Configure(TestAddIn.Commands, TestAddIn.Adapters, new Dictionary<Type, Type> { { typeof(Queue), typeof(Queue) }, { typeof(CancelledQueue), typeof(CancelledQueue) } });
             TestAddIn.Wait(viewModel.Loading);
             return viewModel;
         }
@@ -76,6 +99,11 @@ namespace RenreRio.Tests
             Assert.Equal(new[] { "parent", "child", "flaky", "flaky", "flaky", "failing", "failing", "failing" }, Runs);
             Assert.Equal(3, viewModel.Messages.Count(x => x.Message == "failing failed"));
             Assert.False(viewModel.IsBusy);
+
+            Runs.Clear();
+            TestAddIn.Wait(viewModel.Run(typeof(CancelledQueue)));
+            Assert.Equal(new[] { "cancel" }, Runs);
+            Assert.Contains(viewModel.Messages, x => x.Message == "Cancelled queue cancelled");
         }
 
         [Fact]

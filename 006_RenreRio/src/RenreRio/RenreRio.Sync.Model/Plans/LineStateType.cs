@@ -7,6 +7,6 @@ namespace RenreRio.Sync.Model
         LinkIsInvalid,
         Synchronized = LinkIsValid,
         NoWorkplaceProject = Detached,
-        Created
+        Created = LinkIsValid
     }
 }
