@@ -94,10 +94,10 @@ namespace RenreRio.Tests
             {
                 for (var i = 0; i < 1200; i++)
                 {
-                    var form = System.Windows.Forms.Application.OpenForms.OfType<SelectCyraliaObjectForm>().FirstOrDefault(x => x.Visible);
-                    if (form != null)
+                    var form = System.Windows.Forms.Application.OpenForms.OfType<SelectCyraliaObjectForm>().FirstOrDefault(x => x.Visible && x.IsHandleCreated);
+                    try
                     {
-                        form.Invoke(new Action(() =>
+                        form?.Invoke(new Action(() =>
                         {
                             var tree = form.Controls.OfType<TreeView>().Single();
                             tree.SelectedNode = Flatten(tree.Nodes).First(x => x.Text == folder);
@@ -105,7 +105,11 @@ namespace RenreRio.Tests
                             list.SelectedItem = list.Items.Cast<object>().First(x => x.ToString() == objectName);
                             form.AcceptButton.PerformClick();
                         }));
-                        return;
+                        if (form != null) return;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // the dialog is not ready yet
                     }
                     System.Threading.Thread.Sleep(50);
                 }
