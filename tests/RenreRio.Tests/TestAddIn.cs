@@ -107,9 +107,9 @@ namespace RenreRio.Tests
                         }));
                         if (form != null) return;
                     }
-                    catch (InvalidOperationException)
+                    catch (Exception e) when ((e.InnerException ?? e) is InvalidOperationException)
                     {
-                        // the dialog is not ready yet
+                        // the dialog has not loaded its folders yet
                     }
                     System.Threading.Thread.Sleep(50);
                 }
