@@ -88,8 +88,6 @@ namespace RenreRio.Tests
         /// <summary>Answers the object selection dialog the way a user does: a folder, an object, OK.</summary>
         public static Task Answer(string folder, string objectName)
         {
-            // WinForms starts up here, before the command's thread opens the dialog
-            GC.KeepAlive(System.Windows.Forms.Application.OpenForms);
             return Task.Run(() =>
             {
                 for (var i = 0; i < 1200; i++)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Autofac;
-using RenreRio.Sync.Model;
 
 namespace RenreRio.Sync.UI
 {
