@@ -34,6 +34,9 @@ namespace RenreRio.Tests
             Assert.Equal(new[] { "1.1" }, collector.GetParentsObjectsById("1.1.1"));
             Assert.Equal(new[] { "1.1", "1.2" }, collector.GetDependedOnRowsByRow("1"));
             Assert.Empty(collector.GetParentsObjectsById("unknown"));
+
+            collector.BuildDependencies(new Dictionary<string, IEnumerable<string>> { { "a", new[] { "b" } }, { "b", new[] { "a" } } });
+            Assert.Equal(new[] { "a", "b" }, collector.GetObjectCreationQueue());
         }
 
         [Fact]
@@ -47,8 +50,15 @@ namespace RenreRio.Tests
             Assert.Equal("link_Sheet1_7", link);
             Assert.Equal(Tuple.Create("Sheet1", 7), handler.GetIWorksheetNameAndRowByLink(link, "link"));
             Assert.Null(handler.GetIWorksheetNameAndRowByLink("row_Sheet1_7", "link"));
-            Assert.Null(handler.GetIWorksheetNameAndRowByLink("link_My_Sheet_7", "link"));
+            Assert.Equal(Tuple.Create("My_Sheet", 7), handler.GetIWorksheetNameAndRowByLink("link_My_Sheet_7", "link"));
             Assert.Null(handler.GetIWorksheetNameAndRowByLink("link_Sheet1_x", "link"));
+
+            workbook.AddWorksheet("Rooms");
+            workbook.AddWorksheet("Levels");
+            workbook.Worksheets[0].Cells[3, 2].Value = "x";
+            workbook.Worksheets[0].Cells[3, 2].Formula = "=Rooms!B3&Levels!C4";
+            Assert.Equal(new[] { "Sheet name: Rooms. Row number: 3, column number: 2.", "Sheet name: Levels. Row number: 4, column number: 3." },
+                new Cell(workbook.Worksheets[0], null, null, 3, 2).GetCellsFromFormula().Select(x => x.ToString()));
         }
 
         private static ClientTableAdapter TableAdapter()
@@ -160,6 +170,7 @@ namespace RenreRio.Tests
             Assert.Equal("Test operation cancelled", cancelled.Messages.Single().Message);
 
             Assert.Equal("Command is not available", Assert.Throws<Exception>(() => new TestOperation(() => { }, false).Execute()).Message);
+            Assert.False(new CreateNewProjectCommand(TestServer.SignedIn(), new ClientProjectAdapter(), null).IsAvailable);
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Json;
 using RenreRio.Plugin.Sdk.Abstract.Value;
 using RenreRio.Sync.Model;
 using RenreRio.Sync.Model.Adapters;
@@ -30,6 +32,9 @@ namespace RenreRio.Tests
             Assert.Equal(42, Value.Create("a", "42", "", false, ValueType.Integer).ValueAsInt());
             Assert.Equal(7L, Value.Create("a", 7, "", false, ValueType.BigInt).ValueAsLong());
             Assert.Equal(2.5, Value.Create("a", "2,5", "", false, ValueType.Float).ValueAsDouble());
+            Assert.Equal(-2.5, Value.Create("a", "-2.5", "", false, ValueType.Float).ValueAsDouble());
+            var start = new DateTime(2024, 3, 1, 10, 30, 15, 250);
+            Assert.Equal(start, Value.Create("a", start, "", true, ValueType.DateTime).ValueAsDateTime());
             Assert.Equal(true, Value.Create("a", "True", "", false, ValueType.Boolean).ValueAsBool());
             Assert.Equal(new DateTime(2024, 3, 1), Value.Create("a", "2024-03-01 10:30", "", true, ValueType.Date).ValueAsDate());
             Assert.Equal(12L, Value.Create("a", "12", "", true, ValueType.Link).ValueAsRelation());
@@ -55,7 +60,34 @@ namespace RenreRio.Tests
             Assert.True(Value.Create("a", "2024-03-01", "", true, ValueType.Text).Equals(Value.Create("b", "2024-03-01", "", true, ValueType.Date)));
             Assert.True(Value.Create("a", 1.004, "", false, ValueType.Decimal, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
             Assert.False(Value.Create("a", 1.01, "", false, ValueType.Decimal, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
+            Assert.False(((IValue)Value.Create("a", 1.01, "", false, ValueType.Decimal, 2).Clone()).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
             Assert.False(Value.Create("a", 1, "", false, ValueType.Integer).Equals(Value.Create("b", "1", "", false, ValueType.Text)));
+        }
+
+        [Fact]
+        public void CloneAndSerializationKeepTheValue()
+        {
+            var relations = Value.Create("a", "1,2", "", true, ValueType.MultiplyRelation);
+            Assert.Equal(new List<string> { "1", "2" }, ((IValue)relations.Clone()).ValueAsMultiplyRelation());
+
+            var serializer = new DataContractJsonSerializer(typeof(Value));
+            var stream = new MemoryStream();
+            serializer.WriteObject(stream, Value.Create("a", null, "", true, ValueType.BigInt));
+            stream.Position = 0;
+            Assert.Null(((Value)serializer.ReadObject(stream)).ValueAsLong());
+        }
+
+        [Fact]
+        public void TasksAndRelationsOfObjects()
+        {
+            Assert.Empty(new ProjectTask(new List<IValue>()).Children);
+
+            var clientObject = new BaseObject(new List<IValue>()) { UniqueId = "client-1" };
+            var renreRioObject = new BaseObject(new List<IValue>()) { Id = 42 };
+            var relation = new ObjectRelation(clientObject, renreRioObject);
+            Assert.Equal(42L, relation.LpObjectId);
+            Assert.Equal("client-1", relation.ClientObjectSyncId);
+            Assert.Equal("client-1", relation.ClientObjectUniqueId);
         }
 
         [Fact]
@@ -141,6 +173,11 @@ namespace RenreRio.Tests
             var other = new ProjectLinkSettings();
             other.Paste();
             Assert.Equal(6L, other.ProjectId);
+            settings.SetProjectId(7);
+            other.SetProjectId(8);
+            var another = new ProjectLinkSettings();
+            another.Paste();
+            Assert.Equal(6L, another.ProjectId);
         }
 
         [Fact]

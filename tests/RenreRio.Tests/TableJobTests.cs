@@ -1,4 +1,5 @@
 using System.Linq;
+using Autofac;
 using Microsoft.Office.Interop.Excel;
 using RenreRio.Sync.Adapters.Dto.Bim;
 using RenreRio.Sync.Engine.Commands;
@@ -13,10 +14,10 @@ namespace RenreRio.Tests
     {
         public static readonly object[][] Sheet =
         {
-            new object[] { "Structure", "Type", "Id", "Name", "Code", "Volume", "Start", "BIM element" },
-            new object[] { "RenreRioBS", "typeName", "id", "name", "syncsectioncode", "syncvolume", "syncstart", "linkedBimElementsRevitUniqueId" },
+            new object[] { "Structure", "Type", "Id", "Name", "Code", "Volume", "Start", "BIM element", "Approved" },
+            new object[] { "RenreRioBS", "typeName", "id", "name", "syncsectioncode", "syncvolume", "syncstart", "linkedBimElementsRevitUniqueId", "syncapproved" },
             new object[] { "1", "Construction/Section", null, "Section A", "S-A" },
-            new object[] { "1.1", "Construction/Element", null, "Wall 1", null, "12.5", "2026-03-01", "101" },
+            new object[] { "1.1", "Construction/Element", null, "Wall 1", null, "12.5", "2026-03-01", "101", "true" },
             new object[] { "1.2", "Construction/Element", null, "Slab 1", null, "30", "2026-03-15", "102,103" },
             new object[] { "2", "Construction/Section", null, "Section B", "S-B" }
         };
@@ -63,6 +64,7 @@ namespace RenreRio.Tests
             var wall = workplace.GetObject(ids[1]);
             Assert.Equal("Wall 1", (string)wall["name"]);
             Assert.Equal(ids[0], (long)wall["attributes"].Single(x => (string)x["knownId"] == "syncsection")["relationValue"]["values"][0]["id"]);
+            Assert.Equal("True", (string)wall["attributes"].Single(x => (string)x["knownId"] == "syncapproved")["value"]);
 
             var section = workplace.GetObject(ids[0]);
             workbook.Worksheets[0].Cells[4, 6].Value = "14";
@@ -96,6 +98,18 @@ namespace RenreRio.Tests
         }
 
         [Fact]
+        public void HeaderAndCellsGivenByFormulasExportTheRow()
+        {
+            var workbook = TestAddIn.Start(Sheet.Take(4).ToArray());
+            workbook.Worksheets[0].Cells[2, 6].Formula = "=LOWER(\"SyncVolume\")";
+            workbook.Worksheets[0].Cells[4, 6].Formula = "=F3+G3";
+            var viewModel = TestAddIn.SignedIn();
+
+            TestAddIn.Wait(viewModel.Run(typeof(ExportToRenreRioFromTableCommand)));
+            Assert.NotNull(Id(workbook, 4).Value);
+        }
+
+        [Fact]
         public void UpdateBimBindingsFromTheTable()
         {
             var workbook = TestAddIn.Start(Sheet);
@@ -109,6 +123,8 @@ namespace RenreRio.Tests
             var bound = workplace.ExecuteMethod<LinkedBimElementsDto>("bim_integration", "bim/bound_elements", new Newtonsoft.Json.Linq.JObject { { "id", 2001 }, { "objectId", slabId } }, 0, "GET");
             Assert.Equal(new[] { 102, 103 }, bound.bimElements.Select(x => x.objectId).OrderBy(x => x));
             Assert.Contains(viewModel.Messages, x => x.Message == "Check bindings to BIM elements completed" && x.DetailMessage.Contains("2 of 2 is bound"));
+            var bimAdapter = RenreRio.Sync.Engine.ContainerConfigure.Container.Resolve<RenreRio.Sync.Model.Adapters.IRenreRioBimAdapter>();
+            Assert.Equal(42, bimAdapter.GetBindedObjectsTypes(2001, new long[] { 101, 999 }).Single().ObjectTypeId);
         }
     }
 }

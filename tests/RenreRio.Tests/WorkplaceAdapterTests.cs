@@ -66,6 +66,8 @@ namespace RenreRio.Tests
             Assert.Equal(sectionId, element.GetValue("syncsection").ValueAsRelation());
             Assert.Equal(2.5, element.GetValue("syncvolume").ValueAsDouble());
             Assert.Equal(1L, element.GetValue("author").ValueAsRelation());
+            Assert.Equal("Wall", new LpObjectBuilder(workplace, "Construction", "Section").BuildObject(elementId).Name);
+            Assert.ThrowsAny<Exception>(() => templates.Build("Construction", "Missing"));
 
             editor.Edit(element, new List<IValue> { Value.Create("syncvolume", 4.0, "syncvolume", true, ValueType.Float) });
             Assert.Equal(4.0, builder.BuildObject(elementId).GetValue("syncvolume").ValueAsDouble());

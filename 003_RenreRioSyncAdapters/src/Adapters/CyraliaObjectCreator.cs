@@ -127,7 +127,7 @@ namespace RenreRio.Sync.Adapters
 
                 case ValueType.Boolean:
                     {
-                        resultValue = new ObjectAttributeSimpleValue { AttributeId = cyraliaAttribute.Id, AttributeKnownId = cyraliaAttribute.KnownId, Value = value.ValueAsBool().Value ? bool.TrueString : bool.FalseString };
+                        resultValue = new ObjectAttributeSimpleValue { AttributeId = cyraliaAttribute.Id, AttributeKnownId = cyraliaAttribute.KnownId, Value = value.ValueAsBool()?.ToString() };
                         break;
                     }
 

@@ -36,6 +36,7 @@ namespace RenreRio.Sync.Adapters
         {
             this._workplaceAdapter = workplaceAdapter;
             var objectTemplateBuilder = new CyraliaObjectTemplateBuilder(workplaceAdapter);
+            this._objectTemplateBuilder = objectTemplateBuilder;
             var objectTemplate = objectTemplateBuilder.Build(typeId);
             this._cyraliaObjectTemplates.Add(typeId, objectTemplate);
 
@@ -46,6 +47,7 @@ namespace RenreRio.Sync.Adapters
         {
             this._workplaceAdapter = workplaceAdapter;
             var objectTemplateBuilder = new CyraliaObjectTemplateBuilder(workplaceAdapter);
+            this._objectTemplateBuilder = objectTemplateBuilder;
             var objectTemplate = objectTemplateBuilder.Build(categoryName, typeName);
             this._cyraliaObjectTemplates.Add(objectTemplate.ObjectType.Id, objectTemplate);
 
@@ -158,7 +160,7 @@ namespace RenreRio.Sync.Adapters
 
                 var attributeValue = attribute.value;
                 if (cyraliaObjectAttribute.DataType == ValueType.Relation) attributeValue = attribute?.relationValue?.values?.FirstOrDefault()?.id.ToString();
-                else if (cyraliaObjectAttribute.DataType == ValueType.MultiplyRelation) attributeValue = string.Join(",", (attribute.relationValue?.values)?.Select(v => v.id.ToString()));
+                else if (cyraliaObjectAttribute.DataType == ValueType.MultiplyRelation) attributeValue = string.Join(",", (attribute.relationValue?.values)?.Select(v => v.id.ToString()) ?? Enumerable.Empty<string>());
 
                 IValue cyraliaValue = Value.Create(attibuteKnownId, attributeValue, attibuteKnownId, !cyraliaObjectAttribute.IsRequired, cyraliaObjectAttribute.DataType);
                 values.Add(cyraliaValue);

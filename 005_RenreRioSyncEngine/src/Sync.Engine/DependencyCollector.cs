@@ -9,6 +9,7 @@ namespace RenreRio.Sync.Engine
     {
         private BitArray[] _adjacencyMatrix;
         private IDictionary<string, int> _nodes;
+        private readonly HashSet<int> _visitingNodes = new HashSet<int>();
 
         public void BuildDependencies(IDictionary<string, IEnumerable<string>> links)
         {
@@ -85,8 +86,10 @@ namespace RenreRio.Sync.Engine
             if (!linkExist) return;
 
             var row = _nodes.Keys.ElementAt(startColumnNumber);
+            if (selectedNodes.Contains(row) || !_visitingNodes.Add(startColumnNumber)) return;
             for (var i = 0; i < _nodes.Count; i++)
                 GetParentObjects(startColumnNumber, i, ref selectedNodes);
+            _visitingNodes.Remove(startColumnNumber);
 
             if (!selectedNodes.Contains(row)) selectedNodes.Add(row);
         }

@@ -211,6 +211,7 @@ namespace RenreRio.Sync.Model
 
         public ProjectTask(List<IValue> values)
         {
+            _children = new List<ProjectTask>();
             _taskMetaData = new MetadataProjectTask();
             SetValues(values);
             _taskMetaData.ValidateKeys(_values);

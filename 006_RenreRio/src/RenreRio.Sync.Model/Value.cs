@@ -30,8 +30,10 @@ namespace RenreRio.Sync.Model
         [DataMember]
         public string KnownId { get; private set; }
 
+        [DataMember]
         public bool CanBeNull { get; private set; }
 
+        [DataMember]
         public int Precision { get; private set; }
 
         public Value(string name, object value, bool isDefault, string knownId, ValueType valueType = ValueType.Invalid, bool canBeNull = false)
@@ -225,7 +227,7 @@ namespace RenreRio.Sync.Model
                         return;
                     }
 
-                    if (double.TryParse(value.ToString().Replace(",", "."), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out var doubleValue))
+                    if (double.TryParse(value.ToString().Replace(",", "."), NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out var doubleValue))
                     {
                         this._value = doubleValue;
                         return;
@@ -277,14 +279,14 @@ namespace RenreRio.Sync.Model
                     this._value = value.ToString();
                     return;
                 case ValueType.Date:
-                    if (DateTime.TryParse(value.ToString(), out var date))
+                    if (value is DateTime date || DateTime.TryParse(value.ToString(), out date))
                     {
                         this._value = date.Date;
                         return;
                     }
                     break;
                 case ValueType.DateTime:
-                    if (DateTime.TryParse(value.ToString(), out var dateTime))
+                    if (value is DateTime dateTime || DateTime.TryParse(value.ToString(), out dateTime))
                     {
                         this._value = dateTime;
                         return;
@@ -298,7 +300,7 @@ namespace RenreRio.Sync.Model
                         this._value = id;
                     return;
                 case ValueType.Relations:
-                    this._value = (value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+                    this._value = value is List<string> relations ? relations.ToList() : (value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
                              .Select(x => Convert.ToString(x)).ToList();
                     return;
             }
@@ -415,12 +417,12 @@ namespace RenreRio.Sync.Model
 
         public object Clone()
         {
-            return new Value(this.Name, this._value, false, this.KnownId, this.ValueType, this.CanBeNull);
+            return new Value(this.Name, this._value, false, this.KnownId, this.ValueType, this.CanBeNull) { Precision = this.Precision };
         }
 
         public IValue Clone<T>(T value)
         {
-            return new Value(this.Name, value, false, this.KnownId, this.ValueType, this.CanBeNull);
+            return new Value(this.Name, value, false, this.KnownId, this.ValueType, this.CanBeNull) { Precision = this.Precision };
         }
 
         public override bool Equals(object obj)

@@ -323,7 +323,7 @@ namespace RenreRio.Sync.Adapters
 
             if (elementIds != null && elementIds.Any())
             {
-                requestBody.Add("elementIds", elementIds.Last());
+                requestBody.Add("elementIds", string.Join(",", elementIds));
             }
             else
             {

@@ -119,9 +119,7 @@ namespace RenreRio.Sync.Adapters
       foreach (JToken jtoken in (IEnumerable<JToken>) level)
       {
         result.Add(jtoken);
-        JToken jtoken1 = jtoken[(object) "childs"].FirstOrDefault<JToken>();
-        if (jtoken1 != null)
-          this.FlatTaskHierarchy(result, jtoken1[(object) "childs"] as JArray);
+        this.FlatTaskHierarchy(result, jtoken[(object) "childs"] as JArray);
       }
     }
 

@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Adapters.Extensions
         /// <returns>unix-timestamp в секундах</returns>
         public static double GetUnixTimestamp(this DateTime dateTime)
         {
-            return (dateTime - new DateTime(1970, 1, 1, 0, 0, 0).ToLocalTime()).TotalSeconds;
+            return (dateTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
     }
 }

@@ -254,7 +254,7 @@ namespace RenreRio.Sync.Adapters.Template
                 }
             }
 
-            return parentObjectType;
+            return null;
         }
     }
 }

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autofac;
 using RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration;
+using RenreRio.Plugin.Sdk.Abstract.Commands;
 using RenreRio.Sync.Engine;
 using RenreRio.Sync.Engine.Commands;
 using RenreRio.Sync.Model.Adapters;
@@ -43,6 +46,8 @@ namespace RenreRio.Sync.Model
         {
             var signInCmd = _syncOperationFactory.GetOperation<SignInCommand>();
             signInCmd.Execute();
+            if (signInCmd.State != SyncOperationState.Completed)
+                throw new Exception(signInCmd.Messages.Last().DetailMessage);
         }
 
         private void GetBimRef()

@@ -15,7 +15,7 @@ namespace RenreRio.Sync.Engine.Commands
 
         #region InterfaceProperties
 
-        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter.CurrentProject.CyraliaObjectId <= 0;
+        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter.CurrentProject?.CyraliaObjectId <= 0;
 
         #endregion
 

@@ -26,10 +26,10 @@ namespace RenreRio.Sync.Engine.Tables
                 return null;
 
             var linkArgs = link.Split(_separator).Skip(1);
-            if (!(linkArgs.Count() == 2)) return null;
+            if (linkArgs.Count() < 2) return null;
 
             if (int.TryParse(linkArgs.Last(), out int r))
-                return Tuple.Create(linkArgs.First(), r);
+                return Tuple.Create(string.Join(_separator.ToString(), linkArgs.Take(linkArgs.Count() - 1)), r);
 
             return null;
         }

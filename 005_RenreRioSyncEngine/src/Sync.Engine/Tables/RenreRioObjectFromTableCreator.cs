@@ -105,9 +105,9 @@ namespace RenreRio.Sync.Engine.Tables
                             foreach (var ct in collectedValues)
                             {
                                 var val = ct.GetValue();
-                                dependValues.Add(attr.Id,
+                                dependValues[attr.Id] =
                                     collectedValues.Where(c => !c.IsValueNullOrEmpty)
-                                        .Select(c => c.ToString()));
+                                        .Select(c => c.ToString());
                             }
                         }
                         else

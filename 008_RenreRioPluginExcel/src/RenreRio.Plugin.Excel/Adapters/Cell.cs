@@ -145,13 +145,14 @@ namespace RenreRio.Plugin.Excel.Adapters
         private IEnumerable<Cell> GetCellsFromFormula(Microsoft.Office.Interop.Excel.Worksheet sheet, dynamic input, string pattern)
         {
             var matches = Regex.Matches(input, pattern);
+            var isOtherSheet = sheet == null;
             foreach (Match match in matches)
             {
                 if (match.Value == null)
                     continue;
                 
                 Range range;
-                if (sheet == null)
+                if (isOtherSheet)
                 {
                     var split = Regex.Split(match.Value.Replace("&", string.Empty).Replace("$", string.Empty), "!");
 

@@ -25,9 +25,9 @@ public class ObjectRelation
 
     public ObjectRelation(BaseObject clientObject, BaseObject cyraliaObject)
     {
-        LpObjectId = clientObject.Id;
-        ClientObjectSyncId = cyraliaObject.UniqueId ?? cyraliaObject.Id.ToString();
-        ClientObjectUniqueId = cyraliaObject.UniqueId;
+        LpObjectId = cyraliaObject.Id;
+        ClientObjectSyncId = clientObject.UniqueId ?? clientObject.Id.ToString();
+        ClientObjectUniqueId = clientObject.UniqueId;
     }
 
     public ObjectRelation(long lpObjectId, string clientTaskSyncId, string clientTaskUniqueId)

@@ -97,7 +97,7 @@ namespace RenreRio.Sync.Model
 
         public void Copy()
         {
-            _bufferValues = _values.ToDictionary(x => x.Key, y => y.Value);
+            _bufferValues = _values.ToDictionary(x => x.Key, y => y.Value.Clone() as IValue);
             _bufferRelations = TaskRelations.Clone() as ProjectTasksRelations;
         }
 
@@ -105,7 +105,7 @@ namespace RenreRio.Sync.Model
         {
             if (IsBufferEmpty) throw new Exception("Workplace link buffer is empty");
 
-            _values = _bufferValues.ToDictionary(x => x.Key, y => y.Value);
+            _values = _bufferValues.ToDictionary(x => x.Key, y => y.Value.Clone() as IValue);
             TaskRelations = _bufferRelations.Clone() as ProjectTasksRelations;
         }
 
