@@ -417,12 +417,12 @@ namespace RenreRio.Sync.Model
 
         public object Clone()
         {
-            return new Value(this.Name, this._value, false, this.KnownId, this.ValueType, this.CanBeNull) { Precision = this.Precision };
+            return new Value(this.Name, this._value, this.KnownId, this.ValueType, this.CanBeNull, this.Precision);
         }
 
         public IValue Clone<T>(T value)
         {
-            return new Value(this.Name, value, false, this.KnownId, this.ValueType, this.CanBeNull) { Precision = this.Precision };
+            return new Value(this.Name, value, this.KnownId, this.ValueType, this.CanBeNull, this.Precision);
         }
 
         public override bool Equals(object obj)
