@@ -16,7 +16,6 @@ namespace RenreRio.Plugin.Sdk.Abstract
         Attention,
         Error,
         Info,
-        Warning,
-        Information = Info
+        Warning
     }
 }

@@ -48,10 +48,10 @@ namespace RenreRio.Tests
 
             var link = handler.GenerateLink(sheet, 7, "link");
             Assert.Equal("link_Sheet1_7", link);
-            Assert.Equal(Tuple.Create("Sheet1", 7), handler.GetIWorksheetNameAndRowByLink(link, "link"));
-            Assert.Null(handler.GetIWorksheetNameAndRowByLink("row_Sheet1_7", "link"));
-            Assert.Equal(Tuple.Create("My_Sheet", 7), handler.GetIWorksheetNameAndRowByLink("link_My_Sheet_7", "link"));
-            Assert.Null(handler.GetIWorksheetNameAndRowByLink("link_Sheet1_x", "link"));
+            Assert.Equal(Tuple.Create("Sheet1", 7), handler.GetWorksheetNameAndRowByLink(link, "link"));
+            Assert.Null(handler.GetWorksheetNameAndRowByLink("row_Sheet1_7", "link"));
+            Assert.Equal(Tuple.Create("My_Sheet", 7), handler.GetWorksheetNameAndRowByLink("link_My_Sheet_7", "link"));
+            Assert.Null(handler.GetWorksheetNameAndRowByLink("link_Sheet1_x", "link"));
 
             workbook.AddWorksheet("Rooms");
             workbook.AddWorksheet("Levels");
@@ -109,7 +109,7 @@ namespace RenreRio.Tests
             return new BaseObject(values.ToList()) { SyncId = syncId, Parent = parent };
         }
 
-        private static IValue Text(string knownId, string value) => Value.Create(knownId, value, knownId, true, ValueType.Text);
+        private static IValue Text(string knownId, string value) => Value.Create(knownId, value, knownId, true, ValueType.String);
 
         [Fact]
         public void ComparerFindsEveryDistinction()
@@ -123,11 +123,11 @@ namespace RenreRio.Tests
 
             var results = comparer.ComparisonResults.ToDictionary(x => (x.Origin ?? x.Target).SyncId);
             Assert.Equal(5, results.Count);
-            Assert.Equal(DistinctionType.NotFoundInTarget, results["new"].DistinctionType);
-            Assert.Equal(DistinctionType.NotFoundInOrigin, results["gone"].DistinctionType);
-            Assert.Equal(DistinctionType.ParentDistinction, results["moved"].DistinctionType);
-            Assert.Equal(DistinctionType.ParentNotFound, results["orphan"].DistinctionType);
-            Assert.Equal(DistinctionType.Distinction, results["changed"].DistinctionType);
+            Assert.Equal(DistinctionType.TargetObjectNotFound, results["new"].DistinctionType);
+            Assert.Equal(DistinctionType.OriginObjectNotFound, results["gone"].DistinctionType);
+            Assert.Equal(DistinctionType.TargetObjectParentIsDifferent, results["moved"].DistinctionType);
+            Assert.Equal(DistinctionType.TargetObjectParentNotFound, results["orphan"].DistinctionType);
+            Assert.Equal(DistinctionType.TargetObjectValuesChanged, results["changed"].DistinctionType);
             Assert.Equal("2", results["changed"].Distinctions.Single().TargetValue.ValueAsString());
         }
 

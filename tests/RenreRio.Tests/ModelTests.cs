@@ -18,10 +18,10 @@ namespace RenreRio.Tests
         [Fact]
         public void DefaultValueTakesTheTypeOfItsValue()
         {
-            Assert.Equal(ValueType.Integer, new Value("a", 5, true, "").ValueType);
-            Assert.Equal(ValueType.BigInt, new Value("a", 5L, true, "").ValueType);
-            Assert.Equal(ValueType.Text, new Value("a", "x", true, "").ValueType);
-            Assert.Equal(ValueType.Decimal, new Value("a", 1.5, true, "").ValueType);
+            Assert.Equal(ValueType.Int, new Value("a", 5, true, "").ValueType);
+            Assert.Equal(ValueType.Long, new Value("a", 5L, true, "").ValueType);
+            Assert.Equal(ValueType.String, new Value("a", "x", true, "").ValueType);
+            Assert.Equal(ValueType.Double, new Value("a", 1.5, true, "").ValueType);
             Assert.Equal(ValueType.Boolean, new Value("a", true, true, "").ValueType);
             Assert.Throws<ArgumentException>(() => new Value("a", 1.5f, true, ""));
         }
@@ -29,50 +29,50 @@ namespace RenreRio.Tests
         [Fact]
         public void ConvertsToItsValueType()
         {
-            Assert.Equal(42, Value.Create("a", "42", "", false, ValueType.Integer).ValueAsInt());
-            Assert.Equal(7L, Value.Create("a", 7, "", false, ValueType.BigInt).ValueAsLong());
-            Assert.Equal(2.5, Value.Create("a", "2,5", "", false, ValueType.Float).ValueAsDouble());
-            Assert.Equal(-2.5, Value.Create("a", "-2.5", "", false, ValueType.Float).ValueAsDouble());
+            Assert.Equal(42, Value.Create("a", "42", "", false, ValueType.Int).ValueAsInt());
+            Assert.Equal(7L, Value.Create("a", 7, "", false, ValueType.Long).ValueAsLong());
+            Assert.Equal(2.5, Value.Create("a", "2,5", "", false, ValueType.Double).ValueAsDouble());
+            Assert.Equal(-2.5, Value.Create("a", "-2.5", "", false, ValueType.Double).ValueAsDouble());
             var start = new DateTime(2024, 3, 1, 10, 30, 15, 250);
             Assert.Equal(start, Value.Create("a", start, "", true, ValueType.DateTime).ValueAsDateTime());
             Assert.Equal(true, Value.Create("a", "True", "", false, ValueType.Boolean).ValueAsBool());
             Assert.Equal(new DateTime(2024, 3, 1), Value.Create("a", "2024-03-01 10:30", "", true, ValueType.Date).ValueAsDate());
-            Assert.Equal(12L, Value.Create("a", "12", "", true, ValueType.Link).ValueAsRelation());
-            Assert.Equal(new List<string> { "1", "2" }, Value.Create("a", "1,2", "", true, ValueType.MultiplyRelation).ValueAsMultiplyRelation());
-            Assert.Throws<ArgumentException>(() => Value.Create("a", "x", "", false, ValueType.Integer));
-            Assert.Throws<ArgumentException>(() => Value.Create("a", null, "", false, ValueType.Integer));
+            Assert.Equal(12L, Value.Create("a", "12", "", true, ValueType.Relation).ValueAsRelation());
+            Assert.Equal(new List<string> { "1", "2" }, Value.Create("a", "1,2", "", true, ValueType.RelationMultiple).ValueAsMultiplyRelation());
+            Assert.Throws<ArgumentException>(() => Value.Create("a", "x", "", false, ValueType.Int));
+            Assert.Throws<ArgumentException>(() => Value.Create("a", null, "", false, ValueType.Int));
             Assert.Throws<ArgumentException>(() => Value.Create("a", 1, "", false, ValueType.Invalid));
         }
 
         [Fact]
         public void ValueAsStringOfText()
         {
-            Assert.Equal("12", Value.Create("a", 12, "", true, ValueType.SingleText).ValueAsString());
-            Assert.Equal("its", Value.Create("a", " it's ", "", true, ValueType.Text).ValueAsString());
-            Assert.Equal(string.Format("{0:0.00}", 3.1), Value.Create("a", 3.1, "", true, ValueType.Text).ValueAsString());
-            Assert.Null(Value.Create("a", null, "", true, ValueType.Text).ValueAsString());
+            Assert.Equal("12", Value.Create("a", 12, "", true, ValueType.String).ValueAsString());
+            Assert.Equal("its", Value.Create("a", " it's ", "", true, ValueType.String).ValueAsString());
+            Assert.Equal(string.Format("{0:0.00}", 3.1), Value.Create("a", 3.1, "", true, ValueType.String).ValueAsString());
+            Assert.Null(Value.Create("a", null, "", true, ValueType.String).ValueAsString());
         }
 
         [Fact]
         public void EqualsComparesAcrossTypesAndPrecision()
         {
-            Assert.True(Value.Create("a", "", "", true, ValueType.Text).Equals(Value.Create("b", " ", "", true, ValueType.Text)));
-            Assert.True(Value.Create("a", "2024-03-01", "", true, ValueType.Text).Equals(Value.Create("b", "2024-03-01", "", true, ValueType.Date)));
-            Assert.True(Value.Create("a", 1.004, "", false, ValueType.Decimal, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
-            Assert.False(Value.Create("a", 1.01, "", false, ValueType.Decimal, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
-            Assert.False(((IValue)Value.Create("a", 1.01, "", false, ValueType.Decimal, 2).Clone()).Equals(Value.Create("b", 1.0, "", false, ValueType.Decimal)));
-            Assert.False(Value.Create("a", 1, "", false, ValueType.Integer).Equals(Value.Create("b", "1", "", false, ValueType.Text)));
+            Assert.True(Value.Create("a", "", "", true, ValueType.String).Equals(Value.Create("b", " ", "", true, ValueType.String)));
+            Assert.True(Value.Create("a", "2024-03-01", "", true, ValueType.String).Equals(Value.Create("b", "2024-03-01", "", true, ValueType.Date)));
+            Assert.True(Value.Create("a", 1.004, "", false, ValueType.Double, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Double)));
+            Assert.False(Value.Create("a", 1.01, "", false, ValueType.Double, 2).Equals(Value.Create("b", 1.0, "", false, ValueType.Double)));
+            Assert.False(((IValue)Value.Create("a", 1.01, "", false, ValueType.Double, 2).Clone()).Equals(Value.Create("b", 1.0, "", false, ValueType.Double)));
+            Assert.False(Value.Create("a", 1, "", false, ValueType.Int).Equals(Value.Create("b", "1", "", false, ValueType.String)));
         }
 
         [Fact]
         public void CloneAndSerializationKeepTheValue()
         {
-            var relations = Value.Create("a", "1,2", "", true, ValueType.MultiplyRelation);
+            var relations = Value.Create("a", "1,2", "", true, ValueType.RelationMultiple);
             Assert.Equal(new List<string> { "1", "2" }, ((IValue)relations.Clone()).ValueAsMultiplyRelation());
 
             var serializer = new DataContractJsonSerializer(typeof(Value));
             var stream = new MemoryStream();
-            serializer.WriteObject(stream, Value.Create("a", null, "", true, ValueType.BigInt));
+            serializer.WriteObject(stream, Value.Create("a", null, "", true, ValueType.Long));
             stream.Position = 0;
             Assert.Null(((Value)serializer.ReadObject(stream)).ValueAsLong());
         }
@@ -93,10 +93,10 @@ namespace RenreRio.Tests
         [Fact]
         public void SetFromAnotherValueNeedsTheSameType()
         {
-            var value = Value.Create("a", 1L, "", false, ValueType.BigInt);
-            value.Set(Value.Create("b", 9L, "", false, ValueType.BigInt));
+            var value = Value.Create("a", 1L, "", false, ValueType.Long);
+            value.Set(Value.Create("b", 9L, "", false, ValueType.Long));
             Assert.Equal(9L, value.ValueAsLong());
-            Assert.Throws<ArgumentException>(() => value.Set(Value.Create("b", "9", "", false, ValueType.Text)));
+            Assert.Throws<ArgumentException>(() => value.Set(Value.Create("b", "9", "", false, ValueType.String)));
         }
     }
 

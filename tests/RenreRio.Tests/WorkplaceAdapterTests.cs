@@ -50,15 +50,15 @@ namespace RenreRio.Tests
             var sectionTemplate = templates.Build("Construction/Section");
             var sectionId = creator.Create(sectionTemplate, new BaseObject(new List<IValue>
             {
-                Value.Create("name", "Section A", "name", false, ValueType.Text),
-                Value.Create("syncsectioncode", "S-1", "syncsectioncode", true, ValueType.Text)
+                Value.Create("name", "Section A", "name", false, ValueType.String),
+                Value.Create("syncsectioncode", "S-1", "syncsectioncode", true, ValueType.String)
             }, sectionTemplate));
             var elementTemplate = templates.Build("Construction", "Element");
             var elementId = creator.Create(elementTemplate, new BaseObject(new List<IValue>
             {
-                Value.Create("name", "Wall", "name", false, ValueType.Text),
+                Value.Create("name", "Wall", "name", false, ValueType.String),
                 Value.Create("syncsection", sectionId, "syncsection", true, ValueType.Relation),
-                Value.Create("syncvolume", 2.5, "syncvolume", true, ValueType.Float)
+                Value.Create("syncvolume", 2.5, "syncvolume", true, ValueType.Double)
             }, elementTemplate));
 
             var element = builder.BuildObject(elementId);
@@ -69,11 +69,11 @@ namespace RenreRio.Tests
             Assert.Equal("Wall", new LpObjectBuilder(workplace, "Construction", "Section").BuildObject(elementId).Name);
             Assert.ThrowsAny<Exception>(() => templates.Build("Construction", "Missing"));
 
-            editor.Edit(element, new List<IValue> { Value.Create("syncvolume", 4.0, "syncvolume", true, ValueType.Float) });
+            editor.Edit(element, new List<IValue> { Value.Create("syncvolume", 4.0, "syncvolume", true, ValueType.Double) });
             Assert.Equal(4.0, builder.BuildObject(elementId).GetValue("syncvolume").ValueAsDouble());
 
             var missingCode = Assert.Throws<Exception>(() => creator.Create(sectionTemplate,
-                new BaseObject(new List<IValue> { Value.Create("name", "No code", "name", false, ValueType.Text) }, sectionTemplate)));
+                new BaseObject(new List<IValue> { Value.Create("name", "No code", "name", false, ValueType.String) }, sectionTemplate)));
             Assert.Contains("\\\"Code\\\" is required", missingCode.Message);
 
             var folderObjects = new Func<int>(() => workplace.GetObjectIdsByPathId(400, 1).ToObject<ObjectsInPathDto>().data.Count(x => x.id == elementId));

@@ -104,8 +104,8 @@ namespace RenreRio.Sync.Adapters
             ObjectAttributeValue resultValue = null;
             switch (cyraliaAttribute.DataType)
             {
-                case ValueType.Float:
-                case ValueType.Integer:
+                case ValueType.Double:
+                case ValueType.Int:
                 case ValueType.String:
                 case ValueType.Formula:
                     {
@@ -139,7 +139,7 @@ namespace RenreRio.Sync.Adapters
                         break;
                     }
 
-                case ValueType.MultiplyRelation:
+                case ValueType.RelationMultiple:
                     {
                         if (value.ValueAsMultiplyRelation() == null) return;
 

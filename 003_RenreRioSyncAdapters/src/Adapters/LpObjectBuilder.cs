@@ -160,7 +160,7 @@ namespace RenreRio.Sync.Adapters
 
                 var attributeValue = attribute.value;
                 if (cyraliaObjectAttribute.DataType == ValueType.Relation) attributeValue = attribute?.relationValue?.values?.FirstOrDefault()?.id.ToString();
-                else if (cyraliaObjectAttribute.DataType == ValueType.MultiplyRelation) attributeValue = string.Join(",", (attribute.relationValue?.values)?.Select(v => v.id.ToString()) ?? Enumerable.Empty<string>());
+                else if (cyraliaObjectAttribute.DataType == ValueType.RelationMultiple) attributeValue = string.Join(",", (attribute.relationValue?.values)?.Select(v => v.id.ToString()) ?? Enumerable.Empty<string>());
 
                 IValue cyraliaValue = Value.Create(attibuteKnownId, attributeValue, attibuteKnownId, !cyraliaObjectAttribute.IsRequired, cyraliaObjectAttribute.DataType);
                 values.Add(cyraliaValue);

@@ -50,7 +50,7 @@ namespace RenreRio.Sync.Adapters
 
         public void EditObjects(List<IComparisonResult> comparisonResults)
         {
-            foreach (var comparisonResult in comparisonResults.Where(x => x.DistinctionType == DistinctionType.Missing))
+            foreach (var comparisonResult in comparisonResults.Where(x => x.DistinctionType == DistinctionType.TargetObjectValuesChanged))
             {
                 Edit(comparisonResult.Target, comparisonResult.Distinctions.Select(x => x.OriginValue).ToList());
             }

@@ -164,7 +164,7 @@ namespace RenreRio.Sync.Engine
             _builder.RegisterType<CompareDialog>().As<ICompareDialog>();
 
             _builder.RegisterType<DuplicatedLinksWindow>().As<IDuplicatedLinksControl>();
-            _builder.RegisterType<DuplicatedLinksViewModel>().As<IDublicatedLinksViewModel>().SingleInstance();
+            _builder.RegisterType<DuplicatedLinksViewModel>().As<IDuplicatedLinksViewModel>().SingleInstance();
 
             #endregion
         }

@@ -39,7 +39,7 @@ namespace RenreRio.Sync.Engine
                 IBaseObject t;
                 if (!targetObjects.TryGetValue(o.Key, out t))
                 {
-                    ComparisonResults.Add(new ComparisonResult(DistinctionType.NotFoundInTarget, o.Value, (IBaseObject)null));
+                    ComparisonResults.Add(new ComparisonResult(DistinctionType.TargetObjectNotFound, o.Value, (IBaseObject)null));
                     continue;
                 }
 
@@ -55,7 +55,7 @@ namespace RenreRio.Sync.Engine
                 if (originObjects.ContainsKey(t.Key))
                     continue;
 
-                ComparisonResults.Add(new ComparisonResult(DistinctionType.NotFoundInOrigin, (IBaseObject)null, t.Value));
+                ComparisonResults.Add(new ComparisonResult(DistinctionType.OriginObjectNotFound, (IBaseObject)null, t.Value));
             }
         }
 
@@ -65,12 +65,12 @@ namespace RenreRio.Sync.Engine
 
             if (originObject.HasParent && !targetObject.HasParent)
             {
-                ComparisonResults.Add(new ComparisonResult(DistinctionType.ParentNotFound, originObject, targetObject));
+                ComparisonResults.Add(new ComparisonResult(DistinctionType.TargetObjectParentNotFound, originObject, targetObject));
                 return;
             }
 
             if (originObject.Parent?.SyncId != targetObject.Parent?.SyncId)
-                ComparisonResults.Add(new ComparisonResult(DistinctionType.ParentDistinction, originObject, targetObject));
+                ComparisonResults.Add(new ComparisonResult(DistinctionType.TargetObjectParentIsDifferent, originObject, targetObject));
         }
 
         private void CompareByValues(IBaseObject originObject, IBaseObject targetObject)
@@ -102,7 +102,7 @@ namespace RenreRio.Sync.Engine
 
             if (results.Any())
             {
-                var value = new ComparisonResult(DistinctionType.Distinction, originObject, targetObject);
+                var value = new ComparisonResult(DistinctionType.TargetObjectValuesChanged, originObject, targetObject);
                 value.Distinctions.AddRange(results);
                 ComparisonResults.Add(value);
             }
@@ -122,7 +122,7 @@ namespace RenreRio.Sync.Engine
 
             if (originValue.Equals(targetValue)) return;
 
-            var value = new ComparisonResult(DistinctionType.NotInBim, originObject, targetObject);
+            var value = new ComparisonResult(DistinctionType.TargetObjectBimRefIsDifferent, originObject, targetObject);
             value.Distinctions.Add(new Distinction(originValue, targetValue));
             ComparisonResults.Add(value);
         }

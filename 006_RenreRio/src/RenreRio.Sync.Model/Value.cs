@@ -73,11 +73,11 @@ namespace RenreRio.Sync.Model
             switch (value)
             {
                 case int _:
-                    this.ValueType = ValueType.Integer;
+                    this.ValueType = ValueType.Int;
                     this.CanBeNull = false;
                     break;
                 case string _:
-                    this.ValueType = ValueType.Text;
+                    this.ValueType = ValueType.String;
                     this.CanBeNull = true;
                     break;
                 case DateTime _:
@@ -85,11 +85,11 @@ namespace RenreRio.Sync.Model
                     this.CanBeNull = true;
                     break;
                 case long _:
-                    this.ValueType = ValueType.BigInt;
+                    this.ValueType = ValueType.Long;
                     this.CanBeNull = true;
                     break;
                 case double _:
-                    this.ValueType = ValueType.Decimal;
+                    this.ValueType = ValueType.Double;
                     this.CanBeNull = false;
                     break;
                 case bool _:
@@ -153,17 +153,17 @@ namespace RenreRio.Sync.Model
                 {
                     case ValueType.Invalid:
                         throw new ArgumentException("ValueType is invalid");
-                    case ValueType.Integer:
+                    case ValueType.Int:
                         this._value = valueIfsEncoded.ValueAsInt(); return;
-                    case ValueType.BigInt:
+                    case ValueType.Long:
                         this._value = valueIfsEncoded.ValueAsLong(); return;
-                    case ValueType.Text:
+                    case ValueType.String:
                         this._value = valueIfsEncoded.ValueAsString(); return;
                     case ValueType.Date:
                         this._value = valueIfsEncoded.ValueAsDate(); return;
                     case ValueType.DateTime:
                         this._value = valueIfsEncoded.ValueAsDateTime(); return;
-                    case ValueType.Decimal:
+                    case ValueType.Double:
                         this._value = valueIfsEncoded.ValueAsDouble(); return;
                     case ValueType.Boolean:
                         this._value = valueIfsEncoded.ValueAsBool(); return;
@@ -171,7 +171,7 @@ namespace RenreRio.Sync.Model
                         this._value = valueIfsEncoded.ValueAsListOfValues(); return;
                     case ValueType.Relation:
                         this._value = valueIfsEncoded.ValueAsRelation(); return;
-                    case ValueType.Relations:
+                    case ValueType.RelationMultiple:
                         this._value = valueIfsEncoded.ValueAsMultiplyRelation(); return;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -184,7 +184,7 @@ namespace RenreRio.Sync.Model
             {
                 case ValueType.Invalid:
                     throw new ArgumentException("ValueType is invalid");
-                case ValueType.Integer:
+                case ValueType.Int:
                     if (value is int)
                     {
                         this._value = value;
@@ -196,7 +196,7 @@ namespace RenreRio.Sync.Model
                         return;
                     }
                     break;
-                case ValueType.BigInt:
+                case ValueType.Long:
                     if (value is int)
                     {
                         this._value = Convert.ToInt64(value);
@@ -214,7 +214,7 @@ namespace RenreRio.Sync.Model
                         return;
                     }
                     break;
-                case ValueType.Decimal:
+                case ValueType.Double:
                     if (value is double)
                     {
                         this._value = value;
@@ -245,7 +245,7 @@ namespace RenreRio.Sync.Model
                         return;
                     }
                     break;
-                case ValueType.Text:
+                case ValueType.String:
                      if (value is int || value is long)
                     {
                         this._value = value.ToString();
@@ -299,7 +299,7 @@ namespace RenreRio.Sync.Model
                     if(long.TryParse(value.ToString(), out var id))
                         this._value = id;
                     return;
-                case ValueType.Relations:
+                case ValueType.RelationMultiple:
                     this._value = value is List<string> relations ? relations.ToList() : (value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
                              .Select(x => Convert.ToString(x)).ToList();
                     return;
@@ -316,7 +316,7 @@ namespace RenreRio.Sync.Model
         public int? ValueAsInt()
         {
             if (_value == null && CanBeNull) return null;
-            if (this.ValueType == ValueType.Integer)
+            if (this.ValueType == ValueType.Int)
                 return (int)_value;
             throw new ArgumentException($"Type of value is {ValueType}");
         }
@@ -340,9 +340,9 @@ namespace RenreRio.Sync.Model
         public long? ValueAsLong()
         {
             if (_value == null && CanBeNull) return null;
-            if (this.ValueType == ValueType.BigInt)
+            if (this.ValueType == ValueType.Long)
                 return (long)_value;
-            if (ValueType == ValueType.Integer)
+            if (ValueType == ValueType.Int)
                 return Convert.ToInt64(_value);
 
             if (long.TryParse(_value.ToString(), out var longValue))
@@ -353,7 +353,7 @@ namespace RenreRio.Sync.Model
 
         private List<string> ValueAsListString()
         {
-            if (ValueType == ValueType.Integer || ValueType == ValueType.BigInt)
+            if (ValueType == ValueType.Int || ValueType == ValueType.Long)
             {
                 var result = new List<string>();
                 if (_value != null)
@@ -363,13 +363,13 @@ namespace RenreRio.Sync.Model
                 return result;
             }
 
-            if (ValueType == ValueType.Text)
+            if (ValueType == ValueType.String)
             {
                 var list = (_value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
                     .Select(x => Convert.ToString(x)).ToList();
                 return list;
             }
-            if (this.ValueType == ValueType.Relations || ValueType == ValueType.Relation)
+            if (this.ValueType == ValueType.RelationMultiple || ValueType == ValueType.Relation)
             {
                 var list =_value as List<string>;
                 return list.Select(x => Convert.ToString(x)).ToList();
@@ -380,7 +380,7 @@ namespace RenreRio.Sync.Model
         public double? ValueAsDouble()
         {
             if (_value == null && CanBeNull) return null;
-            if (this.ValueType == ValueType.Decimal || ValueType == ValueType.Integer || ValueType == ValueType.BigInt)
+            if (this.ValueType == ValueType.Double || ValueType == ValueType.Int || ValueType == ValueType.Long)
                 return Convert.ToDouble(_value);
             throw new ArgumentException($"Type of value is {ValueType}");
         }
@@ -437,7 +437,7 @@ namespace RenreRio.Sync.Model
             if (this._value == null && anotherValue.GetOriginValue() == null)
                 return true;
 
-            if (this.ValueType == ValueType.Text && string.IsNullOrWhiteSpace(this._value as string) && string.IsNullOrWhiteSpace(anotherValue.GetOriginValue() as string))
+            if (this.ValueType == ValueType.String && string.IsNullOrWhiteSpace(this._value as string) && string.IsNullOrWhiteSpace(anotherValue.GetOriginValue() as string))
                 return true;
 
             if (this._value == null && anotherValue.GetOriginValue() != null)
@@ -450,17 +450,17 @@ namespace RenreRio.Sync.Model
             {
                 case ValueType.Invalid:
                     throw new ArgumentException("ValueType is invalid");
-                case ValueType.Integer:
+                case ValueType.Int:
                     return anotherValue.ValueAsInt().Equals(this.ValueAsInt());
-                case ValueType.BigInt:
+                case ValueType.Long:
                     return anotherValue.ValueAsLong().Equals(this.ValueAsLong());
-                case ValueType.Text:
+                case ValueType.String:
                     return this.EqualsStringToTargetType(anotherValue);
                 case ValueType.Date:
                     return anotherValue.ValueAsDate().Equals(this.ValueAsDate());
                 case ValueType.DateTime:
                     return anotherValue.ValueAsDateTime().Equals(this.ValueAsDateTime());
-                case ValueType.Decimal:
+                case ValueType.Double:
                     return this.EqualsDouble(anotherValue);
                 case ValueType.Boolean:
                     return anotherValue.ValueAsBool().Equals(this.ValueAsBool());
@@ -468,7 +468,7 @@ namespace RenreRio.Sync.Model
                     return this.EqualsListOfValues(anotherValue);
                 case ValueType.Relation:
                     return anotherValue.ValueAsRelation().Equals(ValueAsRelation());
-                case ValueType.Relations:
+                case ValueType.RelationMultiple:
                     var otherRelations = anotherValue.ValueAsMultiplyRelation();
                     var relations = ValueAsMultiplyRelation();
                     return otherRelations == null || relations == null ? otherRelations == relations : otherRelations.SequenceEqual(relations);
@@ -481,7 +481,7 @@ namespace RenreRio.Sync.Model
 
         public bool CanParse(ValueType valueType)
         {
-            if (this.ValueType != ValueType.Text)
+            if (this.ValueType != ValueType.String)
                 return false;
 
             switch (valueType)
@@ -508,7 +508,7 @@ namespace RenreRio.Sync.Model
         {
             switch (anotherValue.ValueType)
             {
-                case ValueType.Text:
+                case ValueType.String:
                     return anotherValue.ValueAsString().Equals(this.ValueAsString()) || String.IsNullOrWhiteSpace(anotherValue.ValueAsString()) && string.IsNullOrWhiteSpace(this.ValueAsString());
                 case ValueType.Date:
                     return DateTime.TryParse(this.ValueAsString(), out var date1) && date1.Date.Equals(anotherValue.ValueAsDate()?.Date);

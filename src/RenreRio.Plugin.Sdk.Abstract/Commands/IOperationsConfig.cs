@@ -2,11 +2,11 @@ namespace RenreRio.Plugin.Sdk.Abstract.Commands
 {
     public interface IOperationsConfig
     {
-        bool СanEditRenreRioObjects { get; }
+        bool CanEditRenreRioObjects { get; }
         /// <summary>
         /// Изменяются ли объекты Cyralia у которых были ветки изменены
         /// </summary>
-        bool СanUpdateRenreRioBimElementsLinks { get; }
+        bool CanUpdateRenreRioBimElementsLinks { get; }
 
         void SetEditRenreRioObjectState();
 

@@ -20,10 +20,6 @@ namespace RenreRio.Plugin.Sdk.Abstract.Commands
         /// <summary>
         /// Любая операция, на которой операция прервется (<see cref="Failed"/>) - отменят углубленные в подоперации (<see cref="ISyncOperation.SyncOperations"/>).
         /// </summary>
-        Cancelled,
-
-        Executing = InProgress,
-        Canceled = Cancelled,
-        Error = Failed
+        Cancelled
     }
 }

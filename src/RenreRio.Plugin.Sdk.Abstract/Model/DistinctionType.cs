@@ -23,22 +23,6 @@ namespace RenreRio.Plugin.Sdk.Abstract.Model
         TargetObjectParentIsDifferent,
 
         [EnumMember(Value = "TargetObjectBimRefIsDifferent")]
-        TargetObjectBimRefIsDifferent,
-
-        None = Equal,
-        NotFoundTarget = TargetObjectNotFound,
-        NotFoundInTarget = TargetObjectNotFound,
-        NotFoundOrigin = OriginObjectNotFound,
-        NotFoundInOrigin = OriginObjectNotFound,
-        Changed = TargetObjectValuesChanged,
-        Distinction = TargetObjectValuesChanged,
-        Value = TargetObjectValuesChanged,
-        Missing = TargetObjectValuesChanged,
-        ParentNotFound = TargetObjectParentNotFound,
-        ParentChanged = TargetObjectParentIsDifferent,
-        ParentDistinction = TargetObjectParentIsDifferent,
-        BimReferenceChanged = TargetObjectBimRefIsDifferent,
-        BimReference = TargetObjectBimRefIsDifferent,
-        NotInBim = TargetObjectBimRefIsDifferent
+        TargetObjectBimRefIsDifferent
     }
 }

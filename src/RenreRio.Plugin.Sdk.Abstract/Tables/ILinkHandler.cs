@@ -20,6 +20,6 @@ namespace RenreRio.Plugin.Sdk.Abstract.Tables
         /// </summary>
         /// <param name="link"> Ссылка</param>
         /// <returns> Имя листа и номер строки</returns>
-        Tuple<string, int> GetIWorksheetNameAndRowByLink(string link, string linkIdPrefix);
+        Tuple<string, int> GetWorksheetNameAndRowByLink(string link, string linkIdPrefix);
     }
 }

@@ -13,18 +13,6 @@ namespace RenreRio.Plugin.Sdk.Abstract.Value
         ListOfValues = 0x12,
         Relation = 0x13,
         RelationMultiple = 0x14,
-        Integer = Int,
-        BigInt = Long,
-        Text = String,
-        SingleText = String,
-        Decimal = Double,
-        Float = Double,
-        Number = Double,
-        Bool = Boolean,
-        Relations = RelationMultiple,
-        MultiplyRelation = RelationMultiple,
-        Link = Relation,
-        Reference = Relation,
         File = 0x15,
         Formula = 0x16
     }

@@ -26,10 +26,10 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels
 
         public List<DistinctionFilter> DistinctionFilters { get; } = new List<DistinctionFilter>
         {
-            new DistinctionFilter { DisplayName = "Not found", IsSelection = true, Distinctions = new[] { DistinctionType.NotFoundOrigin, DistinctionType.NotFoundTarget } },
-            new DistinctionFilter { DisplayName = "Changed", IsSelection = true, Distinctions = new[] { DistinctionType.Changed, DistinctionType.BimReferenceChanged } },
-            new DistinctionFilter { DisplayName = "Parent", IsSelection = true, Distinctions = new[] { DistinctionType.ParentNotFound, DistinctionType.ParentChanged } },
-            new DistinctionFilter { DisplayName = "Equal", IsSelection = false, Distinctions = new[] { DistinctionType.None } }
+            new DistinctionFilter { DisplayName = "Not found", IsSelection = true, Distinctions = new[] { DistinctionType.OriginObjectNotFound, DistinctionType.TargetObjectNotFound } },
+            new DistinctionFilter { DisplayName = "Changed", IsSelection = true, Distinctions = new[] { DistinctionType.TargetObjectValuesChanged, DistinctionType.TargetObjectBimRefIsDifferent } },
+            new DistinctionFilter { DisplayName = "Parent", IsSelection = true, Distinctions = new[] { DistinctionType.TargetObjectParentNotFound, DistinctionType.TargetObjectParentIsDifferent } },
+            new DistinctionFilter { DisplayName = "Equal", IsSelection = false, Distinctions = new[] { DistinctionType.Equal } }
         };
 
         public IEnumerable<INodeBase> NodesClientBuilding { get; private set; } = Enumerable.Empty<INodeBase>();

@@ -8,7 +8,7 @@ namespace RenreRio.Plugin.Sdk.Wpf.Common.Tables
     /// <summary>
     /// Ссылки, которые встречаются в таблице несколько раз, и выбранные ячейки
     /// </summary>
-    public class DuplicatedLinksViewModel : IDublicatedLinksViewModel
+    public class DuplicatedLinksViewModel : IDuplicatedLinksViewModel
     {
         public ObservableCollection<IDuplicatedLink> DuplicatedLinks { get; set; } = new ObservableCollection<IDuplicatedLink>();
 

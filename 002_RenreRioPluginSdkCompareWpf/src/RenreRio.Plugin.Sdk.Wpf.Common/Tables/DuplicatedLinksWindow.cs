@@ -10,9 +10,9 @@ namespace RenreRio.Plugin.Sdk.Wpf.Common.Tables
     /// </summary>
     public class DuplicatedLinksWindow : IDuplicatedLinksControl
     {
-        private readonly IDublicatedLinksViewModel _viewModel;
+        private readonly IDuplicatedLinksViewModel _viewModel;
 
-        public DuplicatedLinksWindow(IDublicatedLinksViewModel viewModel)
+        public DuplicatedLinksWindow(IDuplicatedLinksViewModel viewModel)
         {
             _viewModel = viewModel;
         }

@@ -174,7 +174,7 @@ namespace RenreRio.Sync.Adapters
         case ValueType.Double:
           jsonValues[key] = value.ValueAsDouble();
         break;
-        case ValueType.Bool:
+        case ValueType.Boolean:
           jsonValues[key] = value.ValueAsBool();
           break;
         default:

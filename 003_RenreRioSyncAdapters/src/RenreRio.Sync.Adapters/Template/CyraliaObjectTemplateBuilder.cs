@@ -151,12 +151,12 @@ namespace RenreRio.Sync.Adapters.Template
                     dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.ListOfValues;
                 else
                 {
-                    if (attribute.valueTypeId == "integer") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.Integer;
-                    if (attribute.valueTypeId == "float") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.Float;
+                    if (attribute.valueTypeId == "integer") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.Int;
+                    if (attribute.valueTypeId == "float") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.Double;
                     if (attribute.valueTypeId == "date") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.Date;
                     if (attribute.valueTypeId == "dateTime") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.DateTime;
-                    if (attribute.valueTypeId == "singleText") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.SingleText;
-                    if (attribute.valueTypeId == "multilineText") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.SingleText;
+                    if (attribute.valueTypeId == "singleText") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.String;
+                    if (attribute.valueTypeId == "multilineText") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.String;
                     if (attribute.valueTypeId == "boolean") dataType = RenreRio.Plugin.Sdk.Abstract.Value.ValueType.Boolean;
                 }
             }

@@ -53,7 +53,7 @@ namespace RenreRio.Sync.Engine.Commands
             _detailMessage = string.Empty;
             if (!IsAvailable)
                 throw new Exception("Command is not available");
-            State = SyncOperationState.Executing;
+            State = SyncOperationState.InProgress;
             SyncOperations = new List<ISyncOperation>();
             try
             {

@@ -59,7 +59,7 @@ namespace RenreRio.Sync.Engine.Commands
             var createTasksInLpProjectCommand = new CreateTasksInLpProjectCommand(_clientProjectAdapter, _renreRiojectAdapter, tasks);
             SyncOperations.Add(createTasksInLpProjectCommand);
 
-            Messages.Add(new SyncMessage("Project is created", "", SyncMessageLevel.Information));
+            Messages.Add(new SyncMessage("Project is created", "", SyncMessageLevel.Info));
         }
     }
 }

@@ -7,20 +7,20 @@ namespace RenreRio.Sync.Engine.Commands
     /// </summary>
     public class OperationsConfig : IOperationsConfig
     {
-        public bool СanEditRenreRioObjects { get; private set; }
+        public bool CanEditRenreRioObjects { get; private set; }
 
-        public bool СanUpdateRenreRioBimElementsLinks { get; private set; }
+        public bool CanUpdateRenreRioBimElementsLinks { get; private set; }
 
         public void SetEditRenreRioObjectState()
         {
-            СanEditRenreRioObjects = true;
-            СanUpdateRenreRioBimElementsLinks = false;
+            CanEditRenreRioObjects = true;
+            CanUpdateRenreRioBimElementsLinks = false;
         }
 
         public void SetUpdateRenreRioBimElementsLinksState(bool state)
         {
-            СanUpdateRenreRioBimElementsLinks = state;
-            if (state) СanEditRenreRioObjects = true;
+            CanUpdateRenreRioBimElementsLinks = state;
+            if (state) CanEditRenreRioObjects = true;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace RenreRio.Sync.Engine.Commands
 
         public List<ISyncOperation> Build()
         {
-            if (!_comparer.ComparisonResults.Any() || _comparer.ComparisonResults.All(x => x.DistinctionType == DistinctionType.None))
+            if (!_comparer.ComparisonResults.Any() || _comparer.ComparisonResults.All(x => x.DistinctionType == DistinctionType.Equal))
                 return _syncOperations;
 
             var objCompareResultsByType = new Dictionary<Type, List<IComparisonResult>>();
@@ -59,8 +59,8 @@ namespace RenreRio.Sync.Engine.Commands
                 if (!objCompareResultsByType.TryGetValue(typeToSync, out var objResults))
                     continue;
 
-                BuildUpdateValuesOperations(objResults.Where(x => x.DistinctionType == DistinctionType.Value).ToList());
-                BuildUpdateBimRefOperations(objResults.Where(x => x.DistinctionType == DistinctionType.BimReference).ToList());
+                BuildUpdateValuesOperations(objResults.Where(x => x.DistinctionType == DistinctionType.TargetObjectValuesChanged).ToList());
+                BuildUpdateBimRefOperations(objResults.Where(x => x.DistinctionType == DistinctionType.TargetObjectBimRefIsDifferent).ToList());
             }
             
             foreach (var typeToSync in _typesQueue.Reverse())
@@ -132,7 +132,7 @@ namespace RenreRio.Sync.Engine.Commands
 
         private void BuildArchiveAndDeleteOperations(List<IComparisonResult> comparisonResults)
         {
-            var objectsNotInClient = comparisonResults.Where(x => x.DistinctionType == DistinctionType.NotFoundInOrigin && x.Target != null)
+            var objectsNotInClient = comparisonResults.Where(x => x.DistinctionType == DistinctionType.OriginObjectNotFound && x.Target != null)
                 .Select(x => x.Target).ToList();
             BuildArchiveOperations(objectsNotInClient.Where(x => x.DateArchived == null).ToList());
             BuildDeleteOperations(objectsNotInClient.Where(x => x.DateArchived != null).ToList());

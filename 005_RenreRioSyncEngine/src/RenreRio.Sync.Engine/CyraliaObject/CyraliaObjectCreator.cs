@@ -171,10 +171,10 @@ namespace RenreRio.Sync.Engine.CyraliaObject
                 case Plugin.Sdk.Abstract.Value.ValueType.DateTime:
                     values[attr.Field] = value.ValueAsDateTime()?.ToUniversalTime().ToFormattedString();
                     break;
-                case Plugin.Sdk.Abstract.Value.ValueType.Number:
+                case Plugin.Sdk.Abstract.Value.ValueType.Double:
                     values[attr.Field] = value.ValueAsDouble();
                     break;
-                case Plugin.Sdk.Abstract.Value.ValueType.Bool:
+                case Plugin.Sdk.Abstract.Value.ValueType.Boolean:
                     values[attr.Field] = value.ValueAsBool();
                     break;
                 case Plugin.Sdk.Abstract.Value.ValueType.ListOfValues:

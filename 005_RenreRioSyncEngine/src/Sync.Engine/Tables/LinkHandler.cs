@@ -20,7 +20,7 @@ namespace RenreRio.Sync.Engine.Tables
             return link.ToString();
         }
 
-        public Tuple<string, int> GetIWorksheetNameAndRowByLink(string link, string linkIdPrefix)
+        public Tuple<string, int> GetWorksheetNameAndRowByLink(string link, string linkIdPrefix)
         {
             if (!link.StartsWith(linkIdPrefix))
                 return null;

@@ -47,8 +47,8 @@ namespace RenreRio.Sync.Engine.Tables
             var idCell = sheet.GetCell(currentRow.RowIndex, config.IndexColumnRenreRioObjectId.Value);
 
             var existingId = GetExistingId(idCell);
-            if (existingId > 1 && !currentRow.CanEdit && !_operationsConfig.СanUpdateRenreRioBimElementsLinks) return;
-            if (existingId < 1 && _operationsConfig.СanUpdateRenreRioBimElementsLinks) return;
+            if (existingId > 1 && !currentRow.CanEdit && !_operationsConfig.CanUpdateRenreRioBimElementsLinks) return;
+            if (existingId < 1 && _operationsConfig.CanUpdateRenreRioBimElementsLinks) return;
 
             var template = GetCyraliaObjectTemplate(sheet, currentRow.RowIndex, config.TypeNameIndexColumn.Value);
             if (template == null)

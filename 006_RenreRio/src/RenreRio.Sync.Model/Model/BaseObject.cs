@@ -27,7 +27,7 @@ namespace RenreRio.Sync.Model
         public virtual long Id
         {
             get => GetPropertyValue<long>(_knownIds.CyraliaObjectId, _metadataBase.CyraliaObjectId, 0);
-            set => SetPropertyValue(_knownIds.CyraliaObjectId, _metadataBase.CyraliaObjectId, value, false, ValueType.Integer);
+            set => SetPropertyValue(_knownIds.CyraliaObjectId, _metadataBase.CyraliaObjectId, value, false, ValueType.Int);
         }
 
         public DateTime? DateCreated => GetPropertyValue<DateTime?>(_knownIds.DateCreation, null);
@@ -37,7 +37,7 @@ namespace RenreRio.Sync.Model
         public long CyraliaObjectId
         {
             get => GetPropertyValue<long>(_knownIds.CyraliaObjectId, _metadataBase.CyraliaObjectId, 0);
-            set => SetPropertyValue(_knownIds.CyraliaObjectId, _metadataBase.CyraliaObjectId, value, false, ValueType.Integer);
+            set => SetPropertyValue(_knownIds.CyraliaObjectId, _metadataBase.CyraliaObjectId, value, false, ValueType.Int);
         }
 
         public ICyraliaObjectTemplate Template { get; protected set; }
@@ -61,7 +61,7 @@ namespace RenreRio.Sync.Model
         public long? BimRef
         {
             get => GetPropertyValue<long?>(_knownIds.BimRef, _metadataBase.BimRef, new long?(0));
-            set => SetPropertyValue(_knownIds.BimRef, _metadataBase.BimRef, value, false, ValueType.Link);
+            set => SetPropertyValue(_knownIds.BimRef, _metadataBase.BimRef, value, false, ValueType.Relation);
         }
 
         public bool IsIntegratedWithBim => _values.ContainsKey(_metadataBase.BimRef);
@@ -186,7 +186,7 @@ namespace RenreRio.Sync.Model
                 Value.CreateDefault("Name", string.Empty, _knownIds.Name, default(ValueType)),
                 Value.CreateDefault("RenreRio object Id", 0L, _knownIds.CyraliaObjectId, default(ValueType)),
                 Value.CreateDefault("BimRef", -1L, _knownIds.BimRef, default(ValueType)),
-                Value.Create("Type", -1, _lpMetadata.AttributesKnownIds.CyraliaObjectType, false, ValueType.Link, 0)
+                Value.Create("Type", -1, _lpMetadata.AttributesKnownIds.CyraliaObjectType, false, ValueType.Relation, 0)
             };
             defaults.ForEach(x => _values.Add(x.Name, x));
         }

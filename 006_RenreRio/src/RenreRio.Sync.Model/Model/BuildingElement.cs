@@ -43,7 +43,7 @@ namespace RenreRio.Sync.Model
             var x = new List<IValue>
             {
                 //For using with BIM
-                new Value("Revit id",0L, true, _knownIds.BuildingElementRevitId, ValueType.Integer),
+                new Value("Revit id",0L, true, _knownIds.BuildingElementRevitId, ValueType.Int),
 
                 //For using with BIM
                 new Value("Revit unique id",string.Empty, true, _knownIds.BuildingElementRevitUniqueId, ValueType.String),

@@ -26,7 +26,7 @@ namespace RenreRio.Sync.Model
             var x = new List<IValue>
             {
                 //For using with BIM
-                Value.Create("RenreRio Building id",0L,_knownIds.Building, true,ValueType.Link,0)
+                Value.Create("RenreRio Building id",0L,_knownIds.Building, true,ValueType.Relation,0)
             };
 
             x.ForEach(i => _values.Add(i.Name, i));

@@ -162,14 +162,14 @@ namespace RenreRio.Plugin.Excel.Adapters
             _worksheets = new List<IWorksheet>();
             var sheets = Globals.ThisAddIn.ActiveApplication.Worksheets.OfType<Microsoft.Office.Interop.Excel.Worksheet>();
             foreach (var sheet in sheets)
-                this._worksheets.Add(new Worksheet(this, sheet, _operationsConfig.СanEditRenreRioObjects));
+                this._worksheets.Add(new Worksheet(this, sheet, _operationsConfig.CanEditRenreRioObjects));
 
             return GetWorksheets(getWorksheetsWithLinks);
         }
 
         private IRow GetRowByLink(string linkId)
         {
-            var nameRow = _linkHandler.GetIWorksheetNameAndRowByLink(linkId, LinkIdPrefix);
+            var nameRow = _linkHandler.GetWorksheetNameAndRowByLink(linkId, LinkIdPrefix);
             var sheet = nameRow != null ? GetWorksheetByName(nameRow.Item1) : null;
             if (nameRow != null && sheet != null) return new TableRow(sheet, nameRow.Item2, linkId);
             return null;

@@ -17,9 +17,6 @@ namespace RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration
         /// <summary>
         /// Локальный
         /// </summary>
-        RenreRioLocal = 1,
-
-        None = Undefined,
-        BimEngine = RenreRioLocal
+        RenreRioLocal = 1
     }
 }

@@ -9,8 +9,5 @@ namespace RenreRio.Plugin.Sdk.Abstract.Bim.BimIntegration
         AutodeskDwfx = 114,
         AutodeskDwg = 115,
         Ifc = 211,
-        Revit = AutodeskRevit,
-        Rvt = AutodeskRevit,
-        Unknown = Undefined
     }
 }

@@ -80,7 +80,7 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
             N targetNode = new N
             {
                 SyncIdObject = originObject.SyncId,
-                DistinctionType = DistinctionType.None,
+                DistinctionType = DistinctionType.Equal,
                 DisplayName = originObject.Name,
                 Name = originObject.Name,
                 BaseObject = originObject,
@@ -143,7 +143,7 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
             foreach (IComparisonResult comp in _comparisonResults)
             {
                 // Если комп результат был найден при сравнении - объект не найден у заказчика
-                if (comp.DistinctionType == DistinctionType.NotFoundOrigin)
+                if (comp.DistinctionType == DistinctionType.OriginObjectNotFound)
                 {
                     INodeBase parentNode = GetNode(nodesOrigin, comp.Target.Parent.SyncId);
                     if (parentNode != null)
@@ -173,7 +173,7 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
                         }
                     }
                 }
-                else if (comp.DistinctionType == DistinctionType.NotFoundTarget)
+                else if (comp.DistinctionType == DistinctionType.TargetObjectNotFound)
                 {
                     INodeBase parentNode = GetNode(nodesTarget, comp.Origin.Parent.SyncId);
                     if (parentNode != null)
@@ -254,14 +254,14 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
                 List<INodeBase> nodeDistinctionDest = nodeAll.Where(n => selectedDistinctionTypes.Contains(n.DistinctionType)).ToList();
                 List<INodeBase> nodeDistinctionDestSecondary = nodeAllSecondary.Where(n => selectedDistinctionTypes.Contains(n.DistinctionType)).ToList();
 
-                List<INodeBase> nodeDistinction = nodeDistinctionDest.Where(n => n.DistinctionType != DistinctionType.None).ToList();
-                List<INodeBase> nodeDistinctionSecondary = nodeDistinctionDestSecondary.Where(n => n.DistinctionType != DistinctionType.None).ToList();
+                List<INodeBase> nodeDistinction = nodeDistinctionDest.Where(n => n.DistinctionType != DistinctionType.Equal).ToList();
+                List<INodeBase> nodeDistinctionSecondary = nodeDistinctionDestSecondary.Where(n => n.DistinctionType != DistinctionType.Equal).ToList();
 
-                List<INodeBase> nodeDistinctionEqually = nodeDistinctionDest.Where(n => n.DistinctionType == DistinctionType.None).ToList();
-                List<INodeBase> nodeDistinctionEquallySecondary = nodeDistinctionDestSecondary.Where(n => n.DistinctionType == DistinctionType.None).ToList();
+                List<INodeBase> nodeDistinctionEqually = nodeDistinctionDest.Where(n => n.DistinctionType == DistinctionType.Equal).ToList();
+                List<INodeBase> nodeDistinctionEquallySecondary = nodeDistinctionDestSecondary.Where(n => n.DistinctionType == DistinctionType.Equal).ToList();
 
                 // Если не выделен фильтр "Типы различия" - "Без отличий"
-                if (!selectedDistinctionTypes.Contains(DistinctionType.None))
+                if (!selectedDistinctionTypes.Contains(DistinctionType.Equal))
                 {
                     if (nodeDistinctionDest.Count == nodeDistinctionEqually.Count && nodeDistinctionDestSecondary.Count == nodeDistinctionEquallySecondary.Count)
                         // Убираем ноды, если количество найденых нод без различия равно количеству нод с различием
@@ -330,17 +330,17 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
         {
             switch (distinctionType)
             {
-                case DistinctionType.NotFoundOrigin:
+                case DistinctionType.OriginObjectNotFound:
                     return objectName + " (not found)";
-                case DistinctionType.NotFoundTarget:
+                case DistinctionType.TargetObjectNotFound:
                     return objectName + " (not found)";
-                case DistinctionType.Changed:
+                case DistinctionType.TargetObjectValuesChanged:
                     return objectName + " (value is changed)";
-                case DistinctionType.ParentNotFound:
+                case DistinctionType.TargetObjectParentNotFound:
                     return objectName + " (parent is not found)";
-                case DistinctionType.ParentChanged:
+                case DistinctionType.TargetObjectParentIsDifferent:
                     return objectName + " (parent is changed)";
-                case DistinctionType.BimReferenceChanged:
+                case DistinctionType.TargetObjectBimRefIsDifferent:
                     return objectName + " (bim reference is changed)";
                 default:
                     return objectName;

@@ -10,7 +10,7 @@ namespace RenreRio.Sync.Model
 	    public string DetailMessage { get; }
         public SyncMessageLevel Level { get; }
 
-	    public SyncMessage(string message, string detailMessage = "", SyncMessageLevel level = SyncMessageLevel.Information)
+	    public SyncMessage(string message, string detailMessage = "", SyncMessageLevel level = SyncMessageLevel.Info)
 	    {
 	        Level = level;
 	        Message = message;

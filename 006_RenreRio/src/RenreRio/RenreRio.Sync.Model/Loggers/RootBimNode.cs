@@ -30,10 +30,10 @@ namespace RenreRio.Sync.Model.BimIntegration
             return new RootBimNode
             {
                 ActiveVersionCyraliaId = -1,
-                BimEngine = BimEngine.None,
+                BimEngine = BimEngine.Undefined,
                 HasErrors = false,
                 IsReady = false,
-                ModelOriginFormat = ModelOriginFormat.Revit,
+                ModelOriginFormat = ModelOriginFormat.AutodeskRevit,
                 DefaultBimState = new BimState(),
                 BimElements = new List<IBimElement>()
             };

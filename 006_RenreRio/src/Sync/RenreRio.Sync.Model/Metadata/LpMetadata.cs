@@ -81,7 +81,7 @@ public class MetadataBase
                 Value.CreateDefault("RenreRio object Id", 0L),
                 Value.CreateDefault("BimRef", -1L),
                 Value.CreateDefault("BimName", string.Empty),
-                Value.Create("Type", -1, _knownIds.CyraliaObjectType, false, ValueType.Link),
+                Value.Create("Type", -1, _knownIds.CyraliaObjectType, false, ValueType.Relation),
                 Value.CreateDefault("BuildingName", string.Empty),
                 Value.CreateDefault("BuildingId", -1L),
                 Value.CreateDefault("id", 0L)

@@ -40,7 +40,7 @@ namespace RenreRio.Sync.Engine.Commands
                     + "Пожалуйста, скорректируйте даты и попробуйте снова";
                 Messages.Add(new SyncMessage(header, body, SyncMessageLevel.Error));
 
-                State = Plugin.Sdk.Abstract.Commands.SyncOperationState.Canceled;
+                State = Plugin.Sdk.Abstract.Commands.SyncOperationState.Cancelled;
             }
         }
     }

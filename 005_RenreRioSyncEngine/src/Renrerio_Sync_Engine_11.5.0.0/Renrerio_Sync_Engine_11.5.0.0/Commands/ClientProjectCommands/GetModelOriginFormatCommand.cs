@@ -48,10 +48,10 @@ namespace RenreRio.Sync.Engine.Commands.ClientProjectCommands
                 case ModelOriginFormat.Ifc:
                     _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.IfcGuid;
                     break;
-                case ModelOriginFormat.Rvt:
+                case ModelOriginFormat.AutodeskRevit:
                     _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.UniqueId;
                     break;
-                case ModelOriginFormat.Unknown:
+                case ModelOriginFormat.Undefined:
                     _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.IfcGuid;
                     break;
             }
@@ -61,7 +61,7 @@ namespace RenreRio.Sync.Engine.Commands.ClientProjectCommands
         {
             return Enum.TryParse(originFormatName, true, out ModelOriginFormat modelOriginFormat)
                 ? modelOriginFormat
-                : ModelOriginFormat.Unknown;
+                : ModelOriginFormat.Undefined;
         }
     }
 }

@@ -54,8 +54,8 @@ namespace RenreRio.Sync.Model
                 Value.Create(BaselineStartDate, DateTime.MinValue, _knownIds.DateBaselineStart, true, ValueType.Date, 0),
                 Value.Create(BaselineEndDate, DateTime.MaxValue, _knownIds.DateBaselineEnd, true, ValueType.Date, 0),
                 Value.Create(Progress, 0L, _knownIds.Progress, true, ValueType.Long, 0),
-                Value.Create(Project, 0L, _knownIds.Project, true, ValueType.Reference, 0),
-                Value.Create(_knownIds.ParentTask, 0L, _knownIds.ParentTask, true, ValueType.Reference, 0)
+                Value.Create(Project, 0L, _knownIds.Project, true, ValueType.Relation, 0),
+                Value.Create(_knownIds.ParentTask, 0L, _knownIds.ParentTask, true, ValueType.Relation, 0)
             };
 
             list.ForEach(x => _defaultValues.Add(x.Name, x));

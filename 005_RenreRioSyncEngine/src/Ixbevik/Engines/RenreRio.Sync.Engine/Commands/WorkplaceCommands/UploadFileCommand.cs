@@ -51,7 +51,7 @@ namespace RenreRio.Sync.Engine.Commands
             {
                 var sb = new StringBuilder().AppendLine($"File path: {_path}").AppendLine($"{ex}");
                 Messages.Add(new SyncMessage("Could not upload file", sb.ToString(), Plugin.Sdk.Abstract.SyncMessageLevel.Error));
-                State = Plugin.Sdk.Abstract.Commands.SyncOperationState.Canceled;
+                State = Plugin.Sdk.Abstract.Commands.SyncOperationState.Cancelled;
                 throw;
             }
             finally

@@ -31,7 +31,7 @@ namespace RenreRio.Sync.Engine.Commands.BimIntegration.Operations
             if (_renreRioBimAdapter.CurrentBimModel?.RootBimNode == null)
                 throw new NullReferenceException($"{al.Brand.Name} BIM model is not loaded");
 
-            if (_renreRioBimAdapter.CurrentBimModel.RootBimNode.BimEngine != BimEngine.BimEngine)
+            if (_renreRioBimAdapter.CurrentBimModel.RootBimNode.BimEngine != BimEngine.RenreRioLocal)
             {
                 Messages.Add(new SyncMessage("Load BIM elements will process inside BimIntegration service", "",
                 SyncMessageLevel.Info));

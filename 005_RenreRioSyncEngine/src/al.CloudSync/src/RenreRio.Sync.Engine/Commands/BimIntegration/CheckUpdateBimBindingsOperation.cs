@@ -28,7 +28,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             var linkedBimElementsIds = _renreRioBimAdapter.GetBindedElementIds(_args.BimId, _args.CyraliaObjectId, _args.BimElementIdType);
             var update = _renreRioBimAdapter.CheckUpdateBindings(_args.BimId, _args.CyraliaObjectId, _args.BimElementIds.ToList(), linkedBimElementsIds);
-            if (!update) State = SyncOperationState.Error;
+            if (!update) State = SyncOperationState.Failed;
             _detailMessage = $"{linkedBimElementsIds.Count} of {_args.BimElementIds.Count()} is bound";
         }
     }

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 
 namespace RenreRio.Plugin.Sdk.Abstract.Tables
 {
-    public interface IDublicatedLinksViewModel
+    public interface IDuplicatedLinksViewModel
     {
         ObservableCollection<IDuplicatedLink> DuplicatedLinks { get; set; }
 
