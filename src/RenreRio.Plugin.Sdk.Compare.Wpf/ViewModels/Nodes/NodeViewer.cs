@@ -248,8 +248,8 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
                 if (mainNode == null || node == null)
                     continue;
 
-                List<INodeBase> nodeAll = FindingDistinctionsСhildNodes(mainNode).ToList();
-                List<INodeBase> nodeAllSecondary = FindingDistinctionsСhildNodes(node).ToList();
+                List<INodeBase> nodeAll = FindingDistinctionsChildNodes(mainNode).ToList();
+                List<INodeBase> nodeAllSecondary = FindingDistinctionsChildNodes(node).ToList();
 
                 List<INodeBase> nodeDistinctionDest = nodeAll.Where(n => selectedDistinctionTypes.Contains(n.DistinctionType)).ToList();
                 List<INodeBase> nodeDistinctionDestSecondary = nodeAllSecondary.Where(n => selectedDistinctionTypes.Contains(n.DistinctionType)).ToList();
@@ -295,14 +295,14 @@ namespace RenreRio.Plugin.Sdk.Compare.Wpf.ViewModels.Nodes
         /// </summary>
         /// <param name="node"></param>
         /// <returns></returns>
-        private IEnumerable<INodeBase> FindingDistinctionsСhildNodes(INodeBase node)
+        private IEnumerable<INodeBase> FindingDistinctionsChildNodes(INodeBase node)
         {
             List<INodeBase> nodes = new List<INodeBase>();
             nodes.Add(node);
             foreach (var child in node.ChildrenItems)
             {
                 nodes.Add(child);
-                nodes.AddRange(FindingDistinctionsСhildNodes(child));
+                nodes.AddRange(FindingDistinctionsChildNodes(child));
             }
             return nodes;
         }
