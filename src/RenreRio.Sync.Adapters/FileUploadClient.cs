@@ -28,7 +28,6 @@ namespace RenreRio.Sync.Adapters
         public async Task<JObject> Upload(string path)
         {
             var requestUrl = $"{_apiUrl}api/files/temp";
-            var byteArray = new byte[0];
             using (var fileStream = File.OpenRead(path))
             {
                 var fileName = Path.GetFileName(path);
@@ -53,7 +52,7 @@ namespace RenreRio.Sync.Adapters
                             itog = JObject.Parse(responseString);
                         }
                     }
-                    return itog ?? null;
+                    return itog;
                 }
                 return null;
             }
@@ -151,8 +150,8 @@ namespace RenreRio.Sync.Adapters
 
         private TimeSpan GetTimeout(long length)
         {
-            var inMegabytes = 131072;
-            var time = length / inMegabytes;
+            var bytesPerSecond = 131072;
+            var time = length / bytesPerSecond;
             return TimeSpan.FromSeconds(time + 60);
         }
 
@@ -160,14 +159,14 @@ namespace RenreRio.Sync.Adapters
         {
             var response = ex.Response as HttpWebResponse;
 
-            var errord = string.Empty;
+            var responseText = string.Empty;
 
             using (var streamResponse = response.GetResponseStream())
             using (var streamRead = new StreamReader(streamResponse))
             {
-                errord = streamRead.ReadToEnd();
+                responseText = streamRead.ReadToEnd();
             }
-            return errord;
+            return responseText;
         }
 
         private JObject SendRequest(HttpWebRequest request)

@@ -1,5 +1,4 @@
 using System.Linq;
-using RenreRio.Sync.Model;
 
 namespace RenreRio.Sync.Adapters
 {
@@ -15,8 +14,6 @@ namespace RenreRio.Sync.Adapters
 
     public FolderItem(DtoNew.FolderDto folder)
     {
-      var metadata = new LpMetadata();
-
       Id = folder.id;
       Name = folder.name;
       HasSubFolders = folder.children?.FirstOrDefault() != null;

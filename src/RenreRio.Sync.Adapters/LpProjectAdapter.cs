@@ -55,27 +55,27 @@ namespace RenreRio.Sync.Adapters
     {
       try
       {
-        JObject returnedValue = this._workplaceAdapter.ExecuteMethod("Project", "GetGanttChart", (JToken) new JObject()
+        JObject returnedValue = this._workplaceAdapter.ExecuteMethod("Project", "GetGanttChart", new JObject()
         {
           {
             "id",
-            (JToken) projectId
+            projectId
           },
           {
             "page",
-            (JToken) 1
+            1
           },
           {
             "includeCheckpoints",
-            (JToken) false
+            false
           },
           {
             "includeClosed",
-            (JToken) false
+            false
           }
         }, 0L, "POST") as JObject;
         if (returnedValue == null)
-          return (Dictionary<long, JObject>) null;
+          return null;
         JArray result = new JArray();
         this.FlatTaskHierarchy(result, returnedValue["items"] as JArray);
         Dictionary<long, JArray> dictionary = new Dictionary<long, JArray>();
@@ -83,10 +83,10 @@ namespace RenreRio.Sync.Adapters
         foreach (JObject jtoken in result)
         {
           long taskId = jtoken[this._metadata.Fields.Id].Value<long>();
-          if (!taskIds.Any<long>() || taskIds.Any<long>((Func<long, bool>) (x => x == taskId)))
+          if (!taskIds.Any() || taskIds.Any(x => x == taskId))
           {
             JObject values = jtoken[this._metadata.Fields.Values] as JObject;
-            long typeId = values[this._metadata.Fields.Type][(object) this._metadata.Fields.Id].Value<long>();
+            long typeId = values[this._metadata.Fields.Type][this._metadata.Fields.Id].Value<long>();
             JArray attributes;
             if (dictionary.ContainsKey(typeId))
             {
@@ -116,43 +116,42 @@ namespace RenreRio.Sync.Adapters
     {
       if (level == null)
         return;
-      foreach (JToken jtoken in (IEnumerable<JToken>) level)
+      foreach (JToken jtoken in level)
       {
         result.Add(jtoken);
-        this.FlatTaskHierarchy(result, jtoken[(object) "childs"] as JArray);
+        this.FlatTaskHierarchy(result, jtoken["childs"] as JArray);
       }
     }
 
     private int GetProjectCategoryId()
     {
       List<IObjectType> systemCategories = this._workplaceAdapter.GetSystemCategories();
-      int id1 = (int) systemCategories.First<IObjectType>((Func<IObjectType, bool>) (x => x.IsAbstract && x.Name.ToLower().Trim() == "project")).Id;
-      return id1;
+      return (int) systemCategories.First(x => x.IsAbstract && x.Name.ToLower().Trim() == "project").Id;
     }
 
     public void CreateTask(ProjectTask task)
     {
       ICyraliaObjectTemplate template = this._templateBuilder.Build(this._clientProjectAdapter.CurrentProject.LinkSettings.TaskType.Id);
-      long cyraliaObjectId = this._creator.Create(template, (IBaseObject) task, false, false);
+      long cyraliaObjectId = this._creator.Create(template, task, false, false);
       task.SetCyraliaId(cyraliaObjectId);
       this._clientProjectAdapter.CurrentProject.LinkSettings.TaskRelations.SetTaskRelation(cyraliaObjectId, task.MsProjectUniqueId, task.UniqueId);
     }
 
     private JObject GetTaskTemplate(long typeId, IEnumerable<long> parentIds)
     {
-      return this._workplaceAdapter.ExecuteMethod("ObjectsBase/Template", "GetDefaultTemplate", (JToken) new JObject()
+      return this._workplaceAdapter.ExecuteMethod("ObjectsBase/Template", "GetDefaultTemplate", new JObject()
       {
         {
           "typeId",
-          (JToken) typeId
+          typeId
         },
         {
           "categoryId",
-          (JToken) 0
+          0
         },
         {
           "parentObjectIds",
-          (JToken) new JArray((object) parentIds)
+          new JArray(parentIds)
         }
       }, 0L, "POST") as JObject;
     }
@@ -169,20 +168,19 @@ namespace RenreRio.Sync.Adapters
 
     public void LoadLpProjectBySelect()
     {
-      long num = this.GetProjectIdBySelect();
-      this.LoadProject(num);
+      this.LoadProject(this.GetProjectIdBySelect());
     }
 
     public long GetProjectIdBySelect()
     {
       int projectCategoryId = this.GetProjectCategoryId();
-      ObjectSelector objectSelector = new ObjectSelector(this._workplaceAdapter, this._renreRioFolderAdapter, this._application, (long) projectCategoryId, "Project");
+      ObjectSelector objectSelector = new ObjectSelector(this._workplaceAdapter, this._renreRioFolderAdapter, this._application, projectCategoryId, "Project");
       return objectSelector.Select();
     }
 
     public void DetachFromRenreRioProject()
     {
-      this.CurrentProject = (Project) null;
+      this.CurrentProject = null;
     }
 
     public Project LoadProject(long lpProjectId)
@@ -214,13 +212,13 @@ namespace RenreRio.Sync.Adapters
       long renreRiojectId;
       try
       {
-        renreRiojectId = this._creator.Create(template, (IBaseObject) clientProject, false, false);
+        renreRiojectId = this._creator.Create(template, clientProject, false, false);
         clientProject.SetCyraliaId(renreRiojectId);
       }
       catch (Exception ex)
       {
         clientProject.LinkSettings.SetProjectId(-1L);
-        string str = "Не удалось создать проект в " + this._application.Brand.Name + string.Format("{0}Имя проекта: {1} Id проекта: {2}", (object) Environment.NewLine, (object) clientProject.Name, (object) clientProject.Id) + Environment.NewLine + "Ошибка: " + ex.GetInnerExceptions();
+        string str = "Не удалось создать проект в " + this._application.Brand.Name + string.Format("{0}Имя проекта: {1} Id проекта: {2}", Environment.NewLine, clientProject.Name, clientProject.Id) + Environment.NewLine + "Ошибка: " + ex.GetInnerExceptions();
         throw new Exception(str);
       }
       clientProject.LinkSettings.SetWorkplaceInfo(this._workplaceAdapter);

@@ -166,7 +166,7 @@ namespace RenreRio.Sync.Adapters
                         {"objectId", cyraliaObjectId},
                         {"state", 0},
                         {"bimId", bimId},
-                        {"bimElements", new JArray((IEnumerable<string>) bimModelElementIds)},
+                        {"bimElements", new JArray(bimModelElementIds)},
                         {"idType", (int) bimElementIdType}
                     };
                     break;
@@ -474,7 +474,7 @@ namespace RenreRio.Sync.Adapters
                 BimEngine = (BimEngine)responceBodyDto.engineType,
                 HasErrors = responceBodyDto.hasErrors,
                 IsReady = responceBodyDto.isReady,
-                ModelOriginFormat = (ModelOriginFormat)(Enum.TryParse(responceBodyDto.modelOriginFormat, out ModelOriginFormat modelOriginFormat) ? (int)modelOriginFormat : 0),
+                ModelOriginFormat = Enum.TryParse(responceBodyDto.modelOriginFormat, out ModelOriginFormat modelOriginFormat) ? modelOriginFormat : ModelOriginFormat.Undefined,
                 DefaultBimState = bimStates.FirstOrDefault(x => x.IsDefault)
             };
         }

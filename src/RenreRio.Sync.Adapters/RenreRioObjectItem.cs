@@ -1,5 +1,3 @@
-using RenreRio.Sync.Model;
-
 namespace RenreRio.Sync.Adapters
 {
   public class RenreRioObjectItem
@@ -14,8 +12,6 @@ namespace RenreRio.Sync.Adapters
 
     public RenreRioObjectItem(DtoNew.ObjectInPathDto item)
     {
-      var metadata = new LpMetadata();
-
       Name = item.name ?? string.Empty;
       Id = item.id;
       CanEdit = item.canEdit;

@@ -119,10 +119,10 @@ namespace RenreRio.Sync.Adapters.Template
         private ICyraliaObjectTemplate BuildTemplate(long typeId)
         {
             var jsonHelper = new JsonHelper();
-            var objecTemplateNew = _workplaceAdapter.GetObjectTemplate(typeId);
-            var objecTemplateNewDto = jsonHelper.DeSerialize<ObjectTemplateDto>(objecTemplateNew.ToString());
+            var objectTemplate = _workplaceAdapter.GetObjectTemplate(typeId);
+            var objectTemplateDto = jsonHelper.DeSerialize<ObjectTemplateDto>(objectTemplate.ToString());
 
-            var cyraliaObjectAttributes = from attribute in objecTemplateNewDto.attributes select GetCyraliaObjectAttribute(attribute);
+            var cyraliaObjectAttributes = from attribute in objectTemplateDto.attributes select GetCyraliaObjectAttribute(attribute);
 
             var cyraliaObjectAttributesFiltered = from attribute in cyraliaObjectAttributes where attribute.DataType != RenreRio.Plugin.Sdk.Abstract.Value.ValueType.File select attribute;
             return new CyraliaObjectTemplate(cyraliaObjectAttributesFiltered, _allAvailableCategoriesAndTypes.Value, _workplaceAdapter.RenreRioMetadata.Fields.SyncAttPrefix)
@@ -229,9 +229,7 @@ namespace RenreRio.Sync.Adapters.Template
 
         private IObjectType GetObjectType(IObjectType parentObjectType, string name, bool rootTypes = false)
         {
-            IObjectType objectType = GetLpObjectType(parentObjectType, name, rootTypes);
-
-            return objectType;
+            return GetLpObjectType(parentObjectType, name, rootTypes);
         }
 
         private IObjectType GetLpObjectType(IObjectType parentObjectType, string name, bool rootTypes = false)
