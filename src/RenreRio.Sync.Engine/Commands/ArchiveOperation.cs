@@ -13,7 +13,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _objects = objects;
             _objectsEditor = objectsEditor;
-            DisplayName = $"Archive {al.Brand.Name} object";
+            DisplayName = $"Archive {_application.Brand.Name} object";
         }
 
         protected override void Start()

@@ -18,18 +18,18 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioWorkplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
             _renreRioBimAdapter = renreRioBimAdapter;
-            DisplayName = $"Attach {al.Brand.Name} BIM object command";
+            DisplayName = $"Attach {_application.Brand.Name} BIM object command";
         }
 
 		protected override void Start()
 		{
 			var bimId = _renreRioBimAdapter.SelectBimObject();
 			if (bimId < 1)
-				throw new ArgumentException($"Incorrect {al.Brand.Name} object's identifier: {bimId}");
+				throw new ArgumentException($"Incorrect {_application.Brand.Name} object's identifier: {bimId}");
 			var lpBuilder = new LpObjectBuilder(_renreRioWorkplaceAdapter, _lpMetadata.BuildingFields.BimCategoryName, _lpMetadata.BuildingFields.BimTypeName);
 			var bimObj = lpBuilder.BuildObject<Bim>(bimId);
 			if (bimObj == null)
-				throw new ArgumentException($"Incorrect {al.Brand.Name} object's build: {bimId}");
+				throw new ArgumentException($"Incorrect {_application.Brand.Name} object's build: {bimId}");
 
 			_clientProjectAdapter.CurrentProject.LinkSettings.SetBimName(bimObj.Name);
 			_clientProjectAdapter.CurrentProject.LinkSettings.SetBimReference(bimId);

@@ -19,7 +19,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _renreRioWorkplaceAdapter = renreRioWorkplaceAdapter;
             _syncOperationFactory = syncOperationFactory;
-            DisplayName = $"Attach {al.Brand.Name} Building object command";
+            DisplayName = $"Attach {_application.Brand.Name} Building object command";
         }
 
         protected override void Start()

@@ -20,7 +20,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioWorkplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
             _renreRiojectAdapter = renreRiojectAdapter;
-            DisplayName = "Attach " + al.Brand.Name + " project command";
+            DisplayName = "Attach " + _application.Brand.Name + " project command";
         }
 
         protected override void Start()

@@ -17,7 +17,7 @@ namespace RenreRio.Sync.Engine.Commands
         protected readonly LpMetadata _lpMetadata;
         protected bool _tryToRepeatOnError;
         protected IContainer AutofacContainer;
-        protected readonly IApplication al;
+        protected readonly IApplication _application;
         protected string _detailMessage;
 
         [Obsolete]
@@ -42,7 +42,7 @@ namespace RenreRio.Sync.Engine.Commands
         public BaseSyncOperation()
         {
             AutofacContainer = ContainerConfigure.Container;
-            al = AutofacContainer.Resolve<IApplication>();
+            _application = AutofacContainer.Resolve<IApplication>();
             _lpMetadata = new LpMetadata();
             _knownIds = _lpMetadata.AttributesKnownIds;
         }

@@ -89,9 +89,9 @@ namespace RenreRio.Sync.Engine.Commands
             {
                 var messageInfo = "Name: " + equipmentBuildingElement.Name + ", Client application object id: " +
                                   equipmentBuildingElement.GetValue(_clientBuildingAdapter.IdKey).ValueAsString() + ", " +
-                                  $"{al.Brand.Name} object Id: {equipmentBuildingElement.CyraliaObjectId}";
+                                  $"{_application.Brand.Name} object Id: {equipmentBuildingElement.CyraliaObjectId}";
 
-                Messages.Add(new SyncMessage($"Equipment instance already exists on {al.Brand.Name} workplace", messageInfo, RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
+                Messages.Add(new SyncMessage($"Equipment instance already exists on {_application.Brand.Name} workplace", messageInfo, RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
 
                 return true;
             }

@@ -62,15 +62,15 @@ namespace RenreRio.Sync.Engine.Commands
                 var searchinId = equipmentType.GetValue(syncKey).ValueAsString();
                 if (lpBuilding.SyncIdToBuildingElement.TryGetValue(searchinId, out IBaseObject element))
                 {
-                    var messageInfo = $"Name: {element.Name}, Client application object id: {element.GetValue(_clientBuildingAdapter.IdKey).ValueAsString()}, {al.Brand.Name} object Id: {element.CyraliaObjectId}";
-                    Messages.Add(new Message($"Equipment type already exists on {al.Brand.Name} workplace", messageInfo, RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
+                    var messageInfo = $"Name: {element.Name}, Client application object id: {element.GetValue(_clientBuildingAdapter.IdKey).ValueAsString()}, {_application.Brand.Name} object Id: {element.CyraliaObjectId}";
+                    Messages.Add(new Message($"Equipment type already exists on {_application.Brand.Name} workplace", messageInfo, RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
                     equipmentType.CyraliaObjectId = element.CyraliaObjectId;
                 }
                 else
                     SyncOperations.Add(new CreateEquipmentTypeOperation(_clientProjectAdapter, _equipmentTypeCreator, equipmentTemplate, equipmentType));
             }
 
-            Messages.Add(new Message($"Check already exists equipment types on {al.Brand.Name} workplace is completed", "", RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
+            Messages.Add(new Message($"Check already exists equipment types on {_application.Brand.Name} workplace is completed", "", RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
             Messages.Add(new Message("Equipment types operations queue is created", "", RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Info));
         }
     }

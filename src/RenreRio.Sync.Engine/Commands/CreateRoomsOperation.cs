@@ -46,9 +46,9 @@ namespace RenreRio.Sync.Engine.Commands
 
                 if (existingLpRoom != null)
                 {
-                    var description = "Number: " + existingLpRoom.GetValue(_knownIds.RoomNumber).ValueAsString() + ", Name: " + existingLpRoom.Name + ", Client application object id: " + existingLpRoom.GetValue(_clientBuildingAdapter.IdKey).ValueAsString() + ", " + string.Format("{0} object Id: {1}", al.Brand.Name, existingLpRoom.CyraliaObjectId);
+                    var description = "Number: " + existingLpRoom.GetValue(_knownIds.RoomNumber).ValueAsString() + ", Name: " + existingLpRoom.Name + ", Client application object id: " + existingLpRoom.GetValue(_clientBuildingAdapter.IdKey).ValueAsString() + ", " + string.Format("{0} object Id: {1}", _application.Brand.Name, existingLpRoom.CyraliaObjectId);
 
-                    Messages.Add(new SyncMessage("Room already exists on " + al.Brand.Name + " workplace",
+                    Messages.Add(new SyncMessage("Room already exists on " + _application.Brand.Name + " workplace",
                         description, SyncMessageLevel.Info));
 
                     room.CyraliaObjectId = existingLpRoom.CyraliaObjectId;
@@ -61,7 +61,7 @@ namespace RenreRio.Sync.Engine.Commands
                 SyncOperations.Add(new CreateRoomOperation(_lpBuildingAdapter, new List<Room> { room }));
             }
 
-            Messages.Add(new SyncMessage("Check alredy exists rooms on " + al.Brand.Name + " workplace is completed", "", SyncMessageLevel.Info));
+            Messages.Add(new SyncMessage("Check alredy exists rooms on " + _application.Brand.Name + " workplace is completed", "", SyncMessageLevel.Info));
         }
     }
 }

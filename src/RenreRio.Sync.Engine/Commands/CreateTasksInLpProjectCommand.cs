@@ -16,7 +16,7 @@ namespace RenreRio.Sync.Engine.Commands
             _clientProjectAdapter = clientProjectAdapter;
             _renreRiojectAdapter = renreRiojectAdapter;
             _tasks = tasks;
-            DisplayName = "Create tasks in " + al.Brand.Name + " project";
+            DisplayName = "Create tasks in " + _application.Brand.Name + " project";
         }
 
         protected override void Start()

@@ -13,7 +13,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _objects = objects;
             _objectsEditor = objectsEditor;
-            DisplayName = $"Delete {al.Brand.Name} object";
+            DisplayName = $"Delete {_application.Brand.Name} object";
         }
 
         protected override void Start()

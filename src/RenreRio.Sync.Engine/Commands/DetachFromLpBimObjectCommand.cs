@@ -20,14 +20,14 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _workplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
-            DisplayName = $"Detach from {al.Brand.Name} Bim Object command";
+            DisplayName = $"Detach from {_application.Brand.Name} Bim Object command";
         }
 
         protected override void Start()
         {
             _clientProjectAdapter.CurrentProject.LinkSettings.SetDefaultLinkSettings<Bim>();
             _clientProjectAdapter.CurrentProject.LinkSettings.Save();
-            Messages.Add(new SyncMessage("Client model is detached from " + al.Brand.Name + " BIM object", "", SyncMessageLevel.Info));
+            Messages.Add(new SyncMessage("Client model is detached from " + _application.Brand.Name + " BIM object", "", SyncMessageLevel.Info));
         }
     }
 }

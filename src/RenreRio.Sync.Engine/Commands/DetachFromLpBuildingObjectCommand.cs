@@ -20,7 +20,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _clientProjectAdapter = clientProjectAdapter;
             _renreRioWorkplaceAdapter = renreRioWorkplaceAdapter;
-            DisplayName = $"Detach from {al.Brand.Name} Building Object command";
+            DisplayName = $"Detach from {_application.Brand.Name} Building Object command";
         }
 
         protected override void Start()

@@ -14,7 +14,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _clientProjectAdapter = clientProjectAdapter;
             _renreRiojectAdapter = renreRiojectAdapter;
-            DisplayName = $"Detach from {al.Brand.Name} project";
+            DisplayName = $"Detach from {_application.Brand.Name} project";
         }
 
         protected override void Start()

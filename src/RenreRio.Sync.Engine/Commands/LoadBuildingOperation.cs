@@ -41,7 +41,7 @@ namespace RenreRio.Sync.Engine.Commands
                 _clientProjectAdapter.CurrentProject.LinkSettings.SetBuildingName(string.Empty);
                 _clientProjectAdapter.CurrentProject.LinkSettings.SetBuildingId(-1);
                 throw new ArgumentNullException("IRenreRioBuildingAdapter.CurrentBuilding",
-                    al.Brand.Name + " Building object is not loaded");
+                    _application.Brand.Name + " Building object is not loaded");
             }
 
             _clientProjectAdapter.CurrentProject.LinkSettings.SetBuildingName(

@@ -16,13 +16,13 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _lpBuildingBuilder = lpBuildingBuilder;
-            DisplayName = "Load levels from " + al.Brand.Name;
+            DisplayName = "Load levels from " + _application.Brand.Name;
         }
 
         protected override void Start()
         {
             if (_renreRioBuildingAdapter.CurrentBuilding == null)
-                throw new NullReferenceException(al.Brand.Name + " object is not loaded");
+                throw new NullReferenceException(_application.Brand.Name + " object is not loaded");
             _lpBuildingBuilder.LoadLevels();
         }
     }

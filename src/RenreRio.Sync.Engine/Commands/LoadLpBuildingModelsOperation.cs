@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Engine.Commands
         public LoadLpBuildingModelsOperation(ILpBuildingBuilder builder)
         {
             _builder = builder;
-            DisplayName = "Load building models from " + al.Brand.Name;
+            DisplayName = "Load building models from " + _application.Brand.Name;
         }
 
         protected override void Start()

@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Engine.Commands
         public LoadLpBuildingRoomsOperation(ILpBuildingBuilder lpBuildingBuilder)
         {
             _lpBuildingBuilder = lpBuildingBuilder;
-            DisplayName = "Load rooms from " + al.Brand.Name;
+            DisplayName = "Load rooms from " + _application.Brand.Name;
         }
 
         protected override void Start()

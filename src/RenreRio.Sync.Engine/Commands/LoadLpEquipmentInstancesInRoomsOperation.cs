@@ -17,13 +17,13 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _lpBuildingBuilder = lpBuildingBuilder;
-            DisplayName = "Load " + al.Brand.Name + " equipment instances in Rooms operation";
+            DisplayName = "Load " + _application.Brand.Name + " equipment instances in Rooms operation";
         }
 
         protected override void Start()
         {
             if (!_renreRioBuildingAdapter.CurrentBuilding.GetAllRooms().Any())
-                Messages.Add(new SyncMessage("There are no rooms in the " + al.Brand.Name + " building object"));
+                Messages.Add(new SyncMessage("There are no rooms in the " + _application.Brand.Name + " building object"));
             else
                 _lpBuildingBuilder.LoadEquipmentInstancesInRooms();
         }

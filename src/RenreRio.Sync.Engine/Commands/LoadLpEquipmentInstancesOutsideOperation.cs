@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Engine.Commands
         public LoadLpEquipmentInstancesOutsideOperation(ILpBuildingBuilder lpBuildingBuilder)
         {
             _lpBuildingBuilder = lpBuildingBuilder;
-            DisplayName = "Load " + al.Brand.Name + " equipment instances outside rooms operation";
+            DisplayName = "Load " + _application.Brand.Name + " equipment instances outside rooms operation";
         }
 
         protected override void Start()

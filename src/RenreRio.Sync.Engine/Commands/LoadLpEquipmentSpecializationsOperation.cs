@@ -23,7 +23,7 @@ namespace RenreRio.Sync.Engine.Commands
         protected override void Start()
         {
             if (_renreRioBuildingAdapter.CurrentBuilding == null)
-                throw new NullReferenceException(al.Brand.Name + " Building object is not loaded");
+                throw new NullReferenceException(_application.Brand.Name + " Building object is not loaded");
             _lpBuildingBuilder.LoadSpecializations();
         }
     }

@@ -16,7 +16,7 @@ namespace RenreRio.Sync.Engine.Commands
             _workplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
             _renreRiojectAdapter = renreRiojectAdapter;
-            DisplayName = "Load " + al.Brand.Name + " project";
+            DisplayName = "Load " + _application.Brand.Name + " project";
         }
 
         protected override void Start()

@@ -12,7 +12,7 @@ namespace RenreRio.Sync.Engine.Commands
         public LoadLpRoomGroupsOperation(ILpBuildingBuilder lpBuildingBuilder)
         {
             _lpBuildingBuilder = lpBuildingBuilder;
-            DisplayName = "Load room groups from " + al.Brand.Name;
+            DisplayName = "Load room groups from " + _application.Brand.Name;
         }
 
         protected override void Start()

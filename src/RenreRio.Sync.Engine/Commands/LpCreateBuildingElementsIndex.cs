@@ -55,7 +55,7 @@ namespace RenreRio.Sync.Engine.Commands
                 if (string.IsNullOrWhiteSpace(syncId))
                 {
                     var mess = "SynchronisationId is empty";
-                    var details = $"{_buildingAdapter.Name}, Name: {ob.Name}, id: {ob.GetValue(_idKey)}, {al.Brand.Name} object id: {ob.CyraliaObjectId}" +
+                    var details = $"{_buildingAdapter.Name}, Name: {ob.Name}, id: {ob.GetValue(_idKey)}, {_application.Brand.Name} object id: {ob.CyraliaObjectId}" +
                                   "Object will be skipped";
                     Messages.Add(new SyncMessage(mess, details));
                 }
@@ -63,9 +63,9 @@ namespace RenreRio.Sync.Engine.Commands
                 {
                     var mess = $"There is an object with the same identifier: \"{syncId}\"";
                     var details = $"{_buildingAdapter.Name}, First object - Name: " +
-                                  $"{ob.Name}, Id: {ob.GetValue(_idKey).ValueAsString()}, {al.Brand.Name} object id: {ob.CyraliaObjectId}{System.Environment.NewLine}" +
+                                  $"{ob.Name}, Id: {ob.GetValue(_idKey).ValueAsString()}, {_application.Brand.Name} object id: {ob.CyraliaObjectId}{System.Environment.NewLine}" +
                                   $"Second object - Name: {buildingElement.Name}, " +
-                                  $"Id: {buildingElement.GetValue(_idKey).ValueAsString()}, {al.Brand.Name} object id: {buildingElement.CyraliaObjectId}{System.Environment.NewLine}" +
+                                  $"Id: {buildingElement.GetValue(_idKey).ValueAsString()}, {_application.Brand.Name} object id: {buildingElement.CyraliaObjectId}{System.Environment.NewLine}" +
                                   "Objects will be skipped";
                     Messages.Add(new SyncMessage(mess, details));
 

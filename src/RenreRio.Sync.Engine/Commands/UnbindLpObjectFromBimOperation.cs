@@ -13,7 +13,7 @@ namespace RenreRio.Sync.Engine.Commands
             _renreRioBimAdapter = renreRioBimAdapter;
             _cyraliaObjectId = cyraliaObjectId;
 
-            DisplayName = $"Unbind {al.Brand.Name} object from Bim";
+            DisplayName = $"Unbind {_application.Brand.Name} object from Bim";
         }
 
         protected override void Start()

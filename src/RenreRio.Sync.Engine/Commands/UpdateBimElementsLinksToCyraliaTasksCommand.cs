@@ -45,7 +45,7 @@ namespace RenreRio.Sync.Engine.Commands
 
             _workplaceAdapter = workplaceAdapter;
             _renreRioBimAdapter = renreRioBimAdapter;
-            DisplayName = $"Update BIM elements links to {al.Brand.Name} tasks Command";
+            DisplayName = $"Update BIM elements links to {_application.Brand.Name} tasks Command";
         }
 
 
@@ -79,7 +79,7 @@ namespace RenreRio.Sync.Engine.Commands
             foreach (var relation in objectRelations)
             {
                 if (!clientTasksByUid.ContainsKey(relation.ClientObjectSyncId))
-                    throw new Exception($"Client and {al.Brand.Name} projects are not synchronized");
+                    throw new Exception($"Client and {_application.Brand.Name} projects are not synchronized");
                 var clientTask = clientTasksByUid[relation.ClientObjectSyncId];
                 var renreRioTask = _renreRiojectAdapter.CurrentProject.Tasks[relation.LpObjectId];
 

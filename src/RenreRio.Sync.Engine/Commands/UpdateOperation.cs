@@ -16,7 +16,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             _objectsEditor = objectsEditor;
             _comparisonResults = comparisonResults;
-            DisplayName = $"Update {al.Brand.Name} objects";
+            DisplayName = $"Update {_application.Brand.Name} objects";
             TryToRepeatOnError = true;
         }
         

@@ -45,9 +45,9 @@ namespace RenreRio.Sync.Engine.Commands
             if (!_clientProjectAdapter.CurrentProject.Tasks.Items.Any())
                 throw new Exception("Client project is empty");
             if (_renreRiojectAdapter.CurrentProject == null)
-                throw new Exception($"{al.Brand.Name} project is null");
+                throw new Exception($"{_application.Brand.Name} project is null");
             if (!_renreRiojectAdapter.CurrentProject.Tasks.Items.Any())
-                throw new Exception($"{al.Brand.Name} project is empty");
+                throw new Exception($"{_application.Brand.Name} project is empty");
             var clientTasks = _clientProjectAdapter.CurrentProject.Tasks.Items.Where(x => string.IsNullOrWhiteSpace(x.MsProjectUniqueId)).Select(x => $"{x.Id} - {x.Name}").ToList();
             if (clientTasks.Any())
             {
@@ -58,7 +58,7 @@ namespace RenreRio.Sync.Engine.Commands
             var lpTasks = _renreRiojectAdapter.CurrentProject.Tasks.Items.Where(x => string.IsNullOrWhiteSpace(x.MsProjectUniqueId)).Select(x => $"{x.Id} - {x.Name}").ToList();
             if (lpTasks.Any())
             {
-                var messageHeader = $"{al.Brand.Name} tasks without MS Project Unique ID";
+                var messageHeader = $"{_application.Brand.Name} tasks without MS Project Unique ID";
                 var messageText = messageHeader + ":" + Environment.NewLine + string.Join(Environment.NewLine, lpTasks);
                 Messages.Add(new SyncMessage(messageHeader, messageText, SyncMessageLevel.Warning));
             }
@@ -96,14 +96,14 @@ namespace RenreRio.Sync.Engine.Commands
          
             if (clientTasksNotExistingInLpProject.Any())
             {
-                var messageHeader = "Client tasks missing in "+al.Brand.Name+" project";
+                var messageHeader = "Client tasks missing in "+_application.Brand.Name+" project";
                 var messageText = messageHeader + ":" + Environment.NewLine + string.Join(Environment.NewLine, clientTasksNotExistingInLpProject.Select(x=> $"{x.Id} - {x.Name}"));
                 Messages.Add(new SyncMessage(messageHeader, messageText, SyncMessageLevel.Warning));
             }
 
             if (lpTasksNotExistingInClientProject.Any())
             {
-                var messageHeader = al.Brand.Name + " project's tasks missing in client project";
+                var messageHeader = _application.Brand.Name + " project's tasks missing in client project";
                 var messageText = messageHeader + ":" + Environment.NewLine + string.Join(Environment.NewLine, lpTasksNotExistingInClientProject.Select(x => $"{x.Id} - {x.Name}"));
                 Messages.Add(new SyncMessage(messageHeader, messageText, SyncMessageLevel.Warning));
             }

@@ -37,7 +37,7 @@ namespace RenreRio.Sync.Engine.Commands.Tables
             _exportProgressLogger = exportProgressLogger;
             _operationFactory = operationFactory;
             _operationsConfig = operationsConfig;
-            DisplayName = $"Update BIM elements links to {al.Brand.Name} objects";
+            DisplayName = $"Update BIM elements links to {_application.Brand.Name} objects";
         }
 
         protected override void Start()

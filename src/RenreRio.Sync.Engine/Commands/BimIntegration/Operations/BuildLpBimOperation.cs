@@ -16,7 +16,7 @@ namespace RenreRio.Sync.Engine.Commands.BimIntegration.Operations
             _bimBuilder = bimBuilder;
             _clientProjectAdapter = clientProjectAdapter;
             TryToRepeatOnError = true;
-            DisplayName = "Build " + al.Brand.Name + " BIM object";
+            DisplayName = "Build " + _application.Brand.Name + " BIM object";
         }
 
         protected override void Start()

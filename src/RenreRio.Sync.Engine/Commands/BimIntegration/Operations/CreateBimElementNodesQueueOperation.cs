@@ -29,7 +29,7 @@ namespace RenreRio.Sync.Engine.Commands.BimIntegration.Operations
         protected override void Start()
         {
             if (_renreRioBimAdapter.CurrentBimModel?.RootBimNode == null)
-                throw new NullReferenceException($"{al.Brand.Name} BIM model is not loaded");
+                throw new NullReferenceException($"{_application.Brand.Name} BIM model is not loaded");
 
             if (_renreRioBimAdapter.CurrentBimModel.RootBimNode.BimEngine != BimEngine.RenreRioLocal)
             {

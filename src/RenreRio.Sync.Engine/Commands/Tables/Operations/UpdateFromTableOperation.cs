@@ -29,7 +29,7 @@ namespace RenreRio.Sync.Engine.Commands.Tables.Operations
             _lpObjectsEditor = lpObjectsEditor;
             _objectsComparer = objectsComparer;
             _args = args;
-            DisplayName = $"Update {al.Brand.Name} objects from table";
+            DisplayName = $"Update {_application.Brand.Name} objects from table";
             TryToRepeatOnError = true;
         }
 
