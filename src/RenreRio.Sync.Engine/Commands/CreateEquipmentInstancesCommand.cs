@@ -15,20 +15,20 @@ namespace RenreRio.Sync.Engine.Commands
     {
         private readonly IRenreRioWorkplaceAdapter _workplaceAdapter;
         private readonly IClientBuildingAdapter _clientBuildingAdapter;
-        private readonly Model.IRenreRioBuildingAdapter _renreRioProBuildingAdapter;
+        private readonly Model.IRenreRioBuildingAdapter _renreRioBuildingAdapter;
         private readonly ICyraliaObjectTemplateBuilder _templateBuilder;
         private readonly IClientProjectAdapter _clientProjectAdapter;
         private readonly WAdapters.CyraliaObjectCreator _equipmentInstanceCreator;
         private Building _lpBuilding;
         private string _syncKey;
 
-        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter?.CurrentProject?.LinkSettings != null && _renreRioProBuildingAdapter?.CurrentBuilding != null;
+        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter?.CurrentProject?.LinkSettings != null && _renreRioBuildingAdapter?.CurrentBuilding != null;
 
-        public CreateEquipmentInstancesCommand(IClientProjectAdapter clientProjectAdapter, CAdapters.IRenreRioWorkplaceAdapter workplaceAdapter, IClientBuildingAdapter clientBuildingAdapter, Model.IRenreRioBuildingAdapter renreRioProBuildingAdapter, ICyraliaObjectTemplateBuilder templateBuilder)
+        public CreateEquipmentInstancesCommand(IClientProjectAdapter clientProjectAdapter, CAdapters.IRenreRioWorkplaceAdapter workplaceAdapter, IClientBuildingAdapter clientBuildingAdapter, Model.IRenreRioBuildingAdapter renreRioBuildingAdapter, ICyraliaObjectTemplateBuilder templateBuilder)
         {
             _workplaceAdapter = workplaceAdapter;
             _clientBuildingAdapter = clientBuildingAdapter;
-            _renreRioProBuildingAdapter = renreRioProBuildingAdapter;
+            _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _templateBuilder = templateBuilder;
             _clientProjectAdapter = clientProjectAdapter;
             _equipmentInstanceCreator = new WAdapters.CyraliaObjectCreator(workplaceAdapter, _clientProjectAdapter);
@@ -39,7 +39,7 @@ namespace RenreRio.Sync.Engine.Commands
         protected override void Start()
         {
             var equipmentInstances = _clientBuildingAdapter.CurrentBuilding.GetAllEquipmentInstancesInRooms();
-            _lpBuilding = _renreRioProBuildingAdapter.CurrentBuilding;
+            _lpBuilding = _renreRioBuildingAdapter.CurrentBuilding;
             _syncKey = _clientBuildingAdapter.SynchronizationIdKey;
             var metadata = _workplaceAdapter.RenreRioMetadata;
             ICyraliaObjectTemplate equipmentTemplate = _templateBuilder.Build(metadata.EquipmentFields.EquipmentCategoryName, metadata.EquipmentFields.EquipmentInstanceTypeName);
@@ -73,7 +73,7 @@ namespace RenreRio.Sync.Engine.Commands
                 if (instance.HasDuplicatesWithSameSyncId) continue;
                 Messages.Add(new SyncMessage("Equipment is outside of any room", $"Name: {instance.Name}, Id: {instance.UniqueId}", RenreRio.Plugin.Sdk.Abstract.SyncMessageLevel.Warning));
                 instance.LpEquipmentTypeId = instance.EquipmentType.CyraliaObjectId;
-                instance.LpEquipmentInstanceOutsideRoomBuildingId = _renreRioProBuildingAdapter.CurrentBuilding.CyraliaObjectId;
+                instance.LpEquipmentInstanceOutsideRoomBuildingId = _renreRioBuildingAdapter.CurrentBuilding.CyraliaObjectId;
                 if (EquipmentIsExistsOnWorkplace(instance)) continue;
                 SyncOperations.Add(new CreateEquipmentInstanceOperation(_clientProjectAdapter,_equipmentInstanceCreator, equipmentTemplate, instance));
             }

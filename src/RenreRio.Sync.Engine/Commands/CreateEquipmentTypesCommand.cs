@@ -17,24 +17,24 @@ namespace RenreRio.Sync.Engine.Commands
     {
         private readonly Model.Adapters.IRenreRioWorkplaceAdapter _workplaceAdapter;
         private readonly IClientBuildingAdapter _clientBuildingAdapter;
-        private readonly Model.IRenreRioBuildingAdapter _renreRioProBuildingAdapter;
+        private readonly Model.IRenreRioBuildingAdapter _renreRioBuildingAdapter;
         private readonly ICyraliaObjectTemplateBuilder _templateBuilder;
         private readonly IClientProjectAdapter _clientProjectAdapter;
         private readonly LpSyncAdapters.CyraliaObjectCreator _equipmentTypeCreator;
         private readonly Model.LpMetadata _metadata;
 
-        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter?.CurrentProject?.LinkSettings != null && _renreRioProBuildingAdapter?.CurrentBuilding != null;
+        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter?.CurrentProject?.LinkSettings != null && _renreRioBuildingAdapter?.CurrentBuilding != null;
 
         public CreateEquipmentTypesCommand(
             IClientProjectAdapter clientProjectAdapter,
             Model.Adapters.IRenreRioWorkplaceAdapter workplaceAdapter,
             IClientBuildingAdapter clientBuildingAdapter,
-            Model.IRenreRioBuildingAdapter renreRioProBuildingAdapter,
+            Model.IRenreRioBuildingAdapter renreRioBuildingAdapter,
             ICyraliaObjectTemplateBuilder templateBuilder)
         {
             _workplaceAdapter = workplaceAdapter;
             _clientBuildingAdapter = clientBuildingAdapter;
-            _renreRioProBuildingAdapter = renreRioProBuildingAdapter;
+            _renreRioBuildingAdapter = renreRioBuildingAdapter;
             _templateBuilder = templateBuilder;
             _clientProjectAdapter = clientProjectAdapter;
 
@@ -50,7 +50,7 @@ namespace RenreRio.Sync.Engine.Commands
             var firstEquipmentType = _clientBuildingAdapter.CurrentBuilding.EquipmentTypes?.FirstOrDefault();
             if (firstEquipmentType == null) throw new Exception("There are no equipment types in the client project");
 
-            var lpBuilding = _renreRioProBuildingAdapter.CurrentBuilding;
+            var lpBuilding = _renreRioBuildingAdapter.CurrentBuilding;
             var syncKey = _clientBuildingAdapter.SynchronizationIdKey;
             var equipmentTemplate = _templateBuilder.Build(_metadata.EquipmentFields.EquipmentCategoryName, _metadata.EquipmentFields.EquipmentTypeTypeName);
 

@@ -66,7 +66,7 @@ namespace RenreRio.Sync.Engine.Commands
 
         private void UpdateLinks()
         {
-            var lpProjectMsProjectUniqueIdsToTasks = new Dictionary<string, ProjectTask>();
+            var clientMsProjectUniqueIdsToTasks = new Dictionary<string, ProjectTask>();
             var commonTaskRelations = new Dictionary<string, ObjectRelation>();
             var lpTasksNotExistingInClientProject = new List<ProjectTask>();
             var clientTasksNotExistingInLpProject = new List<ProjectTask>();
@@ -75,20 +75,20 @@ namespace RenreRio.Sync.Engine.Commands
             {
                 if (string.IsNullOrWhiteSpace(clientTask.MsProjectUniqueId))
                     continue;
-                lpProjectMsProjectUniqueIdsToTasks.Add(clientTask.MsProjectUniqueId, clientTask);
+                clientMsProjectUniqueIdsToTasks.Add(clientTask.MsProjectUniqueId, clientTask);
             }
 
             foreach (var lpTask in _renreRiojectAdapter.CurrentProject.Tasks.Items)
             {
                 if (string.IsNullOrWhiteSpace(lpTask.MsProjectUniqueId))
                     continue;
-                if (lpProjectMsProjectUniqueIdsToTasks.ContainsKey(lpTask.MsProjectUniqueId))
-                    commonTaskRelations.Add(lpTask.MsProjectUniqueId, new ObjectRelation(lpProjectMsProjectUniqueIdsToTasks[lpTask.MsProjectUniqueId], lpTask));
+                if (clientMsProjectUniqueIdsToTasks.ContainsKey(lpTask.MsProjectUniqueId))
+                    commonTaskRelations.Add(lpTask.MsProjectUniqueId, new ObjectRelation(clientMsProjectUniqueIdsToTasks[lpTask.MsProjectUniqueId], lpTask));
                 else
                     lpTasksNotExistingInClientProject.Add(lpTask);
             }
 
-            foreach (var task in lpProjectMsProjectUniqueIdsToTasks.Values)
+            foreach (var task in clientMsProjectUniqueIdsToTasks.Values)
             {
                 if (!commonTaskRelations.ContainsKey(task.MsProjectUniqueId))
                     clientTasksNotExistingInLpProject.Add(task);

@@ -236,11 +236,10 @@ namespace RenreRio.Sync.Engine.Tables
             {
                 var config = row.Worksheet.TableConfiguration;
 
-                ;
-                int columnCindex = config.TypeNameIndexColumn.Value;
+                int typeNameColumnIndex = config.TypeNameIndexColumn.Value;
 
                 int valueColumnIndex = config.IndexColumnRenreRioObjectId.Value;
-                var typeFullName = GetTypeFullName(row.Worksheet, row.RowIndex, columnCindex);
+                var typeFullName = GetTypeFullName(row.Worksheet, row.RowIndex, typeNameColumnIndex);
 
                 if (string.IsNullOrWhiteSpace(typeFullName))
                     continue;

@@ -100,7 +100,7 @@ namespace RenreRio.Sync.Engine.Tables
                     var linkedColumn = linkedCells.First();
                     var linkedSheet = linkedColumn.Worksheet;
                     var indexesOfLinkedSheet = GetLinksFromSheet(linkedSheet, linkedColumn.ColumnIndex);
-                    var startRow = 3;
+                    var startRow = sheet.TableConfiguration.StartIndexRow;
                     var lastRow = sheet.LastNonEmptyRow;
                     for (var rowIndex = startRow; rowIndex <= lastRow; rowIndex++)
                     {
@@ -136,15 +136,15 @@ namespace RenreRio.Sync.Engine.Tables
         {
             if (!renreRioBSColumnIndex.HasValue)
                 return new Dictionary<string, IEnumerable<string>>();
-            var RenreRioBS = GetRenreRioBS(renreRioBSColumnIndex.Value, sheet);
-            var queue = GetMultilevelNumberedList(RenreRioBS);
+            var renreRioBS = GetRenreRioBS(renreRioBSColumnIndex.Value, sheet);
+            var queue = GetMultilevelNumberedList(renreRioBS);
             foreach (var q in queue)
             {
                 var links = q.Value.Length == 1 ? 1 : q.Value.Length - 1;
                 var parents = q.Value.Take(q.Value.Length - 1).ToArray();
 
-                var parentsLinks = GenerateLink(sheet, RenreRioBS, string.Join(_renreRioBSseparator.ToString(), q.Value.Take(links).ToArray()));
-                var linksLinks = GenerateLink(sheet, RenreRioBS, string.Join(_renreRioBSseparator.ToString(), q.Value.ToArray()));
+                var parentsLinks = GenerateLink(sheet, renreRioBS, string.Join(_renreRioBSseparator.ToString(), q.Value.Take(links).ToArray()));
+                var linksLinks = GenerateLink(sheet, renreRioBS, string.Join(_renreRioBSseparator.ToString(), q.Value.ToArray()));
                 if (parents.Length != 0)
                     _linksCollector.AddLink(parentsLinks, linksLinks);
                 else
@@ -188,7 +188,7 @@ namespace RenreRio.Sync.Engine.Tables
         private IDictionary<string, int> GetRenreRioBS(int renreRioBSColumnIndex, IWorksheet sheet)
         {
             var levelsIndexes = new Dictionary<string, int>();
-            var double3BSLevels = new Dictionary<string, List<int>>();
+            var duplicateBSLevels = new Dictionary<string, List<int>>();
             var startRow = sheet.TableConfiguration.StartIndexRow;
             var lastRow = sheet.LastNonEmptyRow;
             for (int rowIndex = startRow; rowIndex <= lastRow; rowIndex++)
@@ -202,18 +202,18 @@ namespace RenreRio.Sync.Engine.Tables
                 }
                 else
                 {
-                    if (double3BSLevels.TryGetValue(bs, out List<int> value))
+                    if (duplicateBSLevels.TryGetValue(bs, out List<int> value))
                         value.Add(rowIndex);
                     else
-                        double3BSLevels.Add(bs, new List<int> { rowIndex, levelsIndexes[bs] });
+                        duplicateBSLevels.Add(bs, new List<int> { rowIndex, levelsIndexes[bs] });
                 }
             }
-            if (double3BSLevels.Any())
+            if (duplicateBSLevels.Any())
             {
                 var sb = new StringBuilder();
-                foreach (var double3BSLevel in double3BSLevels)
+                foreach (var duplicateBSLevel in duplicateBSLevels)
                     sb.AppendLine(
-                        $"You have duplicates of links \"{double3BSLevel.Key}\" in rows: {string.Join(",", double3BSLevel.Value)}");
+                        $"You have duplicates of links \"{duplicateBSLevel.Key}\" in rows: {string.Join(",", duplicateBSLevel.Value)}");
 
                 throw new Exception(sb.ToString());
             }
