@@ -39,7 +39,7 @@ namespace RenreRio.Sync.Engine
                 IBaseObject t;
                 if (!targetObjects.TryGetValue(o.Key, out t))
                 {
-                    ComparisonResults.Add(new ComparisonResult(DistinctionType.TargetObjectNotFound, o.Value, (IBaseObject)null));
+                    ComparisonResults.Add(new ComparisonResult(DistinctionType.TargetObjectNotFound, o.Value, null));
                     continue;
                 }
 
@@ -55,7 +55,7 @@ namespace RenreRio.Sync.Engine
                 if (originObjects.ContainsKey(t.Key))
                     continue;
 
-                ComparisonResults.Add(new ComparisonResult(DistinctionType.OriginObjectNotFound, (IBaseObject)null, t.Value));
+                ComparisonResults.Add(new ComparisonResult(DistinctionType.OriginObjectNotFound, null, t.Value));
             }
         }
 

@@ -1,6 +1,5 @@
 using RenreRio.Plugin.Sdk.Abstract.Tables;
-using System
-  .Collections.Generic;
+using System.Collections.Generic;
 
 namespace RenreRio.Sync.Engine.Commands.Tables
 {
