@@ -159,8 +159,8 @@ namespace RenreRio.Sync.Adapters
                         {"bimElements", new JArray(bimModelElementIds.Select(long.Parse))}
                     };
                     break;
-                case BimElementIdType.ExternalId:
-                case BimElementIdType.UniqueId:
+                case BimElementIdType.RevitExportId:
+                case BimElementIdType.RevitUniqueId:
                     requestBody = new JObject()
                     {
                         {"objectId", cyraliaObjectId},
@@ -204,10 +204,10 @@ namespace RenreRio.Sync.Adapters
                 case BimElementIdType.ObjectId:
                     bindedElementIds = bindedBimElements.Select(x => x.ObjectId.ToString()).Distinct().ToList();
                     break;
-                case BimElementIdType.ExternalId:
+                case BimElementIdType.RevitExportId:
                     bindedElementIds = bindedBimElements.Select(x => x.ExternalId).Distinct().ToList();
                     break;
-                case BimElementIdType.UniqueId:
+                case BimElementIdType.RevitUniqueId:
                     bindedElementIds = bindedBimElements.Select(x => x.UniqueId).Distinct().ToList();
                     break;
                 default:

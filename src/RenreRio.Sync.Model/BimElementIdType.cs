@@ -4,9 +4,6 @@ namespace RenreRio.Sync.Model
     {
         ObjectId,
         RevitUniqueId = 12,
-        RevitExportId = 13,
-        UniqueId = RevitUniqueId,
-        ExternalId = RevitExportId,
-        IfcGuid = ExternalId
+        RevitExportId = 13
     }
 }

@@ -3,7 +3,6 @@ namespace RenreRio.Sync.Model
     public enum ClientProjectState
     {
         Invalid = -1,
-        ReadyToSync = 1,
-        Loaded = ReadyToSync
+        ReadyToSync = 1
     }
 }

@@ -4,9 +4,6 @@ namespace RenreRio.Sync.Model
     {
         Detached,
         LinkIsValid,
-        LinkIsInvalid,
-        Synchronized = LinkIsValid,
-        NoWorkplaceProject = Detached,
-        Created = LinkIsValid
+        LinkIsInvalid
     }
 }

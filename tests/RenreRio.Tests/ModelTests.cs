@@ -112,7 +112,7 @@ namespace RenreRio.Tests
             public void SaveTaskRelations(Dictionary<long, ObjectRelation> relations) => SavedRelations = relations;
             public Project LoadProject() => null;
             public LinkState WorkplaceLinkState { get; set; }
-            public ClientProjectState ClientProjectState => ClientProjectState.Loaded;
+            public ClientProjectState ClientProjectState => ClientProjectState.ReadyToSync;
             public bool HasTasksToSynchronize { get; set; }
             public Project CurrentProject => null;
             public string Name => "book";

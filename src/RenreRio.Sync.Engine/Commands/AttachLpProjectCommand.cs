@@ -12,7 +12,7 @@ namespace RenreRio.Sync.Engine.Commands
         private readonly IRenreRioWorkplaceAdapter _renreRioWorkplaceAdapter;
 
         public override bool IsAvailable => _renreRioWorkplaceAdapter.IsSignedIn &&
-                                            !_clientProjectAdapter.WorkplaceLinkState.Equals(LinkState.Synchronized);
+                                            !_clientProjectAdapter.WorkplaceLinkState.Equals(LinkState.LinkIsValid);
 
         public AttachLpProjectCommand(IRenreRioWorkplaceAdapter workplaceAdapter,
             IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
@@ -46,7 +46,7 @@ namespace RenreRio.Sync.Engine.Commands
             renrerioLinkSettings.SetProjectId(_renreRiojectAdapter.CurrentProject.CyraliaObjectId);
             renrerioLinkSettings.SetProjectAdapter(_clientProjectAdapter);
             _clientProjectAdapter.CurrentProject.LinkSettings = renrerioLinkSettings;
-            _clientProjectAdapter.WorkplaceLinkState = LinkState.Synchronized;
+            _clientProjectAdapter.WorkplaceLinkState = LinkState.LinkIsValid;
 
              if (!_clientProjectAdapter.HasTasksToSynchronize)
              {

@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Engine.Commands
         private readonly IRenreRiojectAdapter _renreRiojectAdapter;
 
         #region InterfaceProperties
-        public override bool IsAvailable => _clientProjectAdapter.ClientProjectState.Equals(ClientProjectState.Loaded);
+        public override bool IsAvailable => _clientProjectAdapter.ClientProjectState.Equals(ClientProjectState.ReadyToSync);
 
         #endregion
 

@@ -6,7 +6,7 @@ namespace RenreRio.Sync.Engine.Commands
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
 
-        public override bool IsAvailable => !_clientProjectAdapter.WorkplaceLinkState.Equals(Model.LinkState.NoWorkplaceProject);
+        public override bool IsAvailable => !_clientProjectAdapter.WorkplaceLinkState.Equals(Model.LinkState.Detached);
 
         public CopyWorkplaceLinkCommand(IClientProjectAdapter clientProjectAdapter)
         {

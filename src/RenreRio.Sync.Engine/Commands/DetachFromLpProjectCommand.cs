@@ -24,7 +24,7 @@ namespace RenreRio.Sync.Engine.Commands
             _clientProjectAdapter.CurrentProject.LinkSettings.Save();
 
             _renreRiojectAdapter.DetachFromRenreRioProject();
-            _clientProjectAdapter.WorkplaceLinkState = LinkState.NoWorkplaceProject;
+            _clientProjectAdapter.WorkplaceLinkState = LinkState.Detached;
         }
     }
 }

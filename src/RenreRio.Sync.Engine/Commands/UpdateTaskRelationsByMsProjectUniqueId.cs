@@ -15,7 +15,7 @@ namespace RenreRio.Sync.Engine.Commands
         private readonly IRenreRioWorkplaceAdapter _workplaceAdapter;
 
         #region InterfaceProperties
-        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter.WorkplaceLinkState.Equals(LinkState.Created);
+        public override bool IsAvailable => _workplaceAdapter.IsSignedIn && _clientProjectAdapter.WorkplaceLinkState.Equals(LinkState.LinkIsValid);
 
         #endregion
 

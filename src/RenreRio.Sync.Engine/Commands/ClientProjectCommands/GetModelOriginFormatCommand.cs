@@ -46,13 +46,13 @@ namespace RenreRio.Sync.Engine.Commands.ClientProjectCommands
             switch (modelOriginFormat)
             {
                 case ModelOriginFormat.Ifc:
-                    _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.IfcGuid;
+                    _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.RevitExportId;
                     break;
                 case ModelOriginFormat.AutodeskRevit:
-                    _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.UniqueId;
+                    _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.RevitUniqueId;
                     break;
                 case ModelOriginFormat.Undefined:
-                    _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.IfcGuid;
+                    _clientProjectAdapter.CurrentProject.BimElementIdType = BimElementIdType.RevitExportId;
                     break;
             }
         }
