@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 
 namespace RenreRio.Sync.Adapters
 {
-  public class LpProjectAdapter : IRenreRiojectAdapter
+  public class LpProjectAdapter : IRenreRioProjectAdapter
   {
     private IRenreRioWorkplaceAdapter _workplaceAdapter;
     private readonly IRenreRioFolderAdapter _renreRioFolderAdapter;
@@ -209,11 +209,11 @@ namespace RenreRio.Sync.Adapters
       if (clientProject == null)
         throw new ArgumentNullException();
       ICyraliaObjectTemplate template = this._templateBuilder.Build(clientProject.LinkSettings.ProjectType.Id);
-      long renreRiojectId;
+      long renreRioProjectId;
       try
       {
-        renreRiojectId = this._creator.Create(template, clientProject, false, false);
-        clientProject.SetCyraliaId(renreRiojectId);
+        renreRioProjectId = this._creator.Create(template, clientProject, false, false);
+        clientProject.SetCyraliaId(renreRioProjectId);
       }
       catch (Exception ex)
       {
@@ -223,7 +223,7 @@ namespace RenreRio.Sync.Adapters
       }
       clientProject.LinkSettings.SetWorkplaceInfo(this._workplaceAdapter);
       clientProject.LinkSettings.Save();
-      return renreRiojectId;
+      return renreRioProjectId;
     }
   }
 }

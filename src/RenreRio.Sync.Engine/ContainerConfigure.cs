@@ -44,7 +44,7 @@ namespace RenreRio.Sync.Engine
         {
             #region Adapters
 
-            _builder.RegisterType<LpProjectAdapter>().As<IRenreRiojectAdapter>().SingleInstance();
+            _builder.RegisterType<LpProjectAdapter>().As<IRenreRioProjectAdapter>().SingleInstance();
             _builder.RegisterType<RenreRioWorkplaceAdapter>().As<IRenreRioWorkplaceAdapter>().SingleInstance();
             _builder.RegisterType<RenreRioFolderAdapter>().As<IRenreRioFolderAdapter>().SingleInstance();
             _builder.RegisterType<RenreRioBimAdapter>().As<IRenreRioBimAdapter>().SingleInstance();

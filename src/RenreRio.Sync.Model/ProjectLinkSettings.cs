@@ -88,11 +88,11 @@ namespace RenreRio.Sync.Model
             TaskRelations.Save();
         }
 
-        public void SetRelation(Project renreRioject)
+        public void SetRelation(Project renreRioProject)
         {
-            _values[_metaData.ProjectId] = _defaultValues[_metaData.ProjectId].Clone(renreRioject.Id);
-            _values[_metaData.ProjectUniqueId] = _defaultValues[_metaData.ProjectUniqueId].Clone(renreRioject.UniqueId);
-            _values[_metaData.ProjectName] = _defaultValues[_metaData.ProjectName].Clone(renreRioject.Name);
+            _values[_metaData.ProjectId] = _defaultValues[_metaData.ProjectId].Clone(renreRioProject.Id);
+            _values[_metaData.ProjectUniqueId] = _defaultValues[_metaData.ProjectUniqueId].Clone(renreRioProject.UniqueId);
+            _values[_metaData.ProjectName] = _defaultValues[_metaData.ProjectName].Clone(renreRioProject.Name);
         }
 
         public void Copy()

@@ -8,18 +8,18 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class AttachLpProjectCommand : BaseSyncOperation
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
         private readonly IRenreRioWorkplaceAdapter _renreRioWorkplaceAdapter;
 
         public override bool IsAvailable => _renreRioWorkplaceAdapter.IsSignedIn &&
                                             !_clientProjectAdapter.WorkplaceLinkState.Equals(LinkState.LinkIsValid);
 
         public AttachLpProjectCommand(IRenreRioWorkplaceAdapter workplaceAdapter,
-            IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+            IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _renreRioWorkplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             DisplayName = "Attach " + _application.Brand.Name + " project command";
         }
 
@@ -27,7 +27,7 @@ namespace RenreRio.Sync.Engine.Commands
         {
             var loadProjectCommand = new LoadLpProjectBySelectCommand(_renreRioWorkplaceAdapter,
                 _clientProjectAdapter,
-                _renreRiojectAdapter);
+                _renreRioProjectAdapter);
             loadProjectCommand.Execute();
             Messages.AddRange(loadProjectCommand.Messages);
             if (loadProjectCommand.State != SyncOperationState.Completed)
@@ -35,7 +35,7 @@ namespace RenreRio.Sync.Engine.Commands
 
             var clientLinkSettings = _clientProjectAdapter.CurrentProject.LinkSettings.Clone();
             var renrerioLinkSettings =
-                _renreRiojectAdapter.CurrentProject.LinkSettings.Clone() as ProjectLinkSettings;
+                _renreRioProjectAdapter.CurrentProject.LinkSettings.Clone() as ProjectLinkSettings;
             renrerioLinkSettings.SetBimReference(_clientProjectAdapter.CurrentProject.LinkSettings.BimRef);
 
             if (!_clientProjectAdapter.HasTasksToSynchronize)
@@ -43,7 +43,7 @@ namespace RenreRio.Sync.Engine.Commands
                 renrerioLinkSettings.SetTaskType(_clientProjectAdapter.CurrentProject.LinkSettings.TaskType);
             }
 
-            renrerioLinkSettings.SetProjectId(_renreRiojectAdapter.CurrentProject.CyraliaObjectId);
+            renrerioLinkSettings.SetProjectId(_renreRioProjectAdapter.CurrentProject.CyraliaObjectId);
             renrerioLinkSettings.SetProjectAdapter(_clientProjectAdapter);
             _clientProjectAdapter.CurrentProject.LinkSettings = renrerioLinkSettings;
             _clientProjectAdapter.WorkplaceLinkState = LinkState.LinkIsValid;
@@ -55,7 +55,7 @@ namespace RenreRio.Sync.Engine.Commands
              }
 
             var updateCommand = new UpdateTaskRelationsByMsProjectUniqueId(_renreRioWorkplaceAdapter,
-                _clientProjectAdapter, _renreRiojectAdapter);
+                _clientProjectAdapter, _renreRioProjectAdapter);
             updateCommand.Execute();
             Messages.AddRange(updateCommand.Messages);
             if (updateCommand.State == SyncOperationState.Completed)

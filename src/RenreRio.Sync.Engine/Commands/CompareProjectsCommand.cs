@@ -8,17 +8,17 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class CompareProjectsCommand : BaseSyncOperation
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
 
         #region InterfaceProperties
         public override bool IsAvailable => _clientProjectAdapter.ClientProjectState.Equals(ClientProjectState.ReadyToSync);
 
         #endregion
 
-        public CompareProjectsCommand(IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        public CompareProjectsCommand(IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
 
             Name = "CompareProjectsCommand";
             DisplayName = "Compare projects command";

@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Engine.Commands
         private readonly IRenreRioWorkplaceAdapter _workplaceAdapter;
 
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
 
         #region InterfaceProperties
 
@@ -21,11 +21,11 @@ namespace RenreRio.Sync.Engine.Commands
 
         #region Constructors
 
-        public CreateNewProjectCommand(IRenreRioWorkplaceAdapter workplaceAdapter, IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        public CreateNewProjectCommand(IRenreRioWorkplaceAdapter workplaceAdapter, IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _workplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
 
             Name = "CreateNewProjectCommand";
             DisplayName = "Create new project command";
@@ -52,11 +52,11 @@ namespace RenreRio.Sync.Engine.Commands
                 throw new Exception("Project tasks validation failed");
             }
 
-            var projectId = _renreRiojectAdapter.CreateProject(_clientProjectAdapter.CurrentProject);
+            var projectId = _renreRioProjectAdapter.CreateProject(_clientProjectAdapter.CurrentProject);
             _clientProjectAdapter.CurrentProject.SetCyraliaId(projectId);
 
             var tasks = _clientProjectAdapter.CurrentProject.Tasks.Items;
-            var createTasksInLpProjectCommand = new CreateTasksInLpProjectCommand(_clientProjectAdapter, _renreRiojectAdapter, tasks);
+            var createTasksInLpProjectCommand = new CreateTasksInLpProjectCommand(_clientProjectAdapter, _renreRioProjectAdapter, tasks);
             SyncOperations.Add(createTasksInLpProjectCommand);
 
             Messages.Add(new SyncMessage("Project is created", "", SyncMessageLevel.Info));

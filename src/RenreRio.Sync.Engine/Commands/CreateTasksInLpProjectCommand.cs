@@ -7,21 +7,21 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class CreateTasksInLpProjectCommand : BaseSyncOperation
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
         private readonly List<ProjectTask> _tasks;
 
         public CreateTasksInLpProjectCommand(IClientProjectAdapter clientProjectAdapter,
-            IRenreRiojectAdapter renreRiojectAdapter, List<ProjectTask> tasks)
+            IRenreRioProjectAdapter renreRioProjectAdapter, List<ProjectTask> tasks)
         {
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             _tasks = tasks;
             DisplayName = "Create tasks in " + _application.Brand.Name + " project";
         }
 
         protected override void Start()
         {
-            _tasks.ForEach(_renreRiojectAdapter.CreateTask);
+            _tasks.ForEach(_renreRioProjectAdapter.CreateTask);
             _clientProjectAdapter.CurrentProject.LinkSettings.Save();
         }
     }

@@ -6,14 +6,14 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class DetachFromLpProjectCommand : BaseSyncOperation
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
 
         public override bool IsAvailable => _clientProjectAdapter.CurrentProject.LinkSettings.ProjectId > 0;
 
-        public DetachFromLpProjectCommand(IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        public DetachFromLpProjectCommand(IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             DisplayName = $"Detach from {_application.Brand.Name} project";
         }
 
@@ -23,7 +23,7 @@ namespace RenreRio.Sync.Engine.Commands
             _clientProjectAdapter.CurrentProject.LinkSettings.SetDefaultLinkSettings<ProjectTask>();
             _clientProjectAdapter.CurrentProject.LinkSettings.Save();
 
-            _renreRiojectAdapter.DetachFromRenreRioProject();
+            _renreRioProjectAdapter.DetachFromRenreRioProject();
             _clientProjectAdapter.WorkplaceLinkState = LinkState.Detached;
         }
     }

@@ -9,19 +9,19 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class DetachProjectTaskFromParentOperation : BaseSyncOperation
     {
         private readonly ProjectTask _projectTask;
-        private IRenreRiojectAdapter _renreRiojectAdapter;
+        private IRenreRioProjectAdapter _renreRioProjectAdapter;
 
-        public DetachProjectTaskFromParentOperation(IRenreRiojectAdapter renreRiojectAdapter, ProjectTask projectTask)
+        public DetachProjectTaskFromParentOperation(IRenreRioProjectAdapter renreRioProjectAdapter, ProjectTask projectTask)
         {
             Name = "DetachProjectTaskFromParent";
             DisplayName = "Detach project task from parent";
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             _projectTask = projectTask;
         }
 
         protected override void Start()
         {
-            _renreRiojectAdapter.DetachFromParent(_projectTask);
+            _renreRioProjectAdapter.DetachFromParent(_projectTask);
         }
     }
 }

@@ -8,9 +8,9 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class DetachSyncAppTaskFromProjectOperation : BaseSyncOperation
     {
         private ProjectTask _projectTask;
-        private IRenreRiojectAdapter _projectAdapter;
+        private IRenreRioProjectAdapter _projectAdapter;
 
-        public DetachSyncAppTaskFromProjectOperation(IRenreRiojectAdapter projectAdapter, ProjectTask projectTask)
+        public DetachSyncAppTaskFromProjectOperation(IRenreRioProjectAdapter projectAdapter, ProjectTask projectTask)
         {
             Name = "DetachSyncAppTaskFromProjectOperation";
             DisplayName = "Detach project task from project";

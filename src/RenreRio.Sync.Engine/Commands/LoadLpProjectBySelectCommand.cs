@@ -6,22 +6,22 @@ namespace RenreRio.Sync.Engine.Commands
     {
         private readonly IRenreRioWorkplaceAdapter _workplaceAdapter;
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
 
         public override bool IsAvailable => _workplaceAdapter.IsSignedIn;
 
         public LoadLpProjectBySelectCommand(IRenreRioWorkplaceAdapter workplaceAdapter,
-            IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+            IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _workplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             DisplayName = "Load " + _application.Brand.Name + " project";
         }
 
         protected override void Start()
         {
-            _renreRiojectAdapter.LoadLpProjectBySelect();
+            _renreRioProjectAdapter.LoadLpProjectBySelect();
         }
     }
 }

@@ -5,18 +5,18 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class LoadLpProjectCommand : BaseSyncOperation
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
 
-        public LoadLpProjectCommand(IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        public LoadLpProjectCommand(IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             DisplayName = "Load " + _application.Brand.Name + " project";
         }
 
         protected override void Start()
         {
-            _renreRiojectAdapter.LoadProject(_clientProjectAdapter.CurrentProject.LinkSettings.ProjectId);
+            _renreRioProjectAdapter.LoadProject(_clientProjectAdapter.CurrentProject.LinkSettings.ProjectId);
         }
     }
 }

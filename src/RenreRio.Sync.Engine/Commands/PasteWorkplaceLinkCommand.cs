@@ -8,7 +8,7 @@ namespace RenreRio.Sync.Engine.Commands
 
         public override bool IsAvailable => _clientProjectAdapter.CurrentProject.LinkSettings.IsBufferEmpty == false;
 
-        public PasteWorkplaceLinkCommand(IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        public PasteWorkplaceLinkCommand(IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _clientProjectAdapter = clientProjectAdapter;
             Name = nameof(PasteWorkplaceLinkCommand);

@@ -19,7 +19,7 @@ namespace RenreRio.Sync.Engine.Commands
 
         private readonly IClientProjectAdapter _clientProjectAdapter;
 
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
         private readonly ISyncOperationFactory _operationFactory;
         private readonly ILpObjectsEditor _lpObjectsEditor;
 
@@ -34,12 +34,12 @@ namespace RenreRio.Sync.Engine.Commands
         public UpdateBimElementsLinksToCyraliaTasksCommand(IRenreRioWorkplaceAdapter workplaceAdapter,
                                     IRenreRioBimAdapter renreRioBimAdapter,
                                     IClientProjectAdapter clientProjectAdapter,
-                                    IRenreRiojectAdapter renreRiojectAdapter,
+                                    IRenreRioProjectAdapter renreRioProjectAdapter,
                                     ISyncOperationFactory operationFactory,
                                     ILpObjectsEditor lpObjectsEditor)
         {
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
             _operationFactory = operationFactory;
             _lpObjectsEditor = lpObjectsEditor;
 
@@ -57,16 +57,16 @@ namespace RenreRio.Sync.Engine.Commands
             var clientProject = _clientProjectAdapter.CurrentProject;
             var bimId = clientProject.LinkSettings.BimRef;
 
-            var loadLpProjectCommand = new LoadLpProjectCommand(_clientProjectAdapter, _renreRiojectAdapter);
+            var loadLpProjectCommand = new LoadLpProjectCommand(_clientProjectAdapter, _renreRioProjectAdapter);
             loadLpProjectCommand.Execute();
             Messages.AddRange(loadLpProjectCommand.Messages);
 
-            var renreRioject = _renreRiojectAdapter.CurrentProject;
+            var renreRioProject = _renreRioProjectAdapter.CurrentProject;
 
             var clientTasksByUid = clientProject.Tasks.Items.Where(x=>!string.IsNullOrWhiteSpace(x.MsProjectUniqueId))
                                         .ToDictionary(x => x.MsProjectUniqueId);
 
-            var cyraliaTasksBySyncId = renreRioject.Tasks.Items.Where(x => !string.IsNullOrWhiteSpace(x.MsProjectUniqueId))
+            var cyraliaTasksBySyncId = renreRioProject.Tasks.Items.Where(x => !string.IsNullOrWhiteSpace(x.MsProjectUniqueId))
                                         .ToDictionary(x => x.MsProjectUniqueId);
 
             //clientTasksIds and renreRioTasksIds exists taskRelations
@@ -81,7 +81,7 @@ namespace RenreRio.Sync.Engine.Commands
                 if (!clientTasksByUid.ContainsKey(relation.ClientObjectSyncId))
                     throw new Exception($"Client and {_application.Brand.Name} projects are not synchronized");
                 var clientTask = clientTasksByUid[relation.ClientObjectSyncId];
-                var renreRioTask = _renreRiojectAdapter.CurrentProject.Tasks[relation.LpObjectId];
+                var renreRioTask = _renreRioProjectAdapter.CurrentProject.Tasks[relation.LpObjectId];
 
                 if (!clientTask.HasBimRelations)
                 {
@@ -105,7 +105,7 @@ namespace RenreRio.Sync.Engine.Commands
                 }
                 bindsByTask.Add(renreRioTask, clientTask);
             }
-            SyncOperations.Add(new UpdateProjectTasksBimReferenceOperation(_renreRiojectAdapter, _lpObjectsEditor, lpObjectsToUpdateBimRef));
+            SyncOperations.Add(new UpdateProjectTasksBimReferenceOperation(_renreRioProjectAdapter, _lpObjectsEditor, lpObjectsToUpdateBimRef));
 
             //Check, is updated all binds
             foreach (var relation in bindsByTask)

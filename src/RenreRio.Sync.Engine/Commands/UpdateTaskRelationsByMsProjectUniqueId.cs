@@ -11,7 +11,7 @@ namespace RenreRio.Sync.Engine.Commands
     public sealed class UpdateTaskRelationsByMsProjectUniqueId : BaseSyncOperation
     {
         private readonly IClientProjectAdapter _clientProjectAdapter;
-        private readonly IRenreRiojectAdapter _renreRiojectAdapter;
+        private readonly IRenreRioProjectAdapter _renreRioProjectAdapter;
         private readonly IRenreRioWorkplaceAdapter _workplaceAdapter;
 
         #region InterfaceProperties
@@ -19,11 +19,11 @@ namespace RenreRio.Sync.Engine.Commands
 
         #endregion
 
-        public UpdateTaskRelationsByMsProjectUniqueId(IRenreRioWorkplaceAdapter workplaceAdapter, IClientProjectAdapter clientProjectAdapter, IRenreRiojectAdapter renreRiojectAdapter)
+        public UpdateTaskRelationsByMsProjectUniqueId(IRenreRioWorkplaceAdapter workplaceAdapter, IClientProjectAdapter clientProjectAdapter, IRenreRioProjectAdapter renreRioProjectAdapter)
         {
             _workplaceAdapter = workplaceAdapter;
             _clientProjectAdapter = clientProjectAdapter;
-            _renreRiojectAdapter = renreRiojectAdapter;
+            _renreRioProjectAdapter = renreRioProjectAdapter;
 
             Name = "UpdateTaskRelationsByMsProjectUniqueId";
             DisplayName = "Update task relations by MS Project Unique ID";
@@ -44,9 +44,9 @@ namespace RenreRio.Sync.Engine.Commands
                 throw new Exception("Client project is null");
             if (!_clientProjectAdapter.CurrentProject.Tasks.Items.Any())
                 throw new Exception("Client project is empty");
-            if (_renreRiojectAdapter.CurrentProject == null)
+            if (_renreRioProjectAdapter.CurrentProject == null)
                 throw new Exception($"{_application.Brand.Name} project is null");
-            if (!_renreRiojectAdapter.CurrentProject.Tasks.Items.Any())
+            if (!_renreRioProjectAdapter.CurrentProject.Tasks.Items.Any())
                 throw new Exception($"{_application.Brand.Name} project is empty");
             var clientTasks = _clientProjectAdapter.CurrentProject.Tasks.Items.Where(x => string.IsNullOrWhiteSpace(x.MsProjectUniqueId)).Select(x => $"{x.Id} - {x.Name}").ToList();
             if (clientTasks.Any())
@@ -55,7 +55,7 @@ namespace RenreRio.Sync.Engine.Commands
                 var messageText = messageHeader + ":" + Environment.NewLine + string.Join(Environment.NewLine, clientTasks);
                 Messages.Add(new SyncMessage(messageHeader, messageText, SyncMessageLevel.Warning));
             }
-            var lpTasks = _renreRiojectAdapter.CurrentProject.Tasks.Items.Where(x => string.IsNullOrWhiteSpace(x.MsProjectUniqueId)).Select(x => $"{x.Id} - {x.Name}").ToList();
+            var lpTasks = _renreRioProjectAdapter.CurrentProject.Tasks.Items.Where(x => string.IsNullOrWhiteSpace(x.MsProjectUniqueId)).Select(x => $"{x.Id} - {x.Name}").ToList();
             if (lpTasks.Any())
             {
                 var messageHeader = $"{_application.Brand.Name} tasks without MS Project Unique ID";
@@ -78,7 +78,7 @@ namespace RenreRio.Sync.Engine.Commands
                 clientMsProjectUniqueIdsToTasks.Add(clientTask.MsProjectUniqueId, clientTask);
             }
 
-            foreach (var lpTask in _renreRiojectAdapter.CurrentProject.Tasks.Items)
+            foreach (var lpTask in _renreRioProjectAdapter.CurrentProject.Tasks.Items)
             {
                 if (string.IsNullOrWhiteSpace(lpTask.MsProjectUniqueId))
                     continue;

@@ -1,6 +1,6 @@
 namespace RenreRio.Sync.Model.Adapters
 {
-    public interface IRenreRiojectAdapter : IProjectAdapter
+    public interface IRenreRioProjectAdapter : IProjectAdapter
     {
         long CreateProject(Project clientProject);
 
