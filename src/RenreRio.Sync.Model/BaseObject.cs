@@ -139,11 +139,10 @@ namespace RenreRio.Sync.Model
         {
             _values.TryGetValue(valueName, out var valueModel);
 
-            var value = valueModel ??= _values
+            return valueModel ?? _values
                 .Where(x => x.Value.IsCustomForSync && x.Value.Name == valueName)
                 .Select(x => x.Value)
                 .FirstOrDefault();
-            return value;
         }
 
         public void AddBimElements(IEnumerable<string> bimElementsIds) => _bimElements.AddRange(bimElementsIds);
@@ -183,9 +182,9 @@ namespace RenreRio.Sync.Model
         {
             var defaults = new List<IValue>
             {
-                Value.CreateDefault("Name", string.Empty, _knownIds.Name, default(ValueType)),
-                Value.CreateDefault("RenreRio object Id", 0L, _knownIds.CyraliaObjectId, default(ValueType)),
-                Value.CreateDefault("BimRef", -1L, _knownIds.BimRef, default(ValueType)),
+                Value.CreateDefault("Name", string.Empty, _knownIds.Name, ValueType.Invalid),
+                Value.CreateDefault("RenreRio object Id", 0L, _knownIds.CyraliaObjectId, ValueType.Invalid),
+                Value.CreateDefault("BimRef", -1L, _knownIds.BimRef, ValueType.Invalid),
                 Value.Create("Type", -1, _lpMetadata.AttributesKnownIds.CyraliaObjectType, false, ValueType.Relation, 0)
             };
             defaults.ForEach(x => _values.Add(x.Name, x));

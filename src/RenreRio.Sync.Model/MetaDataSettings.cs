@@ -57,22 +57,22 @@ namespace RenreRio.Sync.Model
         {
             _defaultValues = new List<IValue>
             {
-                Value.CreateDefault(ProjectId, -1L,              string.Empty, default(ValueType)),
-                Value.CreateDefault(ProjectUniqueId, string.Empty,   string.Empty, default(ValueType)),
-                Value.CreateDefault(ProjectName, string.Empty,       string.Empty, default(ValueType)),
-                Value.CreateDefault(ProjectFileId, -1L,  string.Empty, default(ValueType)),
-                Value.CreateDefault(WorkplaceUrl, string.Empty,      string.Empty, default(ValueType)),
-                Value.CreateDefault(WorkplaceName, string.Empty,     string.Empty, default(ValueType)),
-                Value.CreateDefault(WorkplaceUniqueId, string.Empty, string.Empty, default(ValueType)),
-                Value.CreateDefault(WorkplaceTimeZone, string.Empty, string.Empty, default(ValueType)),
-                Value.CreateDefault(TaskTypeId, -1L,            string.Empty, default(ValueType)),
-                Value.CreateDefault(TaskTypeName, string.Empty,     string.Empty, default(ValueType)),
-                Value.CreateDefault(ProjectTypeId, -1L,          string.Empty, default(ValueType)),
-                Value.CreateDefault(ProjectTypeName, string.Empty,  string.Empty, default(ValueType)),
-                Value.CreateDefault(BimRef, -1L,                 string.Empty, default(ValueType)),
-                Value.CreateDefault(BimName, string.Empty,          string.Empty, default(ValueType)),
-                Value.CreateDefault(BuildingName, string.Empty,     string.Empty, default(ValueType)),
-                Value.CreateDefault(BuildingId, -1L,             string.Empty, default(ValueType)),
+                Value.CreateDefault(ProjectId, -1L,              string.Empty, ValueType.Invalid),
+                Value.CreateDefault(ProjectUniqueId, string.Empty,   string.Empty, ValueType.Invalid),
+                Value.CreateDefault(ProjectName, string.Empty,       string.Empty, ValueType.Invalid),
+                Value.CreateDefault(ProjectFileId, -1L,  string.Empty, ValueType.Invalid),
+                Value.CreateDefault(WorkplaceUrl, string.Empty,      string.Empty, ValueType.Invalid),
+                Value.CreateDefault(WorkplaceName, string.Empty,     string.Empty, ValueType.Invalid),
+                Value.CreateDefault(WorkplaceUniqueId, string.Empty, string.Empty, ValueType.Invalid),
+                Value.CreateDefault(WorkplaceTimeZone, string.Empty, string.Empty, ValueType.Invalid),
+                Value.CreateDefault(TaskTypeId, -1L,            string.Empty, ValueType.Invalid),
+                Value.CreateDefault(TaskTypeName, string.Empty,     string.Empty, ValueType.Invalid),
+                Value.CreateDefault(ProjectTypeId, -1L,          string.Empty, ValueType.Invalid),
+                Value.CreateDefault(ProjectTypeName, string.Empty,  string.Empty, ValueType.Invalid),
+                Value.CreateDefault(BimRef, -1L,                 string.Empty, ValueType.Invalid),
+                Value.CreateDefault(BimName, string.Empty,          string.Empty, ValueType.Invalid),
+                Value.CreateDefault(BuildingName, string.Empty,     string.Empty, ValueType.Invalid),
+                Value.CreateDefault(BuildingId, -1L,             string.Empty, ValueType.Invalid),
             }.ToDictionary(x => x.Name, y => y);
         }
     }

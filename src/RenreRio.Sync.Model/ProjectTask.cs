@@ -87,24 +87,23 @@ namespace RenreRio.Sync.Model
         {
             get
             {
-                DateTime? start;
+                DateTime? endDate;
                 IValue value;
                 if (!_values.TryGetValue(_knownIds.DateEnd, out value))
                 {
-                    start = default(DateTime?);
+                    endDate = default(DateTime?);
                 }
                 else
                 {
-                    start = value.ValueAsDateTime();
+                    endDate = value.ValueAsDateTime();
                 }
 
-                var res = start;
-                if (res.Equals(DateTime.MinValue))
+                if (endDate.Equals(DateTime.MinValue))
                 {
                     return null;
                 }
 
-                return res;
+                return endDate;
             }
         }
 
@@ -123,8 +122,7 @@ namespace RenreRio.Sync.Model
                     baselineStartDate = value.ValueAsDateTime();
                 }
 
-                var res = baselineStartDate;
-                return !res.Equals(DateTime.MinValue) ? res : default(DateTime?);
+                return !baselineStartDate.Equals(DateTime.MinValue) ? baselineStartDate : default(DateTime?);
             }
         }
 
@@ -143,13 +141,12 @@ namespace RenreRio.Sync.Model
                     endDate = value.ValueAsDateTime();
                 }
 
-                var res = endDate;
-                if (res.Equals(DateTime.MaxValue))
+                if (endDate.Equals(DateTime.MaxValue))
                 {
                     return null;
                 }
 
-                return res;
+                return endDate;
             }
         }
 

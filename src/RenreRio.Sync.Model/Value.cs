@@ -143,36 +143,36 @@ namespace RenreRio.Sync.Model
 
             //If the parameter is the same type, just take the value without conversion. Reference type is used to store value.
 
-            if (value is Value valueIfsEncoded)
+            if (value is Value otherValue)
             {
-                if (!valueIfsEncoded.ValueType.Equals(this.ValueType))
-                    throw new ArgumentException($"Value type  \"{valueIfsEncoded.ValueType}\" does not match this object value type: \"{this.ValueType}\" {Environment.NewLine}" +
-                                                "Name: " + valueIfsEncoded.Name + "; known id: " + valueIfsEncoded.KnownId);
+                if (!otherValue.ValueType.Equals(this.ValueType))
+                    throw new ArgumentException($"Value type  \"{otherValue.ValueType}\" does not match this object value type: \"{this.ValueType}\" {Environment.NewLine}" +
+                                                "Name: " + otherValue.Name + "; known id: " + otherValue.KnownId);
 
                 switch (this.ValueType)
                 {
                     case ValueType.Invalid:
                         throw new ArgumentException("ValueType is invalid");
                     case ValueType.Int:
-                        this._value = valueIfsEncoded.ValueAsInt(); return;
+                        this._value = otherValue.ValueAsInt(); return;
                     case ValueType.Long:
-                        this._value = valueIfsEncoded.ValueAsLong(); return;
+                        this._value = otherValue.ValueAsLong(); return;
                     case ValueType.String:
-                        this._value = valueIfsEncoded.ValueAsString(); return;
+                        this._value = otherValue.ValueAsString(); return;
                     case ValueType.Date:
-                        this._value = valueIfsEncoded.ValueAsDate(); return;
+                        this._value = otherValue.ValueAsDate(); return;
                     case ValueType.DateTime:
-                        this._value = valueIfsEncoded.ValueAsDateTime(); return;
+                        this._value = otherValue.ValueAsDateTime(); return;
                     case ValueType.Double:
-                        this._value = valueIfsEncoded.ValueAsDouble(); return;
+                        this._value = otherValue.ValueAsDouble(); return;
                     case ValueType.Boolean:
-                        this._value = valueIfsEncoded.ValueAsBool(); return;
+                        this._value = otherValue.ValueAsBool(); return;
                     case ValueType.ListOfValues:
-                        this._value = valueIfsEncoded.ValueAsListOfValues(); return;
+                        this._value = otherValue.ValueAsListOfValues(); return;
                     case ValueType.Relation:
-                        this._value = valueIfsEncoded.ValueAsRelation(); return;
+                        this._value = otherValue.ValueAsRelation(); return;
                     case ValueType.RelationMultiple:
-                        this._value = valueIfsEncoded.ValueAsMultiplyRelation(); return;
+                        this._value = otherValue.ValueAsMultiplyRelation(); return;
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
@@ -301,7 +301,7 @@ namespace RenreRio.Sync.Model
                     return;
                 case ValueType.RelationMultiple:
                     this._value = value is List<string> relations ? relations.ToList() : (value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
-                             .Select(x => Convert.ToString(x)).ToList();
+                             .ToList();
                     return;
             }
 
@@ -366,13 +366,13 @@ namespace RenreRio.Sync.Model
             if (ValueType == ValueType.String)
             {
                 var list = (_value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
-                    .Select(x => Convert.ToString(x)).ToList();
+                    .ToList();
                 return list;
             }
             if (this.ValueType == ValueType.RelationMultiple || ValueType == ValueType.Relation)
             {
                 var list =_value as List<string>;
-                return list.Select(x => Convert.ToString(x)).ToList();
+                return list.ToList();
             }
             throw new ArgumentException($"Type of value is {ValueType}. Must be string, int, long");
         }

@@ -7,9 +7,9 @@ namespace RenreRio.Sync.Model.Loggers
     {
         private readonly NLog.Logger _logger;
 
-        public Logger(NLog.Logger Logger)
+        public Logger(NLog.Logger logger)
         {
-            _logger = Logger;
+            _logger = logger;
         }
 
         public void LogTrace(string message)
