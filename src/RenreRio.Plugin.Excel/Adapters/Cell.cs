@@ -40,7 +40,7 @@ namespace RenreRio.Plugin.Excel.Adapters
         /// <summary>
         /// Является ли значение ячейки null или пустой строкой строкой
         /// </summary>
-        public bool IsValueNullOrEmpty => СheckСellValue();
+        public bool IsValueNullOrEmpty => CheckCellValue();
 
         /// <summary>
         /// Worksheet
@@ -127,7 +127,7 @@ namespace RenreRio.Plugin.Excel.Adapters
         /// Является ли значение ячейки null или пустой строкой строкой
         /// </summary>
         /// <returns>True - ячейка не содержит значения. False - ячейка содежрит значения.</returns>
-        private bool СheckСellValue()
+        private bool CheckCellValue()
         {
             var value = _worksheet.Cells[_rowIndex, _columnIndex].Value;
             if (value == null) return true;

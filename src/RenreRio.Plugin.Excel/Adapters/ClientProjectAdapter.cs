@@ -137,11 +137,11 @@ namespace RenreRio.Plugin.Excel.Adapters
         private void AddDocumentProperty(string nameProperty, string value)
         {
 
-            var sheets = (Office.DocumentProperties)_activeWorkbook.CustomDocumentProperties;
+            var properties = (Office.DocumentProperties)_activeWorkbook.CustomDocumentProperties;
             Office.DocumentProperty wbProperty = GetDocumentProperty(nameProperty);
             if (wbProperty != null)
                 wbProperty.Delete();
-            sheets.Add(nameProperty, false, Office.MsoDocProperties.msoPropertyTypeString, value);
+            properties.Add(nameProperty, false, Office.MsoDocProperties.msoPropertyTypeString, value);
         }
 
         private void LoadProjectLinkSettings()
@@ -151,8 +151,6 @@ namespace RenreRio.Plugin.Excel.Adapters
 
             if (_activeWorkbook == null)
                 return;
-
-            var sheets = (Office.DocumentProperties)_activeWorkbook.CustomDocumentProperties;
 
             foreach (var property in propertyNames)
             {

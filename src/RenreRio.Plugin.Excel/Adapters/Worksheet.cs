@@ -23,7 +23,7 @@ namespace RenreRio.Plugin.Excel.Adapters
 
         private object[][] _worksheetCache;
 
-        private bool _isСached;
+        private bool _isCached;
 
         private int _lastNonEmptyRow;
 
@@ -71,7 +71,7 @@ namespace RenreRio.Plugin.Excel.Adapters
         public ITableConfiguration TableConfiguration { get; set; }
 
         public ICell GetCell(int rowIndex, int columnIndex) {
-            if (this._isСached) {
+            if (this._isCached) {
                 return new Cell(this._worksheet, this._clientTableAdapter, this._worksheetCache, rowIndex, columnIndex);
             }
 
@@ -103,7 +103,7 @@ namespace RenreRio.Plugin.Excel.Adapters
             this._worksheetCache = null;
             this._valuesCache = null;
 
-            this._isСached = false;
+            this._isCached = false;
             this._propertiesCache = null;
         }
 
@@ -131,7 +131,7 @@ namespace RenreRio.Plugin.Excel.Adapters
                 }
             }
 
-            this._isСached = true;
+            this._isCached = true;
         }
 
         private IEnumerable<int> GetColumsWithLinks() {

@@ -73,7 +73,7 @@ namespace RenreRio.Plugin.Excel.Export
                         typeof (IApplication)
                     }
                 };
-                syncControl.Configure(request, resolverMappings, (Dictionary<Type, Type>) null);
+                syncControl.Configure(request, resolverMappings, null);
                 return syncControl;
             }
             catch (Exception ex)
