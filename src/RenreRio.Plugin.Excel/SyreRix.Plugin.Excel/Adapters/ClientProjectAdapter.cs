@@ -73,9 +73,9 @@ namespace SyreRix.Plugin.Excel.Adapters
         {
             _dispatcher.Invoke(() =>
             {
-                foreach (var settingDict in settingsDict.Keys)
+                foreach (var settingKey in settingsDict.Keys)
                 {
-                    AddDocumentProperty(settingDict, settingsDict[settingDict]);
+                    AddDocumentProperty(settingKey, settingsDict[settingKey]);
                 }
             });
         }
@@ -105,8 +105,6 @@ namespace SyreRix.Plugin.Excel.Adapters
             if (_activeWorkbook == null)
                 return;
         
-            var documentProperties = (DocumentProperties)_activeWorkbook.CustomDocumentProperties;
-
             foreach (var settingKey in settingsKeys)
             {
                 var documentProperty = GetDocumentProperty(settingKey);
