@@ -38,7 +38,7 @@ namespace RenreRio.Sync.Adapters
                 var header = headerBuilder.ToString();
 
                 var trailer = BuildTrailer();
-                var response = await BuildRequest(requestUrl, fileStream, header, trailer, fileName);
+                using var response = await BuildRequest(requestUrl, fileStream, header, trailer, fileName);
 
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
@@ -120,7 +120,7 @@ namespace RenreRio.Sync.Adapters
                 };
                 content.Add(fileContent);
                 var message = new HttpRequestMessage(HttpMethod.Post, requestUrl) { Content = content };
-                var httpclient = new HttpClient();
+                using var httpclient = new HttpClient();
                 httpclient.DefaultRequestHeaders.UserAgent.ParseAdd(_userAgent);
 
                 httpclient.Timeout = GetTimeout(byteArray.Length);
@@ -131,7 +131,7 @@ namespace RenreRio.Sync.Adapters
 
                 try
                 {
-                    var response = await httpclient.SendAsync(message, HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false);
+                    var response = await httpclient.SendAsync(message, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
                     return response;
                 }
                 catch (Exception ex)

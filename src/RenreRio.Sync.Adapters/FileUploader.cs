@@ -20,6 +20,7 @@ namespace RenreRio.Sync.Adapters
     public long Upload(string path)
     {
       _path = path;
+      _fileId = 0;
       var file = new FileInfo(_path);
 
       try
@@ -31,7 +32,7 @@ namespace RenreRio.Sync.Adapters
       }
       catch (Exception e)
       {
-        _workplaceAdapter.CancelUpload(_fileId);
+        if (_fileId != 0) _workplaceAdapter.CancelUpload(_fileId);
         throw new Exception("Could not upload file", e);
       }
 

@@ -99,8 +99,9 @@ namespace RenreRio.Sync.Adapters
                     var obj = this.BuildObject<T>(objectId);
                     results.Add(obj);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    throw new Exception($"Could not build the object {objectId}", e);
                 }
             }
 

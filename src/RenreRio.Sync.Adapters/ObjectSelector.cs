@@ -31,7 +31,7 @@ namespace RenreRio.Sync.Adapters
 
     public long Select()
     {
-      var prj = new SelectCyraliaObjectForm(_workplaceAdapter, _renreRioFolderAdapter, _application, _categoryId, _categoryName, _typeId);
+      using var prj = new SelectCyraliaObjectForm(_workplaceAdapter, _renreRioFolderAdapter, _application, _categoryId, _categoryName, _typeId);
       prj.IgnoreSystemFolders = this.IgnoreSystemFolders;
       var projectId = 0;
       prj.Load += (sender, e) => ((Form)sender).Visible = true;

@@ -81,7 +81,7 @@ namespace RenreRio.Tests
 
             var answer = TestAddIn.Answer("Active", "Riverside tower");
             TestAddIn.Wait(viewModel.Run(typeof(AttachLpProjectCommand)));
-            answer.Wait();
+            Assert.True(answer.Result.IsDisposed);
             Assert.Equal("1001", Properties(workbook)["ProjectId"]);
             Assert.Equal("Riverside tower", Properties(workbook)["ProjectName"]);
             Assert.Equal("Riverside tower", viewModel.GetLinkSettings().Single(x => x.Name == "ProjectName").Value);

@@ -86,7 +86,7 @@ namespace RenreRio.Tests
         }
 
         /// <summary>Answers the object selection dialog the way a user does: a folder, an object, OK.</summary>
-        public static Task Answer(string folder, string objectName)
+        public static Task<SelectCyraliaObjectForm> Answer(string folder, string objectName)
         {
             return Task.Run(() =>
             {
@@ -103,7 +103,7 @@ namespace RenreRio.Tests
                             list.SelectedItem = list.Items.Cast<object>().First(x => x.ToString() == objectName);
                             form.AcceptButton.PerformClick();
                         }));
-                        if (form != null) return;
+                        if (form != null) return form;
                     }
                     catch (Exception e) when ((e.InnerException ?? e) is InvalidOperationException)
                     {

@@ -78,6 +78,9 @@ namespace RenreRio.Tests
 
             var folderObjects = new Func<int>(() => workplace.GetObjectIdsByPathId(400, 1).ToObject<ObjectsInPathDto>().data.Count(x => x.id == elementId));
             Assert.Equal(1, folderObjects());
+            Assert.Equal("Section A", builder.BuildObjectsByAttribute<BaseObject>(element, "syncsection").Single().Name);
+            editor.Delete(new List<IBaseObject> { builder.BuildObject(sectionId) });
+            Assert.Contains("404", Assert.Throws<Exception>(() => builder.BuildObjectsByAttribute<BaseObject>(element, "syncsection")).InnerException.Message);
             editor.Archive(new List<IBaseObject> { element });
             Assert.Equal(0, folderObjects());
             editor.Delete(new List<IBaseObject> { element });

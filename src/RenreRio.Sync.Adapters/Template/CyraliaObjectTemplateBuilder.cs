@@ -21,7 +21,7 @@ namespace RenreRio.Sync.Adapters.Template
             _workplaceAdapter = workplaceAdapter;
 
             _allAvailableCategoriesAndTypes = new Lazy<List<IObjectType>>(() => _workplaceAdapter.GetAllCategoriesAndTypes(true).DependedTypes);
-            _allCategoriesAndTypes = new Lazy<List<IObjectType>>(() => _workplaceAdapter.GetAllCategoriesAndTypes(true).DependedTypes);
+            _allCategoriesAndTypes = new Lazy<List<IObjectType>>(() => _workplaceAdapter.GetAllCategoriesAndTypes(false).DependedTypes);
         }
 
         public ICyraliaObjectTemplate Build(long typeId)
