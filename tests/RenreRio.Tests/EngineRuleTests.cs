@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac;
 using RenreRio.Plugin.Excel.Adapters;
 using RenreRio.Plugin.Sdk.Abstract;
 using RenreRio.Plugin.Sdk.Abstract.Commands;
@@ -171,6 +172,10 @@ namespace RenreRio.Tests
 
             Assert.Equal("Command is not available", Assert.Throws<Exception>(() => new TestOperation(() => { }, false).Execute()).Message);
             Assert.False(new CreateNewProjectCommand(TestServer.SignedIn(), new ClientProjectAdapter(), null).IsAvailable);
+
+            var manufacturers = ContainerConfigure.Container.Resolve<LoadLpEquipmentManufacturersOperation>();
+            manufacturers.Execute();
+            Assert.Contains("VALREDOR Building Building object is not loaded", manufacturers.Messages.Single().DetailMessage);
         }
     }
 }

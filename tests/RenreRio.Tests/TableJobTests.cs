@@ -100,13 +100,22 @@ namespace RenreRio.Tests
         [Fact]
         public void HeaderAndCellsGivenByFormulasExportTheRow()
         {
-            var workbook = TestAddIn.Start(Sheet.Take(4).ToArray());
-            workbook.Worksheets[0].Cells[2, 6].Formula = "=LOWER(\"SyncVolume\")";
-            workbook.Worksheets[0].Cells[4, 6].Formula = "=F3+G3";
+            var workbook = TestAddIn.Start(Sheet.Take(2).Concat(new[]
+            {
+                new object[] { "1", "Bim/Bim", null, "Model A" },
+                new object[] { "2", "Bim/Bim", null, "Model B" },
+                new object[] { "3", "Bim/Bim", null, "Main model" }
+            }).ToArray());
+            workbook.Worksheets[0].Cells[2, 5].Value = "bimlinkedmodels";
+            workbook.Worksheets[0].Cells[2, 5].Formula = "=LOWER(\"BimLinkedModels\")";
+            workbook.Worksheets[0].Cells[5, 5].Value = "Model AModel B";
+            workbook.Worksheets[0].Cells[5, 5].Formula = "=D3&D4";
             var viewModel = TestAddIn.SignedIn();
 
             TestAddIn.Wait(viewModel.Run(typeof(ExportToRenreRioFromTableCommand)));
-            Assert.NotNull(Id(workbook, 4).Value);
+            var main = TestServer.SignedIn().GetObject(long.Parse(Id(workbook, 5).Value.ToString()));
+            Assert.Equal(new[] { Id(workbook, 3).Value.ToString(), Id(workbook, 4).Value.ToString() },
+                main["attributes"].Single(x => (string)x["knownId"] == "bimlinkedmodels")["relationValue"]["values"].Select(x => x["id"].ToString()));
         }
 
         [Fact]

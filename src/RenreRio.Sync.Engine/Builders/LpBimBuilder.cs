@@ -87,7 +87,7 @@ namespace RenreRio.Sync.Engine.Builders
                 linkedBim.CyraliaObjectId = linkedBim.Id;
                 linkedBim.SetSyncId(_clientBimAdapter.SynchronizationIdKey);
 
-                var clientLinkedBim = clientBim.LinkedModels.FirstOrDefault(x => x.SyncId == linkedBim.SyncId);
+                var clientLinkedBim = clientBim?.LinkedModels.FirstOrDefault(x => x.SyncId == linkedBim.SyncId);
                 if (clientLinkedBim != null)
                 {
                     clientLinkedBim.SetCyraliaObjectId(linkedBim.Id);

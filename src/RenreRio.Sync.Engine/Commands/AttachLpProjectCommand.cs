@@ -34,6 +34,7 @@ namespace RenreRio.Sync.Engine.Commands
                 return;
 
             var clientLinkSettings = _clientProjectAdapter.CurrentProject.LinkSettings.Clone();
+            var clientLinkState = _clientProjectAdapter.WorkplaceLinkState;
             var renrerioLinkSettings =
                 _renreRioProjectAdapter.CurrentProject.LinkSettings.Clone() as ProjectLinkSettings;
             renrerioLinkSettings.SetBimReference(_clientProjectAdapter.CurrentProject.LinkSettings.BimRef);
@@ -61,7 +62,10 @@ namespace RenreRio.Sync.Engine.Commands
             if (updateCommand.State == SyncOperationState.Completed)
                 _clientProjectAdapter.CurrentProject.LinkSettings.Save();
             else
+            {
                 _clientProjectAdapter.CurrentProject.LinkSettings = clientLinkSettings as ProjectLinkSettings;
+                _clientProjectAdapter.WorkplaceLinkState = clientLinkState;
+            }
         }
     }
 }

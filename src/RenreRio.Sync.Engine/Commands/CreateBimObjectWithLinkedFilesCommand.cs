@@ -73,12 +73,17 @@ namespace RenreRio.Sync.Engine.Commands
             _lpBimBuilder.Build(_clientProjectAdapter.CurrentProject.LinkSettings.BimRef.Value);
 
             CheckLinkedModelPaths();
-            CreateExportFile();
+            try
+            {
+                CreateExportFile();
 
-            CreateBimObject(_rootBim);
-            CreateLinkedModels();
-
-            Directory.Delete(_cyraliaTempDirectory, true);
+                CreateBimObject(_rootBim);
+                CreateLinkedModels();
+            }
+            finally
+            {
+                Directory.Delete(_cyraliaTempDirectory, true);
+            }
         }
 
         /// <summary>

@@ -11,9 +11,6 @@ namespace RenreRio.Sync.Engine.Commands
     {
         private readonly IRenreRioBuildingAdapter _renreRioBuildingAdapter;
         private readonly ILpBuildingBuilder _lpBuildingBuilder;
-#pragma warning disable 649
-        private readonly IApplication _application;
-#pragma warning restore 649
 
         public LoadLpEquipmentManufacturersOperation(IRenreRioBuildingAdapter renreRioBuildingAdapter,
             ILpBuildingBuilder lpBuildingBuilder)

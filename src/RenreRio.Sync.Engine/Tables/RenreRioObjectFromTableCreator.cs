@@ -107,8 +107,11 @@ namespace RenreRio.Sync.Engine.Tables
                                 var val = ct.GetValue();
                                 dependValues[attr.Id] =
                                     collectedValues.Where(c => !c.IsValueNullOrEmpty)
-                                        .Select(c => c.ToString());
+                                        .Select(c => c.GetValue().ToString());
                             }
+
+                            if (dependValues.TryGetValue(attr.Id, out var dependIds))
+                                parameters.Add(attr, string.Join(",", dependIds));
                         }
                         else
                         {

@@ -83,7 +83,7 @@ namespace RenreRio.Sync.Engine.Commands.Tables.Operations
             }
             else
             {
-                messageText = $"Objects with RenreRio id are equal: {Environment.NewLine}{string.Join(Environment.NewLine, _args.ObjectsToUpdate.Select(x => x.CyraliaObjectId))}";
+                messageText = $"Objects with RenreRio id are equal: {Environment.NewLine}{string.Join(Environment.NewLine, _args.ObjectsToUpdate.Select(x => x?.CyraliaObjectId))}";
             }
 
             Messages.Add(new SyncMessage(DisplayName, messageText,
