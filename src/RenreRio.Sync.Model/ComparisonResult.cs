@@ -42,7 +42,7 @@ namespace RenreRio.Sync.Model
             Name = Origin?.Name ?? Target?.Name;
 
             if (Origin != null) CyraliaId = Origin.CyraliaObjectId;
-            if (Target != null) CyraliaId = Target.CyraliaObjectId;
+            if (Target != null && CyraliaId < 1) CyraliaId = Target.CyraliaObjectId;
         }
 
         public override string ToString()

@@ -45,7 +45,7 @@ namespace RenreRio.Sync.Model
         {
             new List<IValue>
             {
-                Value.CreateDefault("ShortName", string.Empty, _knownIds.DictionarySpecializationShortName, ValueType.String)
+                Value.CreateDefault("ShortName", string.Empty, _knownIds.DictionaryManufacturerShortName, ValueType.String)
             }.ForEach(x => _defaultValues.Add(x.Name, x));
         }
     }

@@ -38,12 +38,14 @@ namespace RenreRio.Sync.Model
 
         public ProjectLinkSettings()
         {
+            _defaultValues = _metaData.GetDefaultValues();
             _values = _metaData.GetDefaultValues();
         }
 
         public ProjectLinkSettings(IDictionary<string, IValue> settingsValues,
             IClientProjectAdapter clientProjectAdapter, ProjectTasksRelations tasksRelations = null)
         {
+            _defaultValues = _metaData.GetDefaultValues();
             _values = settingsValues.ToDictionary(x => x.Key, y => y.Value);
 
             _metaData.ValidateKeys(_values);

@@ -97,7 +97,7 @@ namespace RenreRio.Sync.Model
                     this.CanBeNull = false;
                     break;
                 default:
-                    throw new ArgumentException($"Type \"{value.GetType()}\" not supported");
+                    throw new ArgumentException($"Type \"{value?.GetType()}\" not supported");
             }
         }
 
@@ -297,8 +297,11 @@ namespace RenreRio.Sync.Model
                     return;
                 case ValueType.Relation:
                     if(long.TryParse(value.ToString(), out var id))
+                    {
                         this._value = id;
-                    return;
+                        return;
+                    }
+                    break;
                 case ValueType.RelationMultiple:
                     this._value = value is List<string> relations ? relations.ToList() : (value as string)?.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
                              .ToList();
@@ -371,7 +374,7 @@ namespace RenreRio.Sync.Model
             }
             if (this.ValueType == ValueType.RelationMultiple || ValueType == ValueType.Relation)
             {
-                var list =_value as List<string>;
+                var list =_value as List<string> ?? new List<string> { Convert.ToString(_value) };
                 return list.ToList();
             }
             throw new ArgumentException($"Type of value is {ValueType}. Must be string, int, long");

@@ -130,6 +130,7 @@ namespace RenreRio.Tests
             Assert.Equal(DistinctionType.TargetObjectParentNotFound, results["orphan"].DistinctionType);
             Assert.Equal(DistinctionType.TargetObjectValuesChanged, results["changed"].DistinctionType);
             Assert.Equal("2", results["changed"].Distinctions.Single().TargetValue.ValueAsString());
+            Assert.Equal(5L, new ComparisonResult(DistinctionType.TargetObjectValuesChanged, new BaseObject(new List<IValue>()) { CyraliaObjectId = 5 }, Object("new", null)).CyraliaId);
         }
 
         public class TestOperation : BaseSyncOperation

@@ -24,6 +24,7 @@ namespace RenreRio.Tests
             Assert.Equal(ValueType.Double, new Value("a", 1.5, true, "").ValueType);
             Assert.Equal(ValueType.Boolean, new Value("a", true, true, "").ValueType);
             Assert.Throws<ArgumentException>(() => new Value("a", 1.5f, true, ""));
+            Assert.Throws<ArgumentException>(() => new Value("a", null, true, ""));
         }
 
         [Fact]
@@ -38,6 +39,8 @@ namespace RenreRio.Tests
             Assert.Equal(true, Value.Create("a", "True", "", false, ValueType.Boolean).ValueAsBool());
             Assert.Equal(new DateTime(2024, 3, 1), Value.Create("a", "2024-03-01 10:30", "", true, ValueType.Date).ValueAsDate());
             Assert.Equal(12L, Value.Create("a", "12", "", true, ValueType.Relation).ValueAsRelation());
+            Assert.Equal(new List<string> { "12" }, Value.Create("a", "12", "", true, ValueType.Relation).ValueAsMultiplyRelation());
+            Assert.Throws<ArgumentException>(() => Value.Create("a", "Section A", "", true, ValueType.Relation));
             Assert.Equal(new List<string> { "1", "2" }, Value.Create("a", "1,2", "", true, ValueType.RelationMultiple).ValueAsMultiplyRelation());
             Assert.Throws<ArgumentException>(() => Value.Create("a", "x", "", false, ValueType.Int));
             Assert.Throws<ArgumentException>(() => Value.Create("a", null, "", false, ValueType.Int));
@@ -168,6 +171,10 @@ namespace RenreRio.Tests
             var clone = (ProjectLinkSettings)settings.Clone();
             settings.SetProjectId(6);
             Assert.Equal(5L, clone.ProjectId);
+            var project = new Project();
+            project.LinkSettings.SetProjectId(9);
+            clone.SetRelation(project);
+            Assert.Equal(9L, clone.ProjectId);
             settings.Copy();
             Assert.False(settings.IsBufferEmpty);
             var other = new ProjectLinkSettings();
